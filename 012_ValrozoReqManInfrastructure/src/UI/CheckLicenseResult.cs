@@ -1,0 +1,19 @@
+using System.Windows;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.Unity;
+using Valrozo.ReqMan.Infrastructure;
+
+namespace Valrozo.ReqMan.Infrastructure.UI
+{
+    /// <summary>
+    /// Used to notify how should continue the application running
+    /// </summary>
+    public enum CheckLicenseResult
+    {
+        /// <summary>
+        /// Continue is zero, so a default or unset result means keep running.
+        /// </summary>
+        Continue = 0,
+        Stop = 1,
+    }
+}
