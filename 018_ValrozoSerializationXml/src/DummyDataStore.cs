@@ -197,10 +197,9 @@ namespace Valrozo.Serialization.Xml
             Contract.Requires<ArgumentException>(!string.IsNullOrEmpty(resourceName), "resourceName is null or empty.");
             Contract.Requires<ArgumentNullException>(document != null, "document is null.");
             #endregion
-            // Dictionary.Add throws ArgumentException if the name already exists, so overwriting
-            // needs a Remove first. The document is held by reference, so later changes to it are
-            // visible through the store.
-            Resources.Add(resourceName, document);
+            // Saving under an existing name replaces the document. The document is held by
+            // reference, so later changes to it are visible through the store.
+            Resources[resourceName] = document;
         }
 
         // Private Methods (1) 

@@ -359,7 +359,9 @@ namespace Valrozo.Serialization.Xml
                 if (!p.CanRead)
                 {
                     throw new SerializationException(
-                            "Cannot register property '{0}' of type '{1}'. Property does not define a getter.");
+                        string.Format("Cannot register property '{0}' of type '{1}'. Property does not define a getter."
+                                      , p.Name
+                                      , typeof(T).FullName));
                 }
 
                 // A property with no setter can only be filled through the constructor, so it must

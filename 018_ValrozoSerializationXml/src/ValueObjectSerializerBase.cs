@@ -4,7 +4,7 @@ using System.Diagnostics.Contracts;
 
 namespace Valrozo.Serialization.Xml
 {
-    public abstract class ValueObjectSerializerBase<T> : ItemSerializerBase<T>, IItemSerializer<T>
+    public abstract class ValueObjectSerializerBase<T> : ItemSerializerBase<T>, IItemSerializer<T>, IItemSerializer
         where T : new()
     {
         protected ValueObjectSerializerBase(IDataLayer dataLayer) : base(dataLayer)

@@ -20,7 +20,7 @@ namespace Valrozo.Serialization.Xml
         #region Constructors and Destructors
 
         /// <summary>
-        /// With the defaults, resource "Orders" maps to part path "content\Orders.xml" and
+        /// With the defaults, resource "Orders" maps to part path "content/Orders.xml" and
         /// relationship type "&lt;relationshipBase&gt;/Orders".
         /// </summary>
         public ZipPackageDataStore(string uriBase = "content", string relationshipBase = "http://schemas.valrozo.com")
@@ -335,7 +335,7 @@ namespace Valrozo.Serialization.Xml
         /// </summary>
         private string GetDocumentPath(string resourceName)
         {
-            string result = string.Format("{0}\\{1}.xml", uriBase, resourceName);
+            string result = string.Format("{0}/{1}.xml", uriBase, resourceName);
 
             var args = new ZipPackageUriArgs(resourceName, result);
             OnProvideDocumentPath(this, args);
