@@ -65,7 +65,7 @@ namespace Valrozo.Document.Model {
          // children and its End hook but lets the walk go on with the siblings.
          DocumentVisitorAction docDataStartAction = VisitDocumentDataStart(item);
          if (docDataStartAction == DocumentVisitorAction.Stop) { return docDataStartAction; }
-         if (docDataStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (docDataStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var section in item.Children) {
             // A Stop from any child passes straight up, and the End hook of this node and of every
@@ -103,7 +103,7 @@ namespace Valrozo.Document.Model {
          // out the inline children.
          DocumentVisitorAction hrefStartAction = VisitHyperlinkDataStart(item);
          if (hrefStartAction == DocumentVisitorAction.Stop) { return hrefStartAction; }
-         if (hrefStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (hrefStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var inline in item.Children) {
             if (inline.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -136,7 +136,7 @@ namespace Valrozo.Document.Model {
          // Stop ends the walk. Skip leaves out the list items and VisitListDataEnd.
          DocumentVisitorAction ulStartAction = VisitListDataStart(item);
          if (ulStartAction == DocumentVisitorAction.Stop) { return ulStartAction; }
-         if (ulStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (ulStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
          
          foreach (var listItem in item.Children) {
             if (listItem.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; } 
@@ -169,7 +169,7 @@ namespace Valrozo.Document.Model {
          // Stop ends the walk. Skip leaves out the item's blocks and VisitListItemDataEnd.
          DocumentVisitorAction liStartAction = VisitListItemDataStart(item);
          if (liStartAction == DocumentVisitorAction.Stop) { return liStartAction; }
-         if (liStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (liStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var block in item.Children) {
             if (block.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -203,7 +203,7 @@ namespace Valrozo.Document.Model {
          // VisitParaDataEnd.
          DocumentVisitorAction paragraphStartAction = VisitParaDataStart(item);
          if (paragraphStartAction == DocumentVisitorAction.Stop) { return paragraphStartAction; }
-         if (paragraphStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (paragraphStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var inline in item.Children) {
             if (inline.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -253,7 +253,7 @@ namespace Valrozo.Document.Model {
          // Stop ends the walk. Skip leaves out the section content and VisitSectionDataEnd.
          DocumentVisitorAction sectionStartAction = VisitSectionDataStart(item);
          if (sectionStartAction == DocumentVisitorAction.Stop) { return sectionStartAction; }
-         if (sectionStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (sectionStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var content in item.Children) {
             if (content.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -286,7 +286,7 @@ namespace Valrozo.Document.Model {
          // Stop ends the walk. Skip leaves out the quoted blocks and VisitCitateBlockDataEnd.
          DocumentVisitorAction citeStartAction = VisitCitateBlockDataStart(item);
          if (citeStartAction == DocumentVisitorAction.Stop) { return citeStartAction; }
-         if (citeStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (citeStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var block in item.Children) {
             if (block.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -320,7 +320,7 @@ namespace Valrozo.Document.Model {
          // VisitFootnoteContentDataEnd.
          DocumentVisitorAction footnoteStartAction = VisitFootnoteContentDataStart(item);
          if (footnoteStartAction == DocumentVisitorAction.Stop) { return footnoteStartAction; }
-         if (footnoteStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (footnoteStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var paragraph in item.Children) {
             if (paragraph.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -468,7 +468,7 @@ namespace Valrozo.Document.Model {
          // them are visited in child order.
          DocumentVisitorAction tableStartAction = VisitTableDataStart(item);
          if (tableStartAction == DocumentVisitorAction.Stop) { return tableStartAction; }
-         if (tableStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (tableStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var definitionItem in item.Children) {
             if (definitionItem.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -518,7 +518,7 @@ namespace Valrozo.Document.Model {
          // can treat them differently while they share one traversal pattern.
          DocumentVisitorAction tableRowGroupStartAction = VisitTableHeaderRowGroupDataStart(item);
          if (tableRowGroupStartAction == DocumentVisitorAction.Stop) { return tableRowGroupStartAction; }
-         if (tableRowGroupStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (tableRowGroupStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var rowItem in item.Children) {
             if (rowItem.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -550,7 +550,7 @@ namespace Valrozo.Document.Model {
       public DocumentVisitorAction Visit(TableBodyRowGroupData item) {
          DocumentVisitorAction tableRowGroupStartAction = VisitTableBodyRowGroupDataStart(item);
          if (tableRowGroupStartAction == DocumentVisitorAction.Stop) { return tableRowGroupStartAction; }
-         if (tableRowGroupStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (tableRowGroupStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var rowItem in item.Children) {
             if (rowItem.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -582,7 +582,7 @@ namespace Valrozo.Document.Model {
       public DocumentVisitorAction Visit(TableFooterRowGroupData item) {
          DocumentVisitorAction tableRowGroupStartAction = VisitTableFooterRowGroupDataStart(item);
          if (tableRowGroupStartAction == DocumentVisitorAction.Stop) { return tableRowGroupStartAction; }
-         if (tableRowGroupStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (tableRowGroupStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var rowItem in item.Children) {
             if (rowItem.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -615,7 +615,7 @@ namespace Valrozo.Document.Model {
          // Stop ends the walk. Skip leaves out the row's cells and VisitTableRowDataEnd.
          DocumentVisitorAction tableRowStartAction = VisitTableRowDataStart(item);
          if (tableRowStartAction == DocumentVisitorAction.Stop) { return tableRowStartAction; }
-         if (tableRowStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (tableRowStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var cellItem in item.Children) {
             if (cellItem.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }
@@ -648,7 +648,7 @@ namespace Valrozo.Document.Model {
          // Stop ends the walk. Skip leaves out the cell's blocks and VisitTableCellDataEnd.
          DocumentVisitorAction tableCellStartAction = VisitTableCellDataStart(item);
          if (tableCellStartAction == DocumentVisitorAction.Stop) { return tableCellStartAction; }
-         if (tableCellStartAction == DocumentVisitorAction.Skip) { return DocumentVisitorAction.Continue; }
+         if (tableCellStartAction == DocumentVisitorAction.SkipThisNode) { return DocumentVisitorAction.Continue; }
 
          foreach (var block in item.Children) {
             if (block.Accept(this) == DocumentVisitorAction.Stop) { return DocumentVisitorAction.Stop; }

@@ -69,7 +69,7 @@ namespace Valrozo.Document.Model {
       /// Получает или задает родительский узел
       /// </summary>
       public new TableRowGroupData Parent {
-         get { return (TableRowGroupData)base.Parent; }
+         get { return (TableRowGroupData)base.parent; }
          set {
             // Setting the same parent again returns early, so SetParent runs only when the parent
             // really changes.
