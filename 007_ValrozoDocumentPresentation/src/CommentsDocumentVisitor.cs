@@ -138,7 +138,7 @@ namespace Valrozo.Document.Presentation
 
             // Children are always skipped, so the footnote's paragraphs are never visited as
             // normal paragraphs.
-            return Valrozo.Document.Model.DocumentVisitorAction.SkipChildren;
+            return Valrozo.Document.Model.DocumentVisitorAction.SkipThisNode;
         }
 
         protected override Valrozo.Document.Model.DocumentVisitorAction VisitFootnoteReferenceData(Valrozo.Document.Model.FootnoteReferenceData footnoteReference)
@@ -222,7 +222,7 @@ namespace Valrozo.Document.Presentation
                 }
             }
             // Children are skipped because the targets have already been read above.
-            return Valrozo.Document.Model.DocumentVisitorAction.SkipChildren;
+            return Valrozo.Document.Model.DocumentVisitorAction.SkipThisNode;
         }
 
         protected override Valrozo.Document.Model.DocumentVisitorAction VisitImageData(Valrozo.Document.Model.ImageData item)
@@ -508,7 +508,7 @@ namespace Valrozo.Document.Presentation
                 case Valrozo.Document.Model.ListType.Bullet:
                     return TextMarkerStyle.Disc;
 
-                case Valrozo.Document.Model.ListType.Decimal:
+                case Valrozo.Document.Model.ListType.Numeral:
                     return TextMarkerStyle.Decimal;
 
                 case Valrozo.Document.Model.ListType.UpperAlpha:

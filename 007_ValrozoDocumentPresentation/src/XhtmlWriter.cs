@@ -103,15 +103,15 @@ namespace Valrozo.Document.Presentation
             // Only ordered list types can be mapped; passing Unordered throws.
             switch (listType)
             {
-                case ListType.OrderedNumeric:
+                case ListType.Numeral:
                     return HtmlOrderedListTypes.Decimal;
-                case ListType.OrderedUpperLatin:
+                case ListType.UpperAlpha:
                     return HtmlOrderedListTypes.UpperLatin;
-                case ListType.OrderedLowerLatin:
+                case ListType.LowerAlpha:
                     return HtmlOrderedListTypes.LowerLatin;
-                case ListType.OrderedUpperRoman:
+                case ListType.UpperRoman:
                     return HtmlOrderedListTypes.UpperRoman;
-                case ListType.OrderedLowerRoman:
+                case ListType.LowerRoman:
                     return HtmlOrderedListTypes.LowerRoman;
                 default:
                     throw new ArgumentException("Invalid value for listType");
@@ -515,7 +515,7 @@ namespace Valrozo.Document.Presentation
         protected static HtmlUnorderedListTypes GetHtmlUnorderedListType(ListType listType)
         {
             // Unordered lists always map to Disc; any other type throws.
-            if (listType == ListType.Unordered)
+            if (listType == ListType.Bullet)
             {
                 return HtmlUnorderedListTypes.Disc;
             }
@@ -551,11 +551,11 @@ namespace Valrozo.Document.Presentation
         {
             return
                 (
-                    type == ListType.OrderedNumeric ||
-                    type == ListType.OrderedUpperLatin ||
-                    type == ListType.OrderedLowerLatin ||
-                    type == ListType.OrderedUpperRoman ||
-                    type == ListType.OrderedLowerRoman
+                    type == ListType.Numeral ||
+                    type == ListType.UpperAlpha ||
+                    type == ListType.LowerAlpha ||
+                    type == ListType.UpperRoman ||
+                    type == ListType.LowerRoman
                 );
         }
 
@@ -568,7 +568,7 @@ namespace Valrozo.Document.Presentation
         /// </returns>
         protected static bool IsUnOrderedList(ListType type)
         {
-            return type == ListType.Unordered;
+            return type == ListType.Bullet;
         }
 
         /// <summary>
@@ -888,7 +888,7 @@ namespace Valrozo.Document.Presentation
             // as a definition list when the section ends.
             footnotesForCurrentSection.Add(item);
 
-            return DocumentVisitorAction.SkipChildren;
+            return DocumentVisitorAction.SkipThisNode;
         }
 
         /// <summary>
@@ -919,7 +919,7 @@ namespace Valrozo.Document.Presentation
             // The link text is used as the href, as the visible text and as the title.
             AddInlineToContainer(CreateHyperlink(item.Text, item.Text, item.Role, item.Text));
 
-            return DocumentVisitorAction.SkipChildren;
+            return DocumentVisitorAction.SkipThisNode;
         }
 
         /// <summary>
@@ -1027,7 +1027,7 @@ namespace Valrozo.Document.Presentation
                 para = CreateParagraph(item.Text, item.Role);
                 AddBlockToContainer(para);
                 currentParagraph = para;
-                return DocumentVisitorAction.SkipChildren;
+                return DocumentVisitorAction.SkipThisNode;
             }
 
             // Paragraphs with other children start empty; their runs, links and references are
