@@ -1,9 +1,7 @@
 #pragma warning disable CS1591
 
 using System;
-using Selleno.LordeRio.Database;
 using System.Windows.Forms;
-using License;
 
 namespace Selleno.LordeRio
 {

@@ -1,12 +1,10 @@
 using System;
-using Svc;
-using Selleno.LordeRio.Language;
 
 namespace Selleno.LordeRio
 {
     public partial class CoilNEW : Coil_Interface
     {
-        private void GetManifoldPropertiesEvaporator(RefrigerantCS.Refrigerant fluid, CoilProperties coil)
+        private void GetManifoldPropertiesEvaporator(Refrigerant fluid, CoilProperties coil)
         {
             // The manifold table is indexed by the integer value of the material enum. Only copper
             // and stainless 304 are handled below; any other material leaves the coil unchanged.
@@ -162,7 +160,7 @@ namespace Selleno.LordeRio
                     // Relies on manifoldOutletInnerDiameter being zero on entry. A nonzero value
                     // left from an earlier call skips the throw even when nothing matched.
                     if (coil.manifoldOutletInnerDiameter == 0)
-                        throw new CalterexException(Message.ManifoldOutDiameterNotSupported, 10);
+                        throw new CalterexException(Language.Message.ManifoldOutDiameterNotSupported, 10);
                 }
             }
             else if (coil.manifoldMaterial.Type == Database.MaterialType.Stainless_Steel_304)
@@ -281,7 +279,7 @@ namespace Selleno.LordeRio
                     }
                     // Same zero-on-entry precondition as in the copper branch.
                     if (coil.manifoldOutletInnerDiameter == 0)
-                        throw new CalterexException(Message.ManifoldOutDiameterNotSupported, 10);
+                        throw new CalterexException(Language.Message.ManifoldOutDiameterNotSupported, 10);
                 }
             }
         }
@@ -291,7 +289,7 @@ namespace Selleno.LordeRio
         /// results in a static cache, so repeated calls with the same conditions skip the property
         /// calls.
         /// </summary>
-        private static void EvaporatorRefprop(RefrigerantCS.Refrigerant refrigerant,int Coiltype)
+        private static void EvaporatorRefprop(Refrigerant refrigerant,int Coiltype)
         {
             // The key is the refrigerant ID and the four temperatures, compared exactly. Coiltype
             // is not part of it, so a result stored for one coil type is returned for another with
@@ -321,7 +319,7 @@ namespace Selleno.LordeRio
                     // The inlet is the subcooled liquid from the condenser, so Tcondensation 40
                     // and Tsubcooling 5 give 35. The value is passed in kelvin through T_K.
                     refrigerant.i.T = refrigerant.Tcondensation - refrigerant.Tsubcooling;
-                    refrigerant.i.H = refpropObject.TemperaturePhase(refrigerant.ID, refrigerant.i.T_K, 1, RefrigerantCS.RefpropInterpolation.Variable.H);
+                    refrigerant.i.H = refpropObject.TemperaturePhase(refrigerant.ID, refrigerant.i.T_K, 1, RefpropInterpolation.Variable.H);
                 }
 
                 if ( Coiltype != 6)
@@ -342,7 +340,7 @@ namespace Selleno.LordeRio
                         // This call returns the vapour saturation temperature at the liquid
                         // pressure b.P in kelvin. Adding superheat and subtracting 273.15 gives
                         // the outlet in Celsius, so 268.15 K with 5 K of superheat gives 0.
-                        refrigerant.o.T = refpropObject.PressurePhase(refrigerant.ID, refrigerant.b.P, 2, RefrigerantCS.RefpropInterpolation.Variable.T) + refrigerant.Tsuperheating - 273.15;
+                        refrigerant.o.T = refpropObject.PressurePhase(refrigerant.ID, refrigerant.b.P, 2, RefpropInterpolation.Variable.T) + refrigerant.Tsuperheating - 273.15;
                         refrigerant.o.P = refrigerant.b.P;
                         refpropObject.TemperaturePressure(refrigerant.ID, refrigerant.o);
                     }
@@ -351,18 +349,18 @@ namespace Selleno.LordeRio
                 //mean pressues for hp and lp side
 
                 refrigerant.Pevaporation     = ((refrigerant.d.P + refrigerant.b.P) / 2); 
-                double pressIn = refpropObject.TemperaturePhase(refrigerant.ID, refrigerant.i.T_K, 1, RefrigerantCS.RefpropInterpolation.Variable.P);
-                refrigerant.Pcondensation    = ((pressIn + refpropObject.TemperaturePhase(refrigerant.ID, refrigerant.i.T_K, 1, RefrigerantCS.RefpropInterpolation.Variable.P)) / 2);
+                double pressIn = refpropObject.TemperaturePhase(refrigerant.ID, refrigerant.i.T_K, 1, RefpropInterpolation.Variable.P);
+                refrigerant.Pcondensation    = ((pressIn + refpropObject.TemperaturePhase(refrigerant.ID, refrigerant.i.T_K, 1, RefpropInterpolation.Variable.P)) / 2);
 
                 //refrigerant quality
                 refrigerant.X = 0.65;
 
                 //Add to cache
-                if (RefPropCacheEvaporator.b == null) RefPropCacheEvaporator.b = new RefrigerantCS.RefpropInterpolation.RefrigerantData();
+                if (RefPropCacheEvaporator.b == null) RefPropCacheEvaporator.b = new RefpropInterpolation.RefrigerantData();
                 // Only b and d are created here, so the cache's i and o must already exist for the
                 // writes below. Of the inlet state only H is cached, and no temperatures or o.P
                 // are stored.
-                if (RefPropCacheEvaporator.d == null) RefPropCacheEvaporator.d = new RefrigerantCS.RefpropInterpolation.RefrigerantData();
+                if (RefPropCacheEvaporator.d == null) RefPropCacheEvaporator.d = new RefpropInterpolation.RefrigerantData();
 
                 RefPropCacheEvaporator.ID = refrigerant.ID;
                 RefPropCacheEvaporator.Tevaporation = refrigerant.Tevaporation;
@@ -435,13 +433,13 @@ namespace Selleno.LordeRio
         /// Follows the same pattern as EvaporatorRefprop, with its own single-entry cache keyed on
         /// the same five values.
         /// </summary>
-        private static void CondenserRefprop(RefrigerantCS.Refrigerant refrigerant)
+        private static void CondenserRefprop(Refrigerant refrigerant)
         {
             
             // b and d are created when null, but i and o must already exist because they are
             // written below.
-            if (refrigerant.b == null) refrigerant.b = new RefrigerantCS.RefpropInterpolation.RefrigerantData();
-            if (refrigerant.d == null) refrigerant.d = new RefrigerantCS.RefpropInterpolation.RefrigerantData();
+            if (refrigerant.b == null) refrigerant.b = new RefpropInterpolation.RefrigerantData();
+            if (refrigerant.d == null) refrigerant.d = new RefpropInterpolation.RefrigerantData();
 
             //Check Cache 
             bool Cached = (refrigerant.ID == RefPropCacheCondenser.ID
@@ -510,7 +508,7 @@ namespace Selleno.LordeRio
                     }
                     catch
                     {
-                        throw new CalterexException(Message.CondenserOutletInTwoPhase, 42);
+                        throw new CalterexException(Language.Message.CondenserOutletInTwoPhase, 42);
                     }
 
                 }
@@ -519,10 +517,10 @@ namespace Selleno.LordeRio
                 refrigerant.X = (refrigerant.i.H - refrigerant.b.H) / (refrigerant.d.H - refrigerant.b.H);
 
                 //Add to cache
-                if (RefPropCacheCondenser.b == null) RefPropCacheCondenser.b = new RefrigerantCS.RefpropInterpolation.RefrigerantData();
+                if (RefPropCacheCondenser.b == null) RefPropCacheCondenser.b = new RefpropInterpolation.RefrigerantData();
                 // This cache stores the whole inlet state, unlike the evaporator cache, but it
                 // stores no temperatures, no o.P and no o.ST.
-                if (RefPropCacheCondenser.d == null) RefPropCacheCondenser.d = new RefrigerantCS.RefpropInterpolation.RefrigerantData();
+                if (RefPropCacheCondenser.d == null) RefPropCacheCondenser.d = new RefpropInterpolation.RefrigerantData();
                 
                 RefPropCacheCondenser.ID = refrigerant.ID;
                 RefPropCacheCondenser.Tevaporation = refrigerant.Tevaporation;

@@ -3,9 +3,6 @@ using System.Runtime.InteropServices;
 
 namespace Selleno.LordeRio
 {
-    [ComVisible(true)]
-    [Guid("CF66CF7B-B72D-4A68-B07E-4409A9F69ED6")]
-    [ClassInterface(ClassInterfaceType.None)]
     public partial class CoilNEW : Coil_Interface
     {
         /// <summary>

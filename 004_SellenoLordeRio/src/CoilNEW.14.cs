@@ -1,12 +1,10 @@
 using System;
 using System.Runtime.InteropServices.ComTypes;
-using Selleno.Components;
 using System.Windows.Forms;
 
 using System.Data.OleDb;
 
 //** For WaterCooler  stuff
-using Selleno.Components.HeatConductionLibrary;
 
 namespace Selleno.LordeRio
 {

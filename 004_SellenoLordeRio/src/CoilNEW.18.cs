@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data.OleDb;
 using System.Security.AccessControl;
-using GalbedexTools;
 using Selleno.LordeRio;
-using Selleno.Language;
 
 namespace Selleno.LordeRio
 {

@@ -47,7 +47,7 @@ namespace Selleno.LordeRio
       // resistances referred to the air side.
       coil.tubeResistanceZeller = coil.areaRatio * (thicknessPlusCoatingThickness / kPerCoatingK);
 
-      bool fluidFlow = (fluid.CalculationMode == FluidCalculationMode.Flow || fluid.CalculationMode == FluidCalculationMode.VolumetricFlow);
+      bool fluidFlow = (fluid.CalculationMode == FluidCalculationMode.MassFlow || fluid.CalculationMode == FluidCalculationMode.VolumetricFlow);
 
       double Qtap1 = 0;
       double T2_Tap1 = 0.0;

@@ -419,7 +419,7 @@ namespace Selleno.LordeRio
 				output.DistributorNozzleNumber = coil.distributor.NozzleOrificeMumber;
 				output.DistributorTubeDiameter = (double)coil.distributor.TubeDiameter;
 
-				output.DxTr = (double)coil.DxTr;
+				output.DxTr = coil.DxTr;
 				output.DxTrOne = (double)coil.DxTrOne * 1000;
 				output.DxTrTwo = (double)coil.DxTrTwo * 1000;
 				output.DxTrThree = (double)coil.DxTrThree * 1000;
@@ -482,7 +482,7 @@ namespace Selleno.LordeRio
 			output.ManifoldDiameterInlet = (double)(coil.inletManifold == null ? -1 : coil.inletManifold.OuterDiameter);
 			output.ManifoldDiameterOutlet = (double)(coil.outletManifold == null ? -1 : coil.outletManifold.OuterDiameter);
 			output.ConnectionInletDiameter = (double)coil.connectionInletDiameter * 1000;
-			output.ManifoldMaterialID = (double)coil.manifoldMaterialID;
+			output.ManifoldMaterialID = coil.manifoldMaterialID;
 
 			if(coil.IsHide == 0)
 				output.PassCount = coil.passCount;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Reflection;
 using System.IO;
 using Selleno.LordeRio;
-using Svc; 
 
 namespace Selleno.LordeRio
 {

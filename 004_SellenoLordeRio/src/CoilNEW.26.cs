@@ -2,11 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Svc;
 using System.Security.Cryptography;
 using System.Text;
 using System.Data;
-using License;
 using System.Reflection;
 #endregion
 

@@ -1,7 +1,6 @@
 using System;
 using System.Security;
 using System.Diagnostics.CodeAnalysis;
-using Svc;
 
 #pragma warning disable 1591, 1587
 

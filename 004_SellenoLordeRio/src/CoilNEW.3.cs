@@ -1,8 +1,4 @@
 using System;
-using Selleno.LordeRio.Database;
-using Selleno.LordeRio.AirCalculations;
-using Selleno.LordeRio.Interpolation;
-using Selleno.LordeRio.Refprop;
 
 namespace Selleno.LordeRio
 {
@@ -346,7 +342,7 @@ namespace Selleno.LordeRio
                 // share. Example: XT 50, Do 25, pitch 10 and fin 0.5 give 0.5 * 0.95 = 0.475.
                 koefficent02 = velocityRow * rhooutlet * coil.tubeDiameter.OuterDiameter / (koefficent01 * muintervaloutlet);
 
-                if (coil.geometry.TubePattern == TubePatternType.Inline)
+                if (coil.geometry.TubePattern == Database.TubePatternType.Inline)
                 {
                     double coefficent1num = Power((1 - 0.94 / b), 0.6);
                     double coefficent2num = Power((a - 0.85), 1.3);
@@ -400,7 +396,7 @@ namespace Selleno.LordeRio
                 double nxf = Math.Max(ntf, relturbroughheat);
                 double af = 0;
 
-                if (coil.geometry.TubePattern == TubePatternType.Inline)
+                if (coil.geometry.TubePattern == Database.TubePatternType.Inline)
                 {
                     af = 0.25 + nxf * coil.geometryType.XL / nf;
                 }
@@ -419,9 +415,9 @@ namespace Selleno.LordeRio
                 // ratio of 2 gives a factor of 1.26.
                 if (interval[i - 1].condensation)
                 {
-                    double enthalpyStart = AirCalculations.AirCalculations.H(point[i - 1].air.T_K, point[i - 1].air.w);
-                    double enthalpyMiddle = AirCalculations.AirCalculations.H(point[i - 1].air.T_K, point[i].air.w);
-                    double enthalpyEnd = AirCalculations.AirCalculations.H(point[i].air.T_K, point[i].air.w);
+                    double enthalpyStart = AirCalculations.H(point[i - 1].air.T_K, point[i - 1].air.w);
+                    double enthalpyMiddle = AirCalculations.H(point[i - 1].air.T_K, point[i].air.w);
+                    double enthalpyEnd = AirCalculations.H(point[i].air.T_K, point[i].air.w);
                     double enthalpyDelta = enthalpyMiddle - enthalpyEnd;
                     double enthalpyWaterFraction = enthalpyStart - enthalpyEnd;
                     interval[i - 1].dPair = interval[i - 1].dPair * Power(enthalpyWaterFraction / enthalpyDelta, 0.33);

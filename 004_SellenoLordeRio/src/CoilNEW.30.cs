@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Resources;
 
 
-using SVC;
 
 
 namespace Selleno.LordeRio
@@ -232,6 +231,16 @@ namespace Selleno.LordeRio
                 CoolPadAirOutletHigherThanFluidOutlet,      // 194
                 ValidationCondenserSubCoolingCoolPadAirOutlet, // 195
                 ValidationOfFreezingTemp,                    // 196
+                ValidationNotDecimal,
+                ValidationMinimumParameter,
+                ValidationMaximumParameter,
+                ValidationParameterSet,
+                ER_FORCER_UNKNOWNMEDIUM,
+                DatabaseGeometryIDGeoTypeNotFound,
+                DatabaseGeometryIDTubeDiameterNotFound,
+                DatabaseGeometryIDTubeGeoFinMismatch,
+                DatabaseGeometryIDFinNotFound,
+                DatabaseGeometryIDTubeGroovedNotFound,
 			}
 			#endregion Language: Message
 

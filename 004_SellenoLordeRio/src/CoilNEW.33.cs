@@ -49,27 +49,27 @@ namespace Selleno.LordeRio
             #region Exposed Properties
 
             /// <summary>
-            /// Fan diameter [polynomial axis]
+            /// Fan curve coefficient (constant term)
             /// </summary>
-            public double DiameterA
+            public double a
             {
                 get { return _DiameterA; }
                 set { _DiameterA = value; }
             }
 
             /// <summary>
-            /// Fan diameter [polynomial axis]
+            /// Fan curve coefficient (linear term)
             /// </summary>
-            public double DiameterB
+            public double b
             {
                 get { return _DiameterB; }
                 set { _DiameterB = value; }
             }
 
             /// <summary>
-            /// Fan diameter [polynomial axis]
+            /// Fan curve coefficient (quadratic term)
             /// </summary>
-            public double DiameterC
+            public double c
             {
                 get { return _DiameterC; }
                 set { _DiameterC = value; }
@@ -85,7 +85,7 @@ namespace Selleno.LordeRio
             }
 
             /// <summary>
-            /// Fan diameter
+            /// Fan curve coefficient (cubic term)
             /// </summary>
             public double d
             {
@@ -521,6 +521,7 @@ namespace Selleno.LordeRio
             /// Oil cooler.
             /// </summary>
             OilCooler = 7,
+            Absorber = 8,
         }
 
         /// <summary>
@@ -938,6 +939,20 @@ namespace Selleno.LordeRio
             /// This does no setup, so SporlanObject stays null until something else assigns it.
             /// </summary>
             public Sporlan() { }
+
+            /// <summary>
+            /// Asks the Sporlan component for the distributor of an evaporator with the given
+            /// evaporating and liquid temperatures (K), circuit count, capacity (W) and line size,
+            /// and parses its answer into a Result.
+            /// </summary>
+            public Result GetDistributorProperties(RefpropInterpolation.Fluid fluid, CoilProperties coil, double evaporationTemperature_K, double liquidTemperature_K, double circuitCount, double capacity, double height, string lineSize)
+            {
+                if (SporlanObject == null) SporlanObject = new Svc.SporlanObject();
+                Result result = new Result();
+                result.SporlanMessage = SporlanObject.Select(ConvertRefpropFluid(fluid), evaporationTemperature_K - 273.15, liquidTemperature_K - 273.15, (int)Math.Floor(circuitCount), capacity, lineSize, _ModeHotgasBypass);
+                GetProductNameNozzleNumberAndTubeDiameter(result);
+                return result;
+            }
             #endregion
         }
 

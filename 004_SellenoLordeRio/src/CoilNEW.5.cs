@@ -69,11 +69,11 @@ namespace Selleno.LordeRio
 
                 // Only one of mixture and refrigerant is created, chosen by coil group; the other
                 // stays null and later steps pick the branch that fits the coil type.
-                if (coilInput.CoilType == (int)CoilGroup.HotWaterAndWater || coilInput.CoilType == (int)CoilGroup.GlycolWaterMixtureAndGlycol || coilInput.CoilType == (int)CoilGroup.Steam)
+                if (coilInput.CoilType == (int)CoilGroup.HotWaterAndWater || coilInput.CoilType == (int)CoilGroup.GlycolWaterMixtureAndGlycol || coilInput.CoilType == (int)CoilGroup.OilInWater)
                 {
                     mixture = new Mixture();
                 }
-                else if (coilInput.CoilType == (int)CoilGroup.Cooling || coilInput.CoilType == (int)CoilGroup.Condenser || coilInput.CoilType == (int)CoilGroup.OilInWater)
+                else if (coilInput.CoilType == (int)CoilGroup.Cooling || coilInput.CoilType == (int)CoilGroup.Condenser || coilInput.CoilType == (int)CoilGroup.Steam || coilInput.CoilType == (int)CoilGroup.PumpedEvaporator)
                 {
                     refrigerant = new Refrigerant();
                 }
@@ -264,7 +264,7 @@ namespace Selleno.LordeRio
                 if (coilInput.ErrorShowDialog == (int)ErrorShowDialog.Yes)
                     System.Windows.Forms.MessageBox.Show(coilOutput.ErrorDescription, "Calterex.LordeRio.dll " + GetVersion().ToString());
 
-                if (coilInput.ErrorThrowException == (int)ErrorThrowException.No)
+                if (coilInput.ErrorThrowException == (int)ErrorThrowException.Yes)
                     throw new Exception(coilOutput.ErrorDescription);
             }
         }

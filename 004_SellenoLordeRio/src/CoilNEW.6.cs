@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Resources;
-using Message = Selleno.LordeRio.CoilNEW.Language.Message;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.IO.Compression;
@@ -521,9 +520,9 @@ namespace Selleno.LordeRio
                 coilOutput.manifoldInletInnerDiameter = 0d;
 
             if (coilOutput.manifoldInletInnerDiameter == 0)
-                throw new CalterexException(Message.ManiFoldInDiameterNotSupported, 9);
+                throw new CalterexException(Language.Message.ManiFoldInDiameterNotSupported, 9);
             if (coilOutput.manifoldOutletInnerDiameter == 0)
-                throw new CalterexException(Message.ManifoldOutDiameterNotSupported, 10);
+                throw new CalterexException(Language.Message.ManifoldOutDiameterNotSupported, 10);
 
             //Velocity check
             if (ManifoldCache.manifoldMaterialID != coil.manifoldMaterialID || ManifoldCache.manifoldInletDiameter != coil.manifoldInletDiameter || ManifoldCache.geometryDiameter != coil.geometryDiameter)

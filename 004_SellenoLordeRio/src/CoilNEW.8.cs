@@ -500,7 +500,7 @@ namespace Selleno.LordeRio
                 coil.DxTr = input.DxTr;
 
             // Constants
-            coil.manifoldPosition = (Math.Floor(coil.passCount) % 2 == 0) ? ManifoldPosition.Down : ManifoldPosition.Up;
+            coil.manifoldPosition = (Math.Floor(coil.passCount) % 2 == 0) ? ManifoldPosition.LL_RR : ManifoldPosition.LR_RL;
             coil.circuitLength = coil.passCount * coil.length;
             coil.depth = coil.TH;
             coil.height = coil.LH;

@@ -292,7 +292,7 @@ namespace Selleno.LordeRio
         {
             int LastPoint = NrOfIntervals;
 			double epsilon = 1;
-			bool leavingConditionSimulation = fluid.CalculationMode == FluidCalculationMode.CapacityAndEnteringConditions || fluid.CalculationMode == FluidCalculationMode.VolumetricFlow;
+			bool leavingConditionSimulation = fluid.CalculationMode == FluidCalculationMode.MassFlow || fluid.CalculationMode == FluidCalculationMode.VolumetricFlow;
 
 			// The 0.05 dead band keeps near-converged results from shrinking the bracket.
 			if (surfaceReserve > 0.05 && point[LastPoint].air.T < previous.Tmax && point[LastPoint].air.T > previous.Tmin)

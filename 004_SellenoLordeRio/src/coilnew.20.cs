@@ -465,7 +465,7 @@ fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating ==
                 {
                     // In pressed or volumetric-flow mode the fluid mass flow is not recalculated
                     // here.
-                    bool IsmfRecalculation = (fluid.CalculationMode == FluidCalculationMode.Pressed || fluid.CalculationMode == FluidCalculationMode.VolumetricFlow);
+                    bool IsmfRecalculation = (fluid.CalculationMode == FluidCalculationMode.MassFlow || fluid.CalculationMode == FluidCalculationMode.VolumetricFlow);
                     double q = 0;
                     double fluidMassFlowRate = 0;
                     double load = 0;
@@ -594,7 +594,7 @@ fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating ==
 
                 // An even number of passes puts both manifolds on the same side (RL_RL). An odd
                 // number puts them on opposite sides (LR_RL).
-                coil.manifoldPosition = Math.Floor((double)coil.passCount) % 2 == 0 ? ManifoldPosition.RL_RL : ManifoldPosition.LR_RL;
+                coil.manifoldPosition = Math.Floor((double)coil.passCount) % 2 == 0 ? ManifoldPosition.LL_RR : ManifoldPosition.LR_RL;
 
                 if (input.ModeLength != 0)
                 {
