@@ -210,7 +210,8 @@ namespace Valrozo.Serialization.Xml
             var partUri = PackUriHelper.CreatePartUri(new Uri(documentPath, UriKind.Relative));
 
             // CreatePart cannot replace an existing part, so an existing part is deleted first.
-            // Its relationship still points at the same URI and is kept.
+            // Its relationship still points at the same URI and is kept. The new part's stream is
+            // opened with FileMode.Create, so no bytes of the deleted part remain behind its data.
             bool existing = package.PartExists(partUri);
             if (existing)
             {
@@ -218,7 +219,7 @@ namespace Valrozo.Serialization.Xml
             }
 
             PackagePart part = package.CreatePart(partUri, "application/octet-stream");
-            using (Stream partStream = part.GetStream())
+            using (Stream partStream = part.GetStream(FileMode.Create, FileAccess.Write))
             {
                 if (CryptoService == null)
                 {
@@ -257,7 +258,7 @@ namespace Valrozo.Serialization.Xml
             }
 
             PackagePart part = package.CreatePart(partUri, "text/xml");
-            using (Stream partStream = part.GetStream())
+            using (Stream partStream = part.GetStream(FileMode.Create, FileAccess.Write))
             {
                 if (CryptoService == null)
                 {
