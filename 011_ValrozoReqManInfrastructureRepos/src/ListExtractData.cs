@@ -57,7 +57,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
 
         RequirementType IAssessmentTreeItem.RequirementType
         {
-            get { return RequirementType.List; }
+            get { return RequirementType.Extract; }
         }
 
         bool IAssessmentTreeItem.SkipItem

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Valrozo.ReqMan.Model
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Linq;
 using System.ComponentModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
+using Valrozo.Document.Model;
 
 namespace Valrozo.ReqMan.Model
 {

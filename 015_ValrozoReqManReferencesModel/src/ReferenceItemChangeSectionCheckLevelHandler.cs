@@ -38,7 +38,7 @@ namespace Valrozo.ReqMan.References.Model
 			{
 				
 			}
-			else if (currentLevel == SectionCheckLevel.Section && (newLevel == SectionCheckLevel.Extract))
+			else if (currentLevel == SectionCheckLevel.Level1 && (newLevel == SectionCheckLevel.Level2))
 			{
 				var sectionRequirements = new[] { requirement };
 				ConvertDown(
@@ -46,7 +46,7 @@ namespace Valrozo.ReqMan.References.Model
 					sectionRequirement => sectionRequirement.ExtractChildItems
 				);
 			}
-			else if (currentLevel == SectionCheckLevel.Section && (newLevel == SectionCheckLevel.Question))
+			else if (currentLevel == SectionCheckLevel.Level1 && (newLevel == SectionCheckLevel.Level3))
 			{
 				var sectionRequirements = new[] { requirement };
 				ConvertDown(
@@ -54,7 +54,7 @@ namespace Valrozo.ReqMan.References.Model
 					sectionRequirement => sectionRequirement.QuestionDescendantItems
 				);
 			}
-			else if (currentLevel == SectionCheckLevel.Extract && newLevel == SectionCheckLevel.Question)
+			else if (currentLevel == SectionCheckLevel.Level2 && newLevel == SectionCheckLevel.Level3)
 			{
 				// Citations sit on each extract, so each extract's own question descendants
 				// receive them, not the whole section's.
@@ -64,7 +64,7 @@ namespace Valrozo.ReqMan.References.Model
 					extract => extract.QuestionDescendantItems
 				);
 			}
-			else if (currentLevel == SectionCheckLevel.Extract && newLevel == SectionCheckLevel.Section)
+			else if (currentLevel == SectionCheckLevel.Level2 && newLevel == SectionCheckLevel.Level1)
 			{
 				var extractRequirements = requirement.ExtractChildItems;
 				ConvertUp(
@@ -72,7 +72,7 @@ namespace Valrozo.ReqMan.References.Model
 					extractRequirementToReferenceRequirement
 				);
 			}
-			else if (currentLevel == SectionCheckLevel.Question && newLevel == SectionCheckLevel.Section)
+			else if (currentLevel == SectionCheckLevel.Level3 && newLevel == SectionCheckLevel.Level1)
 			{
 				var questionRequirements = requirement.QuestionDescendantItems;
 				ConvertUp(
@@ -80,7 +80,7 @@ namespace Valrozo.ReqMan.References.Model
 					questionRequirementToReferenceRequirement
 				);
 			}
-			else if (currentLevel == SectionCheckLevel.Question && newLevel == SectionCheckLevel.Extract)
+			else if (currentLevel == SectionCheckLevel.Level3 && newLevel == SectionCheckLevel.Level2)
 			{
 				var questionRequirements = requirement.QuestionDescendantItems;
 				// Each question goes to its own parent, which is taken as the extract it sits
@@ -106,11 +106,11 @@ namespace Valrozo.ReqMan.References.Model
 
 			switch (currentLevel)
 			{
-				case SectionCheckLevel.Section:
+				case SectionCheckLevel.Level1:
 					return referenceItemRepository.HasReferenceItemForRequirement(requirement.Id);
-				case SectionCheckLevel.Extract:
+				case SectionCheckLevel.Level2:
 					return requirement.ExtractChildItems.Any(x => referenceItemRepository.HasReferenceItemForRequirement(x.Id));
-				case SectionCheckLevel.Question:
+				case SectionCheckLevel.Level3:
 					return requirement.QuestionDescendantItems.Any(x => referenceItemRepository.HasReferenceItemForRequirement(x.Id));
 				default:
 					return false;

@@ -57,9 +57,9 @@ namespace Valrozo.ReqMan.Reporting
             // same setting.
             var filter = reportOptionsRepository.GetReportOptions().AssessmentItemFilter;
             var result = new List<AssessmentItem>();
-            // Process a requirements with the RequirementType = Requirement.
+            // Process a requirements with the RequirementType = Section.
             var requirements = requirementRepository.GetRequirements().DescendantsByType<Requirement>().Where(x =>
-            x.RequirementType == RequirementType.Requirement).ToArray();
+            x.RequirementType == RequirementType.Section).ToArray();
 
             /// Check list containing the sections depending on the referred requirement node.
             var sections = documentrepository.GetSections();
@@ -81,10 +81,10 @@ namespace Valrozo.ReqMan.Reporting
                 // fails.
                 var rootSection = sections[requirement.Id];
 
-                // Only requirements of type Requirement count as children, matching the filter
+                // Only requirements of type Section count as children, matching the filter
                 // used for the outer list.
                 var hasRequirementDescendants = requirement.DescendantsByType<Requirement>().Any(x =>
-                    x.RequirementType == RequirementType.Requirement);
+                    x.RequirementType == RequirementType.Section);
 
                 var containsSectionContent = rootSection.Descendants.Any(x => x is SectionContent);
 

@@ -31,18 +31,18 @@ namespace Valrozo.ReqMan.Infrastructure {
             Requirement applicableRequirement = this.SearchSelfAndAnchestorsForSectionRequirement(requirement);
             // First level lets only a section that has extracted child items take a verdict of its
             // own.
-            if (applicableRequirement.SectionCheckLevel == SectionCheckLevel.First &&
+            if (applicableRequirement.SectionCheckLevel == SectionCheckLevel.Level1 &&
                 requirement.RequirementType == RequirementType.Section && requirement.HasExtractChildItems) {
                 return true;
             }
-            if (applicableRequirement.SectionCheckLevel == SectionCheckLevel.Second &&
-                 requirement.RequirementType == RequirementType.Requirement) {
+            if (applicableRequirement.SectionCheckLevel == SectionCheckLevel.Level2 &&
+                 requirement.RequirementType == RequirementType.Extract) {
                 // if section check level is equal to 2, verdicts are allowed only
                 // for requirements, not for sections
                 return true;
             }
             // Notes reach this point at any check level and always take a verdict.
-            if (requirement.RequirementType == RequirementType.Note) {
+            if (requirement.RequirementType == RequirementType.Question) {
                 // notes can be assessed normally in any case
                 return true;
             }
@@ -189,7 +189,7 @@ namespace Valrozo.ReqMan.Infrastructure {
                 if (requirement.HasExtractChildItems) {
                     // if section has explicitly specified child goals - base verdict on
                     // verdicts of these child goals only!
-                    if (requirement.SectionCheckLevel == SectionCheckLevel.First) {
+                    if (requirement.SectionCheckLevel == SectionCheckLevel.Level1) {
                         if (requirement.HasChildSections) {
                             // first level section check - mixed verdict
                             return this.GetMixedVerdict(requirement);
@@ -208,11 +208,11 @@ namespace Valrozo.ReqMan.Infrastructure {
                     }
                 }
             }
-            else if (requirement.RequirementType == RequirementType.Requirement) {
+            else if (requirement.RequirementType == RequirementType.Extract) {
                 // At third level a requirement ignores its own verdicts and takes only its
                 // children's combined verdict.
                 if (this.SearchSelfAndAnchestorsForSectionRequirement(requirement).SectionCheckLevel ==
-                    SectionCheckLevel.Third) {
+                    SectionCheckLevel.Level3) {
                     // if section check is set to 3rd level - then requirement's verdict is
                     // limited to indirect verdict.
                     return this.GetIndirectVerdict(requirement);
