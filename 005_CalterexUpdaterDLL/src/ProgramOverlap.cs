@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Globalization;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
 
 namespace Calterex.UpdaterDLL
 {
@@ -42,7 +45,7 @@ namespace Calterex.UpdaterDLL
 					if ((currentProcess.Id != frmmProcesses[i].Id) &&
 						(frmmProcesses[i].MainModule != null) &&
 						(frmmProcesses[i].MainModule.FileName != null) &&
-						(currentProcess.MainModule.FileName == frmmProcesses[i].MainModule.FileName))
+						(ProgramFile(currentProcess) == ProgramFile(frmmProcesses[i])))
 					{
 						// Entries show the window title, or the process name if there is no title.
 						// A copy that has neither still counts as a conflict but is not listed.
@@ -60,6 +63,31 @@ namespace Calterex.UpdaterDLL
 				catch { }
 			}
 		}
+		[DllImport("libc")]
+		static extern int readlink(string path, byte[] buffer, int size);
+
+		/// <summary>
+		/// The program file a process runs. Under Mono the main module of every managed program is
+		/// the runtime itself, so there the program is the first argument of the process's command
+		/// line that is not a runtime option, taken from the process's own working directory.
+		/// </summary>
+		static string ProgramFile(Process process)
+		{
+			string fileName = process.MainModule.FileName;
+			string processFolder = "/proc/" + process.Id + "/";
+			if (!Path.GetFileName(fileName).StartsWith("mono") || !File.Exists(processFolder + "cmdline"))
+				return fileName;
+			byte[] buffer = new byte[4096];
+			int length = readlink(processFolder + "cwd", buffer, buffer.Length);
+			string workingDirectory = Encoding.UTF8.GetString(buffer, 0, Math.Max(length, 0));
+			string[] arguments = File.ReadAllText(processFolder + "cmdline").Split('\0');
+			for (int i = 1; i < arguments.Length; ++i)
+			{
+				if (arguments[i] != "" && !arguments[i].StartsWith("-"))
+					return Path.GetFullPath(Path.Combine(workingDirectory, arguments[i]));
+			}
+			return fileName;
+		}
 		/// <summary>
 		/// Controls for over lapping program and give the cancelation signal to the method launcher
 		/// </summary>
@@ -75,7 +103,7 @@ namespace Calterex.UpdaterDLL
 					if (frmmProcesses[i].MainModule != null &&
 						frmmProcesses[i].MainModule.FileName != null &&
 						frmmProcesses[i].MainModule.FileName != "" &&
-						currentProcess.MainModule.FileName.ToString() == frmmProcesses[i].MainModule.FileName.ToString() &&
+						ProgramFile(currentProcess) == ProgramFile(frmmProcesses[i]) &&
 						currentProcess.Id != frmmProcesses[i].Id)
 					{
 						// Stops at the first match. The test is the same as in Load and in the
@@ -123,7 +151,7 @@ namespace Calterex.UpdaterDLL
 						if (frmmProcesses[i].MainModule != null &&
 							frmmProcesses[i].MainModule.FileName != null &&
 							frmmProcesses[i].MainModule.FileName != "" &&
-							currentProcess.MainModule.FileName.ToString() == frmmProcesses[i].MainModule.FileName.ToString() &&
+							ProgramFile(currentProcess) == ProgramFile(frmmProcesses[i]) &&
 							currentProcess.Id != frmmProcesses[i].Id)
 						{
 							frmmProcesses[i].Kill();

@@ -39,7 +39,7 @@ namespace Calterex.UpdaterDLL
             {
                 using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(registrylocation))
                 {
-                    rk.SetValue(KeyName, Value, RegistryValueKind.ExpandString);
+                    rk.SetValue(KeyName, Value.ToString(), RegistryValueKind.ExpandString);
                 }
             }
             catch { }
