@@ -137,6 +137,9 @@ namespace Selleno.LordeRio
         }
       }
 
+      // The air enters at the last point, as the fluid leaves there.
+      point[INT].air.T = air.i.T;
+      point[INT].air.w = air.i.w;
       point[INT].fluid.T = fluid.o.T;
       FluidMixtures.GetMixtureDataAllVariables(fluid.ID, fluid.mixtureRatio, point[INT].fluid);
 
