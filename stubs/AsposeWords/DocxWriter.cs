@@ -438,9 +438,22 @@ namespace Aspose.Words
                 element.Append(properties);
             }
 
+            // A cell merged with the previous one widens that cell by a grid column.
+            W.TableCell previous = null;
+            double previousWidth = 0;
             foreach (Cell cell in row.ChildNodes)
             {
-                element.Append(WriteCell(cell));
+                if (previous != null && cell.CellFormat.HorizontalMerge == CellMerge.Previous)
+                {
+                    previousWidth += cell.CellFormat.Width;
+                    W.TableCellProperties merged = previous.TableCellProperties;
+                    merged.GridSpan = new W.GridSpan { Val = (merged.GridSpan == null ? 1 : merged.GridSpan.Val.Value) + 1 };
+                    merged.TableCellWidth.Width = Twips(previousWidth);
+                    continue;
+                }
+
+                previous = (W.TableCell)element.AppendChild(WriteCell(cell));
+                previousWidth = cell.CellFormat.Width;
             }
 
             return element;
@@ -450,16 +463,13 @@ namespace Aspose.Words
         {
             var properties = cell.Properties == null ? new W.TableCellProperties() : (W.TableCellProperties)cell.Properties.CloneNode(true);
             CellFormat format = cell.CellFormat;
-            var mergeValues = new Dictionary<CellMerge, W.MergedCellValues>
-                                  {
-                                      { CellMerge.First, W.MergedCellValues.Restart },
-                                      { CellMerge.Previous, W.MergedCellValues.Continue }
-                                  };
             properties.TableCellWidth = format.Width > 0
                                             ? new W.TableCellWidth { Width = Twips(format.Width), Type = W.TableWidthUnitValues.Dxa }
                                             : new W.TableCellWidth { Width = "0", Type = W.TableWidthUnitValues.Auto };
-            properties.HorizontalMerge = format.HorizontalMerge == CellMerge.None ? null : new W.HorizontalMerge { Val = mergeValues[format.HorizontalMerge] };
-            properties.VerticalMerge = format.VerticalMerge == CellMerge.None ? null : new W.VerticalMerge { Val = mergeValues[format.VerticalMerge] };
+            properties.HorizontalMerge = null;
+            properties.VerticalMerge = format.VerticalMerge == CellMerge.None
+                                           ? null
+                                           : new W.VerticalMerge { Val = format.VerticalMerge == CellMerge.First ? W.MergedCellValues.Restart : W.MergedCellValues.Continue };
             properties.TableCellBorders = WriteCellBorders(format.Borders);
             properties.Shading = format.Shading.BackgroundPatternColor.IsEmpty
                                      ? null
