@@ -3,7 +3,7 @@ using System.Diagnostics.Contracts;
 using System.Xml.Linq;
 using Valrozo.ReqMan.Model;
 using Valrozo.Serialization.Xml;
-using Microsoft.Practices.Unity;
+using Unity;
 using XmlConvert = System.Xml.XmlConvert;
 
 namespace Valrozo.ReqMan.Infrastructure.Repositories

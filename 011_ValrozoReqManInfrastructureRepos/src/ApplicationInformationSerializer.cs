@@ -45,10 +45,10 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
 		/// </summary>
 		protected override void RegisterProperties()
 		{
-			// The order values place ApplicationId first and ProjectFileVersionNumber second among
-			// the attributes.
-			Properties.AddAttribute(x => x.ApplicationId, order: 0);
-			Properties.AddAttribute(x => x.ProjectFileVersionNumber, order: 1);
+			// ApplicationId and ProjectFileVersionNumber are the first and second constructor
+			// arguments.
+			Properties.AddAttribute(x => x.ApplicationId, constructorParameterIndex: 0);
+			Properties.AddAttribute(x => x.ProjectFileVersionNumber, constructorParameterIndex: 1);
 			Properties.AddElement(x => x.ApplicationName);
 			Properties.AddElement(x => x.ApplicationBuild);
 		}

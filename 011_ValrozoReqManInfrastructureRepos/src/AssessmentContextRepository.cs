@@ -4,7 +4,7 @@ using System.Diagnostics.Contracts;
 using System.IO;
 using Valrozo.ReqMan.Model;
 using Valrozo.Serialization.Xml;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Valrozo.ReqMan.Infrastructure.Repositories
 {

@@ -6,7 +6,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
     using System.Linq;
     using Valrozo.Serialization.Xml;
     using Valrozo.ReqMan.Model;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// Builds the requirement tree from library sections and overlays the check levels and verdicts
@@ -158,19 +158,19 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
         }
 
         /// <summary>
-        /// The manifest values 2 and 3 map to EasyCheck and Deep. Any other value, including 0 or
-        /// 1, gives Normal.
+        /// The manifest values 2 and 3 map to Level2 and Level3. Any other value, including 0 or
+        /// 1, gives Level1.
         /// </summary>
         private static SectionCheckLevel GetDefaultCheckLevelFromManifest(int value)
         {
             switch (value)
             {
                 case 2:
-                    return SectionCheckLevel.EasyCheck;
+                    return SectionCheckLevel.Level2;
                 case 3:
-                    return SectionCheckLevel.Deep;
+                    return SectionCheckLevel.Level3;
                 default:
-                    return SectionCheckLevel.Normal;
+                    return SectionCheckLevel.Level1;
             }
         }
 
@@ -184,7 +184,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
                 return requirementData == null ? defaulCheckLevel : requirementData.Level;
             }
 
-            return SectionCheckLevel.Unspecified;
+            return SectionCheckLevel.None;
         }
 
         private static SectionCheckLevel GetSupportedCheckLevelsFromManifest(int value)
@@ -192,11 +192,11 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
             switch (value)
             {
                 case 2:
-                    return SectionCheckLevel.EasyCheck;
+                    return SectionCheckLevel.Level2;
                 case 3:
-                    return SectionCheckLevel.Deep;
+                    return SectionCheckLevel.Level3;
                 default:
-                    return SectionCheckLevel.Normal;
+                    return SectionCheckLevel.Level1;
             }
         }
 

@@ -42,11 +42,10 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
 			// Id and MimeType become attributes, with MimeType stored under the name "Type";
 			// renaming either attribute leaves files already written unreadable by this
 			// serializer.
-			Properties.AddAttribute(x => x.Id,
-				attributeName: SystemConstants.Id);
+			Properties.AddAttribute(x => x.Id);
 
 			Properties.AddAttribute(x => x.MimeType,
-				attributeName: "Type");
+				name: "Type");
 
 			// FileName and Data become child elements, so the file content travels inside the same
 			// XML resource as its metadata.

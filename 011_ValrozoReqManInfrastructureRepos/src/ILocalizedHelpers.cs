@@ -19,7 +19,8 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
 		/// <param name="language">Language in which a matching item shall be returned.</param>
 		/// <returns>First item in the specified language.</returns>
 		/// <exception cref="System.InvalidOperationException">Sequence does not contain a localized item in a suitable language.</exception>
-		public static T FirstInLanguageOrFallbackLanguage<T>(this IEnumerable<ILocalized> items, string language)
+		public static T FirstInLanguageOrFallbackLanguage<T>(this IEnumerable<T> items, string language)
+			where T : ILocalized
 		{
 			Contract.Requires(items != null, "items is null.");
 			Contract.Requires(!String.IsNullOrEmpty(language), "language is null or empty.");
@@ -29,7 +30,6 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
 
 			if (item != null)
 			{
-				// The cast throws InvalidCastException when the found item is not a T.
 				return (T)item;
 			}
 

@@ -53,10 +53,10 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
 		/// </summary>
 		protected override void RegisterProperties()
 		{
-			// The explicit order values keep Id ahead of Version among the attributes, while
-			// Description is written as a child element.
-			Properties.AddAttribute(x => x.Id, order: 0);
-			Properties.AddAttribute(x => x.Version, order: 1);
+			// Id and Version are the first and second constructor arguments, while Description is
+			// written as a child element.
+			Properties.AddAttribute(x => x.Id, constructorParameterIndex: 0);
+			Properties.AddAttribute(x => x.Version, constructorParameterIndex: 1);
 			Properties.AddElement(x => x.Description);
 		}
 	}

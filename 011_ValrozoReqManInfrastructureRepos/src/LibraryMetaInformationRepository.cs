@@ -1,6 +1,6 @@
 using Valrozo.ReqMan.Model;
 using Valrozo.Serialization.Xml;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Diagnostics.Contracts;
 

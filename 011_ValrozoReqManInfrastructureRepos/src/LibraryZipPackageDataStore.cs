@@ -14,13 +14,13 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
         {
             if (e.ResourceName == "Manifest")
             {
-                // For example, "Manifest" maps to properties\Manifest.xml.
-                e.Value = string.Format("properties\\{0}.xml", e.ResourceName);
+                // For example, "Manifest" maps to properties/Manifest.xml.
+                e.Value = string.Format("properties/{0}.xml", e.ResourceName);
                 e.Handled = true;
             }
             else if (e.ResourceName == "ChecklistIcon")
             {
-                e.Value = string.Format("properties\\ChecklistIcon.png", e.ResourceName);
+                e.Value = string.Format("properties/ChecklistIcon.png", e.ResourceName);
                 e.Handled = true;
             }
             // Base runs on every path, with Handled already set when a name matched.

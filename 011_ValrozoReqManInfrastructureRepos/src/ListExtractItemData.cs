@@ -17,7 +17,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
         private string id;
 
         public ListExtractItemData()
-            : this(null)
+            : this(null, (ExtractContentData[])null)
         {
         }
 
@@ -72,7 +72,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
 
         RequirementType IAssessmentTreeItem.RequirementType
         {
-            get { return RequirementType.ListItem; }
+            get { return RequirementType.Extract; }
         }
 
         /// <summary>

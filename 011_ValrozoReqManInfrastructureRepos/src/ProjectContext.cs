@@ -1,5 +1,5 @@
 using Valrozo.Serialization.Xml;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Valrozo.ReqMan.Infrastructure.Repositories
 {

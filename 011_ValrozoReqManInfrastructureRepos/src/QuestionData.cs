@@ -10,7 +10,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
         private string id;
 
         public QuestionData()
-            : this(null)
+            : this(null, (QuestionTranslationData[])null)
         {
         }
 

@@ -1,7 +1,9 @@
 namespace Valrozo.ReqMan.Infrastructure.Repositories
 {
     using Microsoft.Practices.Prism.Modularity;
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Injection;
+    using Unity.Lifetime;
     using Valrozo.ReqMan.Model;
     using Valrozo.Serialization.Xml;
 

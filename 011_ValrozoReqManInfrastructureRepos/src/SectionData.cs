@@ -13,7 +13,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
         private string id;
 
         public SectionData()
-            : this(null)
+            : this(null, (SectionContentData[])null)
         {
         }
 

@@ -12,7 +12,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
     public class TextExtractData : ExtractData, IAssessmentTreeItem
     {
         public TextExtractData()
-            : this(null)
+            : this(null, (ExtractContentData[])null)
         {
         }
 
@@ -64,7 +64,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
         {
             get
             {
-                return Model.RequirementType.Text;
+                return Model.RequirementType.Extract;
             }
         }
 

@@ -9,7 +9,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
     using System.Xml.Linq;
     using Valrozo.Serialization.Xml;
     using Valrozo.ReqMan.Model;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Requirement = Valrozo.ReqMan.Model.Requirement;
 
@@ -74,7 +74,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
         /// A null or empty id selects the root section; unknown ids throw rather than returning an
         /// empty document.
         /// </summary>
-        public Document GetSection(string sectionId = null, SectionCheckLevel level = SectionCheckLevel.Summary)
+        public Document GetSection(string sectionId = null, SectionCheckLevel level = SectionCheckLevel.Level1)
         {
             var sectionData = this.GetSectionDataById(sectionId);
 
@@ -112,16 +112,16 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
         #region Methods
 
         /// <summary>
-        /// Summary level puts all extracts into one untitled content block; Extract and Question
-        /// levels give one lettered extract each, and only Question level adds the numbered
+        /// Level1 puts all extracts into one untitled content block; Level2 and Level3 give
+        /// one lettered extract each, and only Level3 adds the numbered
         /// questions.
         /// </summary>
         private static Valrozo.ReqMan.Model.Section CreateDocumentContent(SectionData sectionData, SectionCheckLevel level, string language, Func<string, VerdictViewPort> createViewPort)
         {
             var result = CreateSection(sectionData, language, createViewPort);
 
-            var extractsLevel = level == SectionCheckLevel.Extract || level == SectionCheckLevel.Question;
-            var createdQuestions = level == SectionCheckLevel.Question;
+            var extractsLevel = level == SectionCheckLevel.Level2 || level == SectionCheckLevel.Level3;
+            var createdQuestions = level == SectionCheckLevel.Level3;
 
             if (extractsLevel)
             {

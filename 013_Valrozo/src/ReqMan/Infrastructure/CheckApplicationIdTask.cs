@@ -14,10 +14,10 @@ namespace Valrozo.ReqMan.Infrastructure
 		#region Methods
 		public override void Start(params object[] p)
 		{
-			// The first argument must be a string; an empty argument list throws
+			// The first two arguments must be strings; a shorter argument list throws
 			// IndexOutOfRangeException, and a non-string throws InvalidCastException.
 			var id1 = (string)p[0];
-			var id2 = (string)p[0];
+			var id2 = (string)p[1];
 		}
 		#endregion
 	} 

@@ -17,7 +17,7 @@ namespace Valrozo.ReqMan.Infrastructure
         public static Size CalculateScaledSize(double originalWidth, double originalHeight, double maximumWidth, double maximumHeight)
         {
             Contract.Requires<ArgumentOutOfRangeException>(originalWidth >= 0, "originalWidth can not be a negative value.");
-            Contract.Requires<ArgumentOutOfRangeException>(originalWidth >= 0, "originalHeight can not be a negative value.");
+            Contract.Requires<ArgumentOutOfRangeException>(originalHeight >= 0, "originalHeight can not be a negative value.");
 
             // A zero side returns the size unchanged, which also avoids dividing by zero.
             if (originalWidth == 0 || originalHeight == 0)

@@ -2,7 +2,8 @@ namespace Valrozo.ReqMan.Infrastructure
 {
 	using Microsoft.Practices.Prism.Modularity;
 	using Microsoft.Practices.Prism.Regions;
-	using Microsoft.Practices.Unity;
+	using Unity;
+	using Unity.Lifetime;
 
 	// =============
 

@@ -6,7 +6,7 @@ namespace Valrozo.ReqMan.Infrastructure
     using System.IO;
     using System.Linq;
     using System.Xml.Linq;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Valrozo.ReqMan.Model;
     using Valrozo.Serialization.Xml;
 

@@ -2,8 +2,9 @@ namespace Valrozo.ReqMan.Infrastructure {
     using System;
     using System.Diagnostics.Contracts;
     using System.IO;
-    using Microsoft.Practices.ServiceLocation;
-    using Microsoft.Practices.Unity;
+    using CommonServiceLocator;
+    using Unity;
+    using Unity.Lifetime;
     using ReqMan.Model;
     using Valrozo.Document.Repository;
     using Valrozo.Serialization.Xml;
@@ -96,10 +97,10 @@ namespace Valrozo.ReqMan.Infrastructure {
                 repository = new DummyPackageDocumentRepository();
             }
 
-            // Hierarchical lifetime keeps this instance per container, replacing the previous
-            // registration.
+            // Registered on the project container, so the instance is kept per project,
+            // replacing the previous registration.
             this.projectContainer.RegisterInstance(repository, 
-                new HierarchicalLifetimeManager());
+                new ContainerControlledLifetimeManager());
         }
 
         /// <summary>

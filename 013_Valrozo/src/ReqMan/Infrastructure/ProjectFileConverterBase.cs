@@ -116,7 +116,9 @@ namespace Valrozo.ReqMan.Infrastructure
 
 			XDocument inputDocument = inputStore.LoadDocument(inputResourceName);
 			XDocument outputDocument = convert(inputDocument);
-			outputStore.SaveDocument(outputDocument, outputResourceName);
+			// A step that has nothing to write (a missing old part) returns null and is skipped.
+			if (outputDocument != null)
+				outputStore.SaveDocument(outputDocument, outputResourceName);
 		}
 
 		// ---------

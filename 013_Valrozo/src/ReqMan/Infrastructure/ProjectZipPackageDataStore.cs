@@ -1,7 +1,6 @@
 using Valrozo.ReqMan.Model;
 using Valrozo.Serialization.Xml;
 using Valrozo.Document.Repository;
-using Valrozo.ReqMan.Model.Documents;
 using Valrozo.Document.Model;
 
 namespace Valrozo.ReqMan.Infrastructure
@@ -9,7 +8,7 @@ namespace Valrozo.ReqMan.Infrastructure
 	/// <summary>
 	/// The Zip Package Data Store for the ReqMan application
 	/// </summary>
-	class ProjectZipPackageDataStore : ZipPackageDataStore
+	public class ProjectZipPackageDataStore : ZipPackageDataStore
 	{
 		#region Constructors
 		public ProjectZipPackageDataStore(string uriBase = "content", string relationshipBase = "http://schemas.vendor.example")
@@ -26,12 +25,12 @@ namespace Valrozo.ReqMan.Infrastructure
 			{
 				// Names match exactly and case-sensitively; any other name falls through to the
 				// base handler.
-				e.Value = "properties\\ApplicationInformation.xml";
+				e.Value = "properties/ApplicationInformation.xml";
 				e.Handled = true;
 			}
 			else if (e.ResourceName == "Libraries")
 			{
-				e.Value = "properties\\Libraries.xml";
+				e.Value = "properties/Libraries.xml";
 				e.Handled = true;
 			}
 			// Runs even when handled above, receiving e with Value and Handled already set.
@@ -42,9 +41,9 @@ namespace Valrozo.ReqMan.Infrastructure
 			// Fake the relationship type to make it load the unknown types (legacy formats)
 			if (e.ResourceName == "Legacy_Version1Appinfo")
 			{
-				// Legacy projects are given the current application-information relationship type
-				// so they still load.
-				e.Value = "http://schemas.vendor.example/reqman/2009/applicationinfo";
+				// Legacy projects keep their application information under the first file
+				// format's relationship type.
+				e.Value = "http://schemas.valrozo.com/reqman/2009/applicationinfo";
 				e.Handled = true;
 			}
 			base.OnProvideRelationshipType(sender, e);

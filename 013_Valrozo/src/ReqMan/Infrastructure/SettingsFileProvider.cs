@@ -3,7 +3,7 @@ namespace Valrozo.ReqMan.Infrastructure
 	using System;
 	using System.Diagnostics.Contracts;
 	using System.Xml.Linq;
-	using Microsoft.Practices.Unity;
+	using Unity;
 
 	// =============
 
