@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using Valrozo.Serialization.Xml;
 using Valrozo.ReqMan.Model;
 

@@ -119,7 +119,7 @@ namespace Valrozo.ReqMan.Reporting
                 {
                     try
                     {
-                        Process.Start(fileName);
+                        System.Diagnostics.Process.Start(fileName);
                     }
                     catch
                     {

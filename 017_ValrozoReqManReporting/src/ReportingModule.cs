@@ -1,5 +1,6 @@
 using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Valrozo.Serialization.Xml;
 
 namespace Valrozo.ReqMan.Reporting

@@ -14,7 +14,7 @@ namespace Valrozo.ReqMan.Reporting
   using Aspose.Words.Tables;
 
   using Valrozo.ReqMan.Infrastructure;
-  using Valrozo.ReqMan.Model;
+  using AsessementContext = Valrozo.ReqMan.Model.AsessementContext;
 
   using Source;
 

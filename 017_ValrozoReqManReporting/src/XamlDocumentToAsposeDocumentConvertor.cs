@@ -1,11 +1,10 @@
-using System;
-using Aspose.Words;
-using System.Xml.Linq;
-using Valrozo.ReqMan.Infrastructure;
-
-
 namespace Valrozo.ReqMan.Reporting
 {
+    using System;
+    using Aspose.Words;
+    using System.Xml.Linq;
+    using Valrozo.ReqMan.Infrastructure;
+
     /// <summary>
     /// Writes converted rich-text content either into a new Document, which becomes ConvertedValue,
     /// or directly into the document behind a caller's builder.

@@ -140,6 +140,10 @@ namespace Valrozo.ReqMan.Reporting
 					mergeFieldElement.RemoveNodes();
 					//Now merge simple value and extensions
 					mergeField.Merge(mergeFieldElement, reportDataService, staticText, affectedExtensions);
+					// Merge fields build their elements without a namespace; they take the
+					// template's, so the merged content stays XHTML.
+					foreach (XElement element in mergeFieldElement.Descendants().Where(x => x.Name.Namespace == XNamespace.None).ToArray())
+						element.Name = mergeFieldElement.Name.Namespace + element.Name.LocalName;
 				}
 			}
 		}
