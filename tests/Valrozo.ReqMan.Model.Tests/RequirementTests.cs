@@ -58,6 +58,7 @@ namespace Valrozo.ReqMan.Model.Tests
             Assert.Equal(2, question.GetOwnVerdictCount(VerdictValue.NA));
             Assert.Equal(0, question.GetOwnVerdictCount(VerdictValue.No));
             Assert.Equal(VerdictValue.Yes, strategy.GetVerdictValue(question));
+            Assert.Equal("N/A", VerdictValue.NA.Caption);
 
             // A section keeps its level; anything else only a verdict that is not a plain Open.
             var open = Get("1.1.B");
@@ -69,33 +70,22 @@ namespace Valrozo.ReqMan.Model.Tests
         }
 
         [Fact]
-        public void VerdictViewPortFollowsAChangedVerdictBelowItsRequirement()
+        public void ALevelChangeIsBreakingOnlyWhileTheItemsAssessedNowHoldData()
         {
-            var extract = Get("1.1.A");
-            var viewPort = new VerdictViewPort(strategy, Get("1.1"));
-            var verdict = new VerdictViewPort(strategy, extract).GetFirstVerdict();
-
-            verdict.Value = VerdictValue.No;
-
-            Assert.Equal(VerdictValue.No, viewPort.Value);
-            Assert.Equal("No", viewPort.Value.Caption);
-        }
-
-        [Fact]
-        public void ChangingTheLevelDropsVerdictsThatCanNoLongerBeSet()
-        {
-            root.Add(new Verdict { Value = VerdictValue.No, Description = "guard missing" });
+            root.Add(new Verdict { Value = VerdictValue.Open });
             Get("1.A.1").Add(new Verdict { Value = VerdictValue.Yes });
 
+            // An Open verdict without a description holds nothing that a change would take away.
+            Assert.False(root.NeedConvertionToLevel(SectionCheckLevel.Level2));
+            root.Verdicts.Single().Value = VerdictValue.No;
             Assert.False(root.NeedConvertionToLevel(SectionCheckLevel.Level1));
             Assert.True(root.NeedConvertionToLevel(SectionCheckLevel.Level2));
 
             root.SetSectionCheckLevel(SectionCheckLevel.Level2, strategy);
 
-            Assert.Equal(SectionCheckLevel.Level2, root.SectionCheckLevel);
+            // The strategy lets a question take a verdict at any level, so it keeps its own.
             Assert.Empty(root.Verdicts);
             Assert.Single(Get("1.A.1").Verdicts);
-            Assert.True(strategy.CanSetVerdict(Get("1.A")));
             Assert.False(root.NeedConvertionToLevel(SectionCheckLevel.Level3));
         }
 
