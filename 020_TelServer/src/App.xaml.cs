@@ -3,8 +3,6 @@ using System.Collections;
 using System.Diagnostics;
 using System.ServiceModel;
 using System.Windows;
-using TelServer.Services;
-using Dralevo.Common;
 
 namespace TelServer
 {

@@ -2,7 +2,6 @@ using System;
 using System.Configuration;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
-using TelServer.helpers;
 using DralevoComm;
 
 namespace TelServer

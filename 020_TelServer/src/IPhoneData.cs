@@ -22,7 +22,7 @@ namespace TelServer
 
             int i;
             // Example: "C:\App\TelServer.exe" gives index 6 and the result "C:\App".
-            i = sPath.LastIndexOf("\\");
+            i = sPath.LastIndexOf(Path.DirectorySeparatorChar);
 
             sPath = sPath.Substring(0, i);
 

@@ -1,8 +1,10 @@
 using AxKTPCBizLib;
 using AxLGUBASEOPENAPILib;
 using AxTASBASEOPENAPILib;
+using AxMULTICIDLib;
+using CallerID2002;
 using DevExpress.Xpf.Charts;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using JulMar.Atapi;
 using Microsoft.Win32;
 using System;
@@ -23,16 +25,10 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using System.Windows.Threading;
-using TelServer.DriveWS;
-using TelServer.IMS_DBModel;
 using DralevoComm;
-using TelServer.ItelServerWS;
-using TelServer.TelServerWS;
-using TelServer.WebSocketConn;
 using static System.Net.Mime.MediaTypeNames;
 using TabControl = System.Windows.Controls.TabControl;
 using Application = System.Windows.Application;
-using Hardcodet.Wpf.TaskbarNotification.Interop;
 using System.Windows.Controls;
 
 namespace TelServer
@@ -102,9 +98,9 @@ namespace TelServer
                     int lgLength = 0, lgIMSLength = 0;
                     bool ret = false;
 
-                    // Centrix results are never read for DDD. In that case mDDD keeps whatever
-                    // value it had before.
-                    if (!isCentrixLogin)
+                    // Centrix results and the local setupIPhone table carry no DDD. In that case
+                    // mDDD keeps whatever value it had before.
+                    if (!isCentrixLogin && dtResult.Columns.Contains("DDD"))
                         mDDD = dtResult.Rows[0]["DDD"].ToString();
 
                     // The array sizes for the LG and LG IMS controls are counted here. In EACH
@@ -276,8 +272,7 @@ namespace TelServer
                                         break;
 
                                     // The LG controls are built once, one per counted row. Each is
-                                    // hosted inside gridLGLib, which is looked up by name in
-                                    // MainGrid. All controls share the same ring, channel-list,
+                                    // hosted inside gridLGLib. All controls share the same ring, channel-list,
                                     // login-result and channel-out handlers. A second call to this
                                     // method reuses the existing array at its original size.
                                     if (lgOcx == null)
@@ -288,10 +283,7 @@ namespace TelServer
                                             lgOcx[i] = new AxLGUBASEOPENAPILib.AxLGUBaseOpenApi();
                                             WindowsFormsHost host = new WindowsFormsHost();
                                             host.Child = lgOcx[i];
-                                            var grid = new Grid();
-                                            object gg = MainGrid.FindName("gridLGLib");
-                                            grid = gg as Grid;
-                                            grid.Children.Add(host);
+                                            gridLGLib.Children.Add(host);
 
                                             lgOcx[i].SendRingEvent += new AxLGUBASEOPENAPILib._DLGUBaseOpenApiEvents_SendRingEventEventHandler(axLGUBase_SendRingEvent);
                                             lgOcx[i].SendChannelListEvent += new AxLGUBASEOPENAPILib._DLGUBaseOpenApiEvents_SendChannelListEventEventHandler(axLGUBase_SendChannelListEvent);
@@ -381,10 +373,7 @@ namespace TelServer
                                             lgIMSOcx[i] = new AxTASBASEOPENAPILib.AxTASBaseOpenApi();
                                             WindowsFormsHost host = new WindowsFormsHost();
                                             host.Child = lgIMSOcx[i];
-                                            var grid = new Grid();
-                                            object gg = MainGrid.FindName("gridLGIMSLib");
-                                            grid = gg as Grid;
-                                            grid.Children.Add(host);
+                                            gridLGIMSLib.Children.Add(host);
 
                                             lgIMSOcx[i].SendRingEvent += new AxTASBASEOPENAPILib._DTASBaseOpenApiEvents_SendRingEventEventHandler(axTASBase_SendRingEvent);
                                             lgIMSOcx[i].SendChannelListEvent += new AxTASBASEOPENAPILib._DTASBaseOpenApiEvents_SendChannelListEventEventHandler(axTASBase_SendChannelListEvent);
@@ -675,6 +664,106 @@ namespace TelServer
             }
         }
 
+        #endregion
+
+        #region CID 장치 (Slot1~4)
+        /// <summary>
+        /// Reads the four CID slots of setup.xml (SlotN_Port, SlotN_Kind, SlotN_Bit, SlotN_Idx).
+        /// Serial boxes get their COM port opened; EndWin and 선포전자 boxes report through their
+        /// controls; SeeID-4 boxes are opened through SeeID4.dll, which posts to the window.
+        /// </summary>
+        public void setSerial_Initialized(Hashtable ht)
+        {
+            _Slot1 = getSlotMachine(ht, "Slot1", ref _Slot1DivAddNum, ref SeeID4_spPortName_1);
+            _Slot2 = getSlotMachine(ht, "Slot2", ref _Slot2DivAddNum, ref SeeID4_spPortName_2);
+            _Slot3 = getSlotMachine(ht, "Slot3", ref _Slot3DivAddNum, ref SeeID4_spPortName_3);
+            _Slot4 = getSlotMachine(ht, "Slot4", ref _Slot4DivAddNum, ref SeeID4_spPortName_4);
+
+            spSlot1 = openSlotPort(_Slot1, ht, "Slot1", spSlot1_DataReceived);
+            spSlot2 = openSlotPort(_Slot2, ht, "Slot2", spSlot2_DataReceived);
+            spSlot3 = openSlotPort(_Slot3, ht, "Slot3", spSlot3_DataReceived);
+            spSlot4 = openSlotPort(_Slot4, ht, "Slot4", spSlot4_DataReceived);
+
+            EndWinSlot1 = openEndWinSlot(_Slot1, EndWinSlot1_RcvdCIDData);
+            EndWinSlot2 = openEndWinSlot(_Slot2, EndWinSlot2_RcvdCIDData);
+            EndWinSlot3 = openEndWinSlot(_Slot3, EndWinSlot3_RcvdCIDData);
+            EndWinSlot4 = openEndWinSlot(_Slot4, EndWinSlot4_RcvdCIDData);
+
+            // One Sunpo control serves every line of the box, whichever slot names it.
+            if (_Slot1 == MACHINE.SUNPO || _Slot2 == MACHINE.SUNPO || _Slot3 == MACHINE.SUNPO || _Slot4 == MACHINE.SUNPO)
+            {
+                SunpoSlot = new AxMulticid();
+                WindowsFormsHost host = new WindowsFormsHost();
+                host.Child = SunpoSlot;
+                gridSUNPOLib.Children.Add(host);
+                SunpoSlot.CidMsgRx += new AxMULTICIDLib._DMulticidEvents_CidMsgRxEventHandler(SunpoSlot_CIDMsgRxData);
+                SunpoSlot.RingEvent += new AxMULTICIDLib._DMulticidEvents_RingEventEventHandler(SunpoSlot_RingEventData);
+                SunpoSlot.HookStateChange += new AxMULTICIDLib._DMulticidEvents_HookStateChangeEventHandler(SunpoSlot_HookStateChange);
+            }
+
+            foreach (string portName in new string[] { SeeID4_spPortName_1, SeeID4_spPortName_2, SeeID4_spPortName_3, SeeID4_spPortName_4 })
+            {
+                if (portName.StartsWith("COM"))
+                    SeeID4Open(int.Parse(portName.Replace("COM", "")));
+            }
+        }
+
+        private MACHINE getSlotMachine(Hashtable ht, string slot, ref int divAddNum, ref string seeID4PortName)
+        {
+            MACHINE machine = GetKindofMachine(ht[slot + "_Kind"] == null ? string.Empty : ht[slot + "_Kind"].ToString().Trim());
+
+            if (ht[slot + "_Idx"] != null && ht[slot + "_Idx"].ToString().Trim().Length > 0)
+                divAddNum = int.Parse(ht[slot + "_Idx"].ToString().Trim());
+
+            if (machine == MACHINE.SEEID_4 && ht[slot + "_Port"] != null)
+                seeID4PortName = ht[slot + "_Port"].ToString().Trim();
+
+            return machine;
+        }
+
+        /// <summary>
+        /// Opens the slot's COM port for the boxes read here (CID PLUS 02S, 부르미, 콜스타); null for
+        /// any other kind.
+        /// </summary>
+        private SerialPort openSlotPort(MACHINE machine, Hashtable ht, string slot, SerialDataReceivedEventHandler handler)
+        {
+            if (machine != MACHINE.CID_PLUS_02S && machine != MACHINE.BOORMI && machine != MACHINE.CALLSTAR_OLD
+                && machine != MACHINE.CALLSTAR_OLD_S && machine != MACHINE.CALLSTAR_NEW)
+                return null;
+
+            SerialPort port = new SerialPort();
+            try
+            {
+                port.PortName = ht[slot + "_Port"].ToString().Trim();
+                port.BaudRate = int.Parse(ht[slot + "_Bit"].ToString().Trim());
+                port.DataBits = 8;
+                port.DtrEnable = true;
+                port.Handshake = Handshake.None;
+                port.Parity = Parity.None;
+                port.RtsEnable = true;
+                port.StopBits = StopBits.One;
+                port.DataReceived += handler;
+                port.Open();
+
+                showMonitor(string.Format("[성공] {0} CID 장치 연결 ({1})", slot, port.PortName));
+            }
+            catch (Exception)
+            {
+                mUtil.showMessageBox(string.Format("- {0} CID 장치의 COM포트를 여는데 실패했습니다. 설정을 다시 확인해주세요.", slot), "실패");
+                showMonitor(string.Format("[실패] {0} CID 장치 연결 ({1})", slot, port.PortName));
+            }
+            return port;
+        }
+
+        private CID2002 openEndWinSlot(MACHINE machine, CallerID2002.__CID2002_RcvdCIDDataEventHandler handler)
+        {
+            if (machine != MACHINE.ENDWIN)
+                return null;
+
+            CID2002 endWin = new CID2002();
+            endWin.RcvdCIDData += handler;
+            return endWin;
+        }
         #endregion
 
         public void setTAPI_Initialized()

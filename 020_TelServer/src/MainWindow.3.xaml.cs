@@ -9,7 +9,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Collections;
 using System.Data;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using System.ComponentModel;
 using System.Drawing.Imaging;
 using System.Windows.Interop;
@@ -107,7 +107,8 @@ namespace TelServer
                     }
                 }
 
-                if (ht["BizDiv"].ToString().Trim().Equals("FOODQUICK") || ht["BizDiv"].ToString().Trim().Equals("생각대로"))
+                if (ht["BizDiv"].ToString().Trim().Equals("FOODQUICK") || ht["BizDiv"].ToString().Trim().Equals("생각대로")
+                    || ht["BizDiv"].ToString().Trim().Equals("리스팀") || ht["BizDiv"].ToString().Trim().Equals("생각대로[수원]"))
                 {
                     _bizDiv = BizDiv.FoodQuick;
                 }
@@ -617,7 +618,7 @@ namespace TelServer
                     foreach (IPhoneTemp item in listTAPIPhoneTemp)
                     {
                         TimeSpan ts = DateTime.Now - item.ReceivedTime;
-                        if (ts.Seconds < 3)
+                        if (ts.TotalSeconds < 3)
                         {
                             tempList.Add(item);
                         }
@@ -643,7 +644,7 @@ namespace TelServer
                 List<IPhoneTemp> tempList = new List<IPhoneTemp>();
                 foreach (IPhoneTemp item in listKT070PhoneTemp) {
                     TimeSpan ts = DateTime.Now - item.ReceivedTime;
-                    if (ts.Seconds < 3)
+                    if (ts.TotalSeconds < 3)
                     {
                         tempList.Add(item);
                     }
@@ -662,7 +663,7 @@ namespace TelServer
                 List<IPhoneTemp> tempList = new List<IPhoneTemp>();
                 foreach (IPhoneTemp item in listKTNormalPhoneTemp) {
                     TimeSpan ts = DateTime.Now - item.ReceivedTime;
-                    if (ts.Seconds < 3)
+                    if (ts.TotalSeconds < 3)
                     {
                         tempList.Add(item);
                     }
@@ -681,7 +682,7 @@ namespace TelServer
                 List<IPhoneTemp> tempList = new List<IPhoneTemp>();
                 foreach (IPhoneTemp item in listSi415lPhoneTemp) {
                     TimeSpan ts = DateTime.Now - item.ReceivedTime;
-                    if (ts.Seconds < 3)
+                    if (ts.TotalSeconds < 3)
                     {
                         tempList.Add(item);
                     }
@@ -701,7 +702,7 @@ namespace TelServer
                 List<IPhoneTemp> tempList = new List<IPhoneTemp>();
                 foreach (IPhoneTemp item in listRejectlPhoneTemp) {
                     TimeSpan ts = DateTime.Now - item.ReceivedTime;
-                    if (ts.Seconds < 3)
+                    if (ts.TotalSeconds < 3)
                     {
                         tempList.Add(item);
                     }
@@ -720,7 +721,7 @@ namespace TelServer
                 List<IPhoneTemp> tempList = new List<IPhoneTemp>();
                 foreach (IPhoneTemp item in listLGPhoneTemp) {
                     TimeSpan ts = DateTime.Now - item.ReceivedTime;
-                    if (ts.Seconds < 3)
+                    if (ts.TotalSeconds < 3)
                     {
                         tempList.Add(item);
                     }
@@ -739,7 +740,7 @@ namespace TelServer
                 List<IPhoneTemp> tempList = new List<IPhoneTemp>();
                 foreach (IPhoneTemp item in listLGIMSPhoneTemp) {
                     TimeSpan ts = DateTime.Now - item.ReceivedTime;
-                    if (ts.Seconds < 3)
+                    if (ts.TotalSeconds < 3)
                     {
                         tempList.Add(item);
                     }
@@ -758,7 +759,7 @@ namespace TelServer
                 List<IPhoneTemp> tempList = new List<IPhoneTemp>();
                 foreach (IPhoneTemp item in listSamsungPhoneTemp) {
                     TimeSpan ts = DateTime.Now - item.ReceivedTime;
-                    if (ts.Seconds < 3)
+                    if (ts.TotalSeconds < 3)
                     {
                         tempList.Add(item);
                     }
@@ -777,7 +778,7 @@ namespace TelServer
                 List<IPhoneTemp> tempList = new List<IPhoneTemp>();
                 foreach (IPhoneTemp item in listSK070PhoneTemp) {
                     TimeSpan ts = DateTime.Now - item.ReceivedTime;
-                    if (ts.Seconds < 3)
+                    if (ts.TotalSeconds < 3)
                     {
                         tempList.Add(item);
                     }
@@ -795,7 +796,7 @@ namespace TelServer
             DataTable dtable = new DataTable();
 
             switch (e.eventType) {
-                case DRALEVOProxyEvent.EventType.OnConnectResult:
+                case EventType.OnConnectResult:
                     // Any result other than exactly "OK" counts as a failed radio push connection.
                     if (!e.sResult.Equals("OK"))
                     {
@@ -808,7 +809,7 @@ namespace TelServer
                     break;
 
                 // 무전 알림 수신
-                case DRALEVOProxyEvent.EventType.OnSendDRALEVOInfo:
+                case EventType.OnSendDRALEVOInfo:
                     // Radio alerts are forwarded to every client; the trailing '$' ends the
                     // message, and the monitor copy leaves it out.
                     SendDataAll(string.Format("DRALEVO_RECEIVE|PHONE|{0}$", e.sResult));

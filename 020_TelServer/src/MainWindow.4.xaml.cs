@@ -6,18 +6,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Net;
 using System.Net.Sockets;
-using TelServer.Resources;
 using System.Diagnostics;
 using DralevoComm;
-using hb;
 using System.Threading;
-using LGUBASEOPENAPILib;
-using KTPCBizLib;
 using System.Net.Json;
 using JulMar.Atapi;
 using System.IO.Ports;
 using System.Windows.Forms;
-using TASBASEOPENAPILib;
 
 namespace TelServer
 {
@@ -28,7 +23,7 @@ namespace TelServer
     {
         private void rejectCallEvent(TapiCall call)
         {
-            if (_bizDiv == BizDiv.Normal || _bizDiv == BizDiv.Drive || _bizDiv == BizDiv.ISMove || _bizDiv == BizDiv.ISExp)
+            if (_bizDiv == BizDiv.Quick || _bizDiv == BizDiv.Drive || _bizDiv == BizDiv.ISMove || _bizDiv == BizDiv.ISExp)
             {
                 string strCID = string.Empty;
 
@@ -492,7 +487,7 @@ namespace TelServer
             int nDB     = -1;
             string sBizMode = string.Empty;
 
-            if (_bizDiv == BizDiv.Normal)
+            if (_bizDiv == BizDiv.Quick)
             {
                 if (sDBDiv.Equals("DB1"))
                 {

@@ -11,8 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using TelServer15;
-using Util = OBVODOR.Util;
 
 namespace TelServer
 {

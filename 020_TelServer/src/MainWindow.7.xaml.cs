@@ -538,7 +538,7 @@ namespace TelServer
             {
                 string folderPath = string.Empty;
                 string filePath = string.Empty;
-                if (div == CallDiv.ConnectCall)
+                if (div == CallDiv.Connected)
                 {
                     folderPath = string.Format("{0}\\ConnectedCount", mCurrentPath);
                     filePath = string.Format(@"{0}\ConnectedCount\{1}.xml",mCurrentPath, GetDateFileName(DateTime.Now));
@@ -618,7 +618,7 @@ namespace TelServer
                 if (ex.Message.IndexOf("루트") >= 0 || ex.Message.IndexOf("root") >= 0)
                 {
                     string filePath = string.Empty;
-                    if (div == CallDiv.ConnectCall)
+                    if (div == CallDiv.Connected)
                     {
                         filePath = string.Format(@"{0}\ConnectedCount\{1}.xml", mCurrentPath, GetDateFileName(DateTime.Now));
                     }

@@ -1,7 +1,5 @@
-using Centrix.CSCLib;
 using DevExpress.Xpf.Charts;
-using Hardcodet.Wpf.TaskbarNotification;
-using LGUBASEOPENAPILib;
+using H.NotifyIcon;
 using Microsoft.Win32;
 using System;
 using System.IO;
@@ -12,12 +10,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using TASBASEOPENAPILib;
-using TelServer_LG;
-using TelServer.Utils;
 using vhCalendar;
-using TelServer.Services;
 using System.Windows.Forms;
 using System.Linq;
 using System.Net;
@@ -79,7 +74,7 @@ namespace TelServer
                     {
                         // The IMS branch and the LG070 branch below are written out twice with the
                         // same steps. A change to one usually needs the same change in the other.
-                        if (nCallType == LG070CallType.OUTGOING)
+                        if (nCallType == LG070CallType.MAKECALL)
                         {
                             if (_UseTelManager)
                             {
@@ -140,7 +135,7 @@ namespace TelServer
                 {
                     if (lgOcx.Length > 0)
                     {
-                        if (nCallType == LG070CallType.OUTGOING)
+                        if (nCallType == LG070CallType.MAKECALL)
                         {
                             if (_UseTelManager)
                             {
@@ -564,9 +559,19 @@ namespace TelServer
             tb.ShowCustomBalloon(balloon, System.Windows.Controls.Primitives.PopupAnimation.Slide, 12000);
         }
 
+        internal Grid MainGrid;
+        internal TaskbarIcon tb;
+        internal ImageBrush ibMonitor, ibReceived, ibClients, ibConfig;
+        internal TextBlock tbMonitor, tbReceived, tbClients, tbConfig, tbMinimize, tbClose;
+        internal System.Windows.Controls.Label lCCenterName, label1, lbExcuteFileVersion;
+        internal Grid PageGrid;
+        internal TranslateTransform Transform;
+        internal Grid gridKTLib, gridLGLib, gridLGIMSLib, gridSUNPOLib;
+        internal System.Windows.Controls.Button bPacketTest_Calling, bPacketTest_Pickup, bPacketTest_Hangon, bMakeCallTest;
+
         /// <summary>
-        /// The window is built in code here. The menu strip is docked at the top and added first,
-        /// so the page grid added after it fills the rest of the DockPanel. The tray icon is a
+        /// The window is built in code here. The menu strip is docked at the top and the host grids
+        /// at the bottom, so the page grid added last fills the rest of the DockPanel. The tray icon is a
         /// child of MainGrid, so its context menu's Exit item is wired here too.
         /// </summary>
         public void InitializeComponent()
@@ -583,6 +588,7 @@ namespace TelServer
             trayMenu.Items.Add(menuItemExit);
 
             tb = new TaskbarIcon();
+            tb.IconSource = new BitmapImage(new Uri("pack://application:,,,/Images/TelServer.ico"));
             tb.ContextMenu = trayMenu;
             MainGrid.Children.Add(tb);
 
@@ -632,6 +638,14 @@ namespace TelServer
             Transform = new TranslateTransform();
             PageGrid.RenderTransform = Transform;
 
+            // Every page switch slides the new page in from the right.
+            DoubleAnimation slideIn = new DoubleAnimation(400, 0, new Duration(TimeSpan.FromSeconds(0.3)));
+            Storyboard.SetTarget(slideIn, PageGrid);
+            Storyboard.SetTargetProperty(slideIn, new PropertyPath("(UIElement.RenderTransform).(TranslateTransform.X)"));
+            Storyboard animateTarget = new Storyboard();
+            animateTarget.Children.Add(slideIn);
+            Resources.Add("AnimateTarget", animateTarget);
+
             StackPanel pagePanel = new StackPanel();
 
             label1 = new System.Windows.Controls.Label();
@@ -669,7 +683,10 @@ namespace TelServer
             bMakeCallTest.Click += bMakeCallTest_Click;
             pagePanel.Children.Add(bMakeCallTest);
 
-            PageGrid.Children.Add(pagePanel);
+            // The host grids stay docked below the pages; PageGrid holds only the current page,
+            // which every page switch replaces at index 0.
+            DockPanel.SetDock(pagePanel, Dock.Bottom);
+            rootPanel.Children.Add(pagePanel);
             rootPanel.Children.Add(PageGrid);
 
             MainGrid.Children.Add(rootPanel);

@@ -27,7 +27,6 @@ using CallerID2002;
 using AxMULTICIDLib;
 using JulMar.Atapi;
 
-using TelServer.Model;
 
 using System.Windows.Media.Animation;
 using AxKTPCBizLib;

@@ -39,7 +39,7 @@ namespace TelServer
         public string GetCurrPath()
         {
             string path = Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName;
-            int pos = path.LastIndexOf("\\");
+            int pos = path.LastIndexOf(Path.DirectorySeparatorChar);
             path = path.Substring(0, pos);
             return path;
         }

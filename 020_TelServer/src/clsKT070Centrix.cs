@@ -249,14 +249,14 @@ namespace TelServer
         }
 
         /// <summary>
-        /// A seventh field equal to O, in any case, ends handling without an event.
+        /// An outgoing call (seventh field OUT, in any case) ends handling without an event.
         /// </summary>
         public string Event_CALL(string[] arrData)
         {
             if (eResult == null)
                 return string.Empty;
 
-            if (string.Compare(arrData[6], "O", true) == 0)
+            if (string.Compare(arrData[6], "OUT", true) == 0)
                 return string.Empty;
 
             SUB_TYPE subType = SUB_TYPE.NONE;

@@ -61,8 +61,15 @@ namespace TelServer
             {
                 data = " ";
             }
-            Array.Copy(System.Text.Encoding.Default.GetBytes(data), 0, DataBuffer, BufferPos, System.Text.Encoding.Default.GetBytes(data).Length);
-            BufferPos += System.Text.Encoding.Default.GetBytes(data).Length;
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(data);
+            // The buffer grows past its first 512 bytes when the data needs it, as the state
+            // message to OCX clients does with several clients.
+            if (BufferPos + bytes.Length > dataBuffer.Length)
+            {
+                Array.Resize(ref dataBuffer, BufferPos + bytes.Length);
+            }
+            Array.Copy(bytes, 0, DataBuffer, BufferPos, bytes.Length);
+            BufferPos += bytes.Length;
         }
 
     }

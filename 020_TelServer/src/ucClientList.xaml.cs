@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Telclient.Cmd;
-using TelServer.Services;
 
 namespace TelServer
 {

@@ -13,7 +13,6 @@ namespace TelServer
 {
     using System.Collections;
     using System.Windows.Controls;
-    using TransTelLib;
     using System.Windows;
 
     public partial class ucConfig : UserControl
@@ -104,8 +103,8 @@ namespace TelServer
 
                 if (_ht["BizDiv"] != null && _ht["BizDiv"].ToString().Length > 0)
                 {
-                    // QUICK and 운영팀 both load as index 0, and FOODQUICK and 생각대로 both load as
-                    // index 2. Any other BizDiv value selects index 3.
+                    // QUICK and 운영팀 both load as index 0, and FOODQUICK, 생각대로, 리스팀 and
+                    // 생각대로[수원] all load as index 2. Any other BizDiv value selects index 3.
                     if (_ht["BizDiv"].ToString().Trim().Equals("QUICK") || _ht["BizDiv"].ToString().Trim().Equals("운영팀"))
                     {
                         cbWorkType.SelectedIndex = 0;
@@ -146,7 +145,8 @@ namespace TelServer
                             }
                         }
                     }
-                    else if (_ht["BizDiv"].ToString().Trim().Equals("FOODQUICK") || _ht["BizDiv"].ToString().Trim().Equals("생각대로"))
+                    else if (_ht["BizDiv"].ToString().Trim().Equals("FOODQUICK") || _ht["BizDiv"].ToString().Trim().Equals("생각대로")
+                        || _ht["BizDiv"].ToString().Trim().Equals("리스팀") || _ht["BizDiv"].ToString().Trim().Equals("생각대로[수원]"))
                         cbWorkType.SelectedIndex = 2;
                     else if (_ht["BizDiv"].ToString().Trim().Equals("FLOWER"))
                         cbWorkType.SelectedIndex = 4;
@@ -1298,6 +1298,16 @@ namespace TelServer
             cbServerInfoUpdate.Foreground = Brushes.White;
         }
 
+        private void cbUseSK070_Checked(object sender, RoutedEventArgs e)
+        {
+            cbUseSK070.Foreground = Brushes.YellowGreen;
+        }
+
+        private void cbUseSK070_Unchecked(object sender, RoutedEventArgs e)
+        {
+            cbUseSK070.Foreground = Brushes.White;
+        }
+
         private void cbMultiUse_Checked(object sender, RoutedEventArgs e)
         {
             cbMultiUse.Foreground = Brushes.YellowGreen;
@@ -1502,7 +1512,7 @@ namespace TelServer
             _par.KTOCX_SetMyInfo();
         }
 
-        public void showMessageBox(string _msg,string _title)
+        public static void showMessageBox(string _msg,string _title)
         {
             // The icon is chosen from the title text: titles containing "오류" get Exclamation,
             // those containing "실패" get Hand, and all others get Asterisk. Callers rely on these

@@ -501,6 +501,93 @@ namespace TelServer
         }
 
         /// <summary>
+        /// Writes the table into a new workbook, column names first when bHeader is set, and saves
+        /// it at path. The caller closes the workbook and quits Excel.
+        /// </summary>
+        public void SaveExcelData(string path, DataTable dt, bool bHeader)
+        {
+            if (!CreateExcelFile(path))
+                return;
+
+            excelSheets = excelWorkbook.Worksheets;
+            excelWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)excelSheets[1];
+
+            int row = 1;
+            if (bHeader)
+            {
+                for (int col = 0; col < dt.Columns.Count; col++)
+                    excelWorksheet.Cells[row, col + 1] = dt.Columns[col].ColumnName;
+                row++;
+            }
+
+            foreach (DataRow dr in dt.Rows)
+            {
+                for (int col = 0; col < dt.Columns.Count; col++)
+                    excelWorksheet.Cells[row, col + 1] = dr[col].ToString();
+                row++;
+            }
+
+            excelWorkbook.SaveAs(path);
+        }
+
+        /// <summary>
+        /// Writes calendar2's day hour by hour, answered and abandoned counts side by side, and
+        /// saves it at path. False, with the workbook still open, when neither count file exists.
+        /// </summary>
+        public bool SaveTotalCountToExcel(string path)
+        {
+            if (!CreateExcelFile(path))
+                return false;
+
+            string fileDate = ((MainWindow)Application.Current.MainWindow).GetDateFileName((DateTime)calendar2.SelectedDate);
+            DataTable connected = ReadCountTable(string.Format(@"{0}\ConnectedCount\{1}.xml", GetCurrPath(), fileDate));
+            DataTable abandoned = ReadCountTable(string.Format(@"{0}\AbandonedCount\{1}.xml", GetCurrPath(), fileDate));
+            if (connected == null && abandoned == null)
+                return false;
+
+            excelSheets = excelWorkbook.Worksheets;
+            excelWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)excelSheets[1];
+            excelWorksheet.Cells[1, 1] = "Time";
+            excelWorksheet.Cells[1, 2] = "Connected";
+            excelWorksheet.Cells[1, 3] = "Abandoned";
+
+            int row = 2;
+            foreach (DataRow dr in (connected ?? abandoned).Rows)
+            {
+                string time = dr["Time"].ToString();
+                excelWorksheet.Cells[row, 1] = time;
+                excelWorksheet.Cells[row, 2] = CountAt(connected, time);
+                excelWorksheet.Cells[row, 3] = CountAt(abandoned, time);
+                row++;
+            }
+
+            excelWorkbook.SaveAs(path);
+            return true;
+        }
+
+        DataTable ReadCountTable(string fileName)
+        {
+            if (!File.Exists(fileName))
+                return null;
+            DataSet ds = new DataSet();
+            ds.ReadXml(fileName, XmlReadMode.InferSchema);
+            return ds.Tables[0];
+        }
+
+        string CountAt(DataTable table, string time)
+        {
+            if (table != null)
+            {
+                foreach (DataRow dr in table.Rows)
+                {
+                    if (dr["Time"].ToString().Equals(time))
+                        return dr["Count"].ToString();
+                }
+            }
+            return "0";
+        }
+
+        /// <summary>
         /// Writes the same TotalCount file as bTotalAbandonExcel_Click, named by calendar2's date.
         /// </summary>
         private void bTotalExcel_Click(object sender, RoutedEventArgs e)
