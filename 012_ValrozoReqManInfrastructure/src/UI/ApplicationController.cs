@@ -4,7 +4,7 @@ namespace Valrozo.ReqMan.Infrastructure.UI {
     using System.IO;
     using System.Windows;
     using Microsoft.Practices.Prism.Commands;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Valrozo.ReqMan.Infrastructure.UI.Properties;
     using Valrozo.ReqMan.Infrastructure.UI.Resources;
     using Valrozo.ReqMan.Infrastructure.UI.Source.Controllers;

@@ -1,6 +1,6 @@
 using System.Windows;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Valrozo.ReqMan.Infrastructure;
 
 namespace Valrozo.ReqMan.Infrastructure.UI
@@ -11,9 +11,9 @@ namespace Valrozo.ReqMan.Infrastructure.UI
     public enum CheckLicenseResult
     {
         /// <summary>
-        /// Continue is zero, so a default or unset result means keep running.
+        /// CanContinue is zero, so a default or unset result means keep running.
         /// </summary>
-        Continue = 0,
+        CanContinue = 0,
         Stop = 1,
     }
 }

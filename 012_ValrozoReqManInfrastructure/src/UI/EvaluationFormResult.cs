@@ -1,6 +1,6 @@
 using System.Windows;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Valrozo.ReqMan.Infrastructure;
 
 namespace Valrozo.ReqMan.Infrastructure.UI

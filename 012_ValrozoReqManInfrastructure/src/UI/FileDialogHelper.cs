@@ -11,7 +11,7 @@ namespace Valrozo.ReqMan.Infrastructure.UI {
     /// </summary>
     public static class FileDialogHelper {
         const string STR_ProjectExtention = "rpf";
-        const string STR_SupportedImageFiles = "*.png;*.bmp;*.gif;*.jpg;*.tif;*wmp";
+        internal const string STR_SupportedImageFiles = "*.png;*.bmp;*.gif;*.jpg;*.tif;*wmp";
 
         static string lastBaseImageLocation;
         static string lastExportImageLocation;
@@ -102,7 +102,7 @@ namespace Valrozo.ReqMan.Infrastructure.UI {
         public static string GetProjectOpenLocation() {
             // Opening a project updates the same remembered folder that saving a project uses, so
             // open and save dialogs start in the last project folder touched.
-            string filename = FileDialogHelper.GetOpenLocation(string.Format("{0}|*.{1}", FileDialogHelperResource.ProjectFiles, STR_ProjectExtention), string.Format("*.{0}", STR_ProjectExtention), lastProjectLocation);
+            string filename = FileDialogHelper.GetOpenLocation(string.Format("{0}|*.{1}", FileDialogHelperResource.ProjectFiles, STR_ProjectExtention), STR_ProjectExtention, lastProjectLocation);
             if (FileDialogHelper.IsValidPath(filename)) {
                 lastProjectLocation = Path.GetDirectoryName(filename);
             }
@@ -110,7 +110,7 @@ namespace Valrozo.ReqMan.Infrastructure.UI {
         }
 
         public static string GetProjectSaveLocation() {
-            string filename = FileDialogHelper.GetSaveLocation(string.Format("{0}|*.{1}", FileDialogHelperResource.ProjectFiles, STR_ProjectExtention), string.Format("*.{0}", STR_ProjectExtention), lastProjectLocation);
+            string filename = FileDialogHelper.GetSaveLocation(string.Format("{0}|*.{1}", FileDialogHelperResource.ProjectFiles, STR_ProjectExtention), STR_ProjectExtention, lastProjectLocation);
             if (FileDialogHelper.IsValidPath(filename)) {
                 lastProjectLocation = Path.GetDirectoryName(filename);
             }

@@ -1,6 +1,8 @@
 namespace Valrozo.ReqMan.Infrastructure.UI {
     using Microsoft.Practices.Prism.Modularity;
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Injection;
+    using Unity.Lifetime;
     using Valrozo.ReqMan.Infrastructure.UI.Views;
     using Valrozo.ReqMan.Infrastructure.UI.Resources;
 
@@ -21,8 +23,9 @@ namespace Valrozo.ReqMan.Infrastructure.UI {
         private static void RegisterServices(IUnityContainer container) {
             container.RegisterType<IApplicationController, ApplicationController>(new ContainerControlledLifetimeManager());
 
-            container.RegisterType<IProjectController, ProjectController>(
-                new ContainerControlledLifetimeManager());
+            // The one controller is resolved both by its interface and by its class.
+            container.RegisterType<ProjectController>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IProjectController, ProjectController>();
             container.RegisterType<ILoggerService, WPFLoggerService>(new ContainerControlledLifetimeManager());
             container.RegisterType<IMessageBoxService, WPFMessageBoxService>();
             container.RegisterType<IOpenFileService, WPFOpenFileService>();

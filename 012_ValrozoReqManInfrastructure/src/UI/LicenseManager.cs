@@ -3,7 +3,7 @@ namespace Valrozo.ReqMan.Infrastructure.UI {
     using System.IO;
     using System.Windows;
     using Infralution.Licensing;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Source.Licensing;
 
     /// <summary>
@@ -83,7 +83,7 @@ namespace Valrozo.ReqMan.Infrastructure.UI {
                         userSession.UserInfo.IsEvaluating = true;
                         userSession.UserInfo.DaysLeftInEvaluationPeriod = evaluationFormModel.DaysLeftInEvaluationPeriod;
                         userSession.UserInfo.DaysLeftInExtendedEvaluationPeriod = evaluationFormModel.DaysLeftInExtendedEvaluationPeriod;
-                        return CheckLicenseResult.Continue;
+                        return CheckLicenseResult.CanContinue;
 
                     case EvaluationFormResult.Register:
                         // The licence is read again from the file rather than taken from the
@@ -120,7 +120,7 @@ namespace Valrozo.ReqMan.Infrastructure.UI {
                 userSession.UserInfo.LicenseKey = license.LicenseKey;
             }
 
-            return license == null ? CheckLicenseResult.Stop : CheckLicenseResult.Continue;
+            return license == null ? CheckLicenseResult.Stop : CheckLicenseResult.CanContinue;
         }
 
         /// <summary>
