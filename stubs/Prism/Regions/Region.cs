@@ -98,6 +98,10 @@ namespace Microsoft.Practices.Prism.Regions
         }
     }
 
+    /// <summary>
+    /// Looking a region up first creates the regions whose controls have meanwhile found their
+    /// region manager.
+    /// </summary>
     public class RegionCollection
     {
         private readonly Dictionary<string, Region> regions = new Dictionary<string, Region>();
@@ -106,6 +110,7 @@ namespace Microsoft.Practices.Prism.Regions
         {
             get
             {
+                RegionManager.UpdateRegions();
                 Region region;
                 if (!regions.TryGetValue(regionName, out region))
                 {
@@ -118,6 +123,7 @@ namespace Microsoft.Practices.Prism.Regions
 
         public bool ContainsRegionWithName(string regionName)
         {
+            RegionManager.UpdateRegions();
             return regions.ContainsKey(regionName);
         }
 
