@@ -1,7 +1,6 @@
 // Stand-in for the Aspose.Words document engine's mail merge: fills the document's MERGEFIELD
 // fields with values by field name, calling the field-merging callback for each field merged.
 using System;
-using System.Linq;
 
 using Aspose.Words.Fields;
 
