@@ -106,7 +106,7 @@ namespace Valrozo.ReqMan.References.Wpf
                 // the user rather than thrown.
                 try
                 {
-                    Process.Start(uri);
+                    System.Diagnostics.Process.Start(uri);
                 }
                 catch
                 {

@@ -1,0 +1,134 @@
+namespace Valrozo.ReqMan.References.Tests
+{
+    using System.Drawing;
+    using System.Drawing.Imaging;
+    using System.IO;
+    using System.Linq;
+    using Unity;
+    using Valrozo.ReqMan.Infrastructure;
+    using Valrozo.ReqMan.Infrastructure.Tests;
+    using Valrozo.ReqMan.Model;
+    using Valrozo.ReqMan.References.Model;
+    using Valrozo.ReqMan.References.Repositories;
+    using Valrozo.ReqMan.References.Wpf;
+    using Xunit;
+
+    public class ReferenceTests
+    {
+        private readonly ApplicationHost host = new ApplicationHost();
+        private readonly IProject project;
+        private readonly ReferenceUtilities utilities;
+
+        public ReferenceTests()
+        {
+            new ReferencesModelModule(host.Container);
+            project = host.New(host.ShippedLibrary, "Press");
+            utilities = new ReferenceUtilities(host.Session, host.Messages);
+        }
+
+        private IReferenceItemRepository References
+        {
+            get { return host.Session.CurrentProject.ProjectServiceLocator.GetInstance<IReferenceItemRepository>(); }
+        }
+
+        private string Picture(string name, int width, int height)
+        {
+            string path = Path.Combine(host.Folder, name);
+            using (var image = new Bitmap(width, height))
+            {
+                image.Save(path, ImageFormat.Png);
+            }
+
+            return path;
+        }
+
+        [Fact]
+        public void ReferencesAndCategoriesAreSavedWithTheProjectAndFoundBelowTheFolderItIsOpenedFrom()
+        {
+            string source = Path.Combine(host.Folder, "Manual.pdf");
+            File.WriteAllText(source, "manual");
+            var category = new ReferenceType { Id = "c1", Name = "Manuals" };
+            project.ProjectServiceLocator.GetInstance<IReferenceTypeRepository>().GetAll().Add(category);
+            var copy = utilities.CopyDocumentLocale(source);
+            var reference = References.Create("s1", false);
+            reference.Name = "Operating manual";
+            reference.RelativeLocalPath = copy.RelativePath;
+            reference.AbsoluteLocalPath = copy.AbsolutePath;
+            reference.ReferenceType = category;
+            References.GetAll().Add(reference);
+            host.Save(project);
+
+            string moved = Path.Combine(host.Folder, "Moved");
+            Directory.Move(Path.GetDirectoryName(project.ProjectDataConnectionString), moved);
+            var reopened = host.Open(Path.Combine(moved, Path.GetFileName(project.ProjectDataConnectionString)));
+
+            var item = References.GetAll().Single();
+            Assert.Equal("Operating manual", item.Name);
+            Assert.False(item.IsImage);
+            Assert.Same(reopened.ProjectServiceLocator.GetInstance<IReferenceTypeRepository>().GetAll().Single(), item.ReferenceType);
+            Assert.Equal("Manuals", item.ReferenceType.Name);
+            Assert.Equal(new[] { "s1" }, item.RequirementReferences.Select(x => x.RefId));
+            Assert.Equal(Path.Combine(moved, "Documents", "Manual.pdf"), item.AbsoluteLocalPath);
+            Assert.Equal("manual", File.ReadAllText(item.AbsoluteLocalPath));
+            Assert.Equal(reopened.ProjectServiceLocator.GetInstance<ITitleRepository>().GetFriendlyId("s1"), item.RequirementsDisplayText);
+        }
+
+        [Fact]
+        public void ImageIsCopiedIntoTheProjectShrunkToTheMaximumSize()
+        {
+            var copy = utilities.CopyImageLocale(Picture("press.png", 640, 480), 100, true);
+
+            Assert.Equal(Path.Combine("Images", "press.png"), copy.RelativePath);
+            using (var image = Image.FromFile(copy.AbsolutePath))
+            {
+                Assert.Equal(new Size(100, 75), image.Size);
+            }
+        }
+
+        [Fact]
+        public void AFileOfTheSameNameIsReplacedOnYesAndOtherwiseKeptBesideANumberedCopy()
+        {
+            string source = Picture("press.png", 64, 48);
+            var first = utilities.CopyImageLocale(source, 0, false);
+
+            host.Messages.Answer = CustomDialogResults.No;
+            var second = utilities.CopyImageLocale(source, 0, false);
+            var third = utilities.CopyImageLocale(source, 0, false);
+            host.Messages.Answer = CustomDialogResults.Yes;
+            var replaced = utilities.CopyImageLocale(source, 0, false);
+
+            Assert.Equal(
+                new[] { "press.png", "press(1).png", "press(2).png", "press.png" },
+                new[] { first, second, third, replaced }.Select(x => Path.GetFileName(x.AbsolutePath)));
+            Assert.Equal(3, host.Messages.Shown.Count);
+        }
+
+        [Fact]
+        public void ReferencesMoveWithTheCheckLevelOfTheirSection()
+        {
+            var requirements = project.ProjectServiceLocator.GetInstance<IRequirementRepository>();
+            var section = requirements.GetRequirement("s1");
+            var extracts = section.ExtractChildItems.Select(x => x.Id).ToArray();
+            var reference = References.Create("s1", true);
+            References.GetAll().Add(reference);
+            var handlers = host.Container.Resolve<IChangeSectionCheckLevelHandler[]>();
+
+            Assert.True(handlers.Any(x => x.ChangingLevelRequiresBreakingChanges(section, SectionCheckLevel.Level1, SectionCheckLevel.Level2)));
+            foreach (var handler in handlers)
+            {
+                handler.ChangeLevel(section, SectionCheckLevel.Level1, SectionCheckLevel.Level2);
+            }
+
+            Assert.NotEmpty(extracts);
+            Assert.Equal(extracts, reference.RequirementReferences.Select(x => x.RefId));
+            Assert.False(References.HasReferenceItemForRequirement("s1"));
+
+            foreach (var handler in handlers)
+            {
+                handler.ChangeLevel(section, SectionCheckLevel.Level2, SectionCheckLevel.Level1);
+            }
+
+            Assert.Equal(new[] { "s1" }, reference.RequirementReferences.Select(x => x.RefId));
+        }
+    }
+}
