@@ -101,6 +101,7 @@ namespace Valrozo.ReqMan.Reporting
                     // Process as section with content
                     var item = new AssessmentItem
                                    {
+                                       Id = requirement.Id,
                                        Number = rootSection.Descendants.First(x => x is Section).TitleNumber,
                                        Title = rootSection.Descendants.First(x => x is Section).TitleText,
                                        Remarks = verdictViewPort != null
