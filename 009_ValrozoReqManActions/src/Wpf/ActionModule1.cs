@@ -1,6 +1,6 @@
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Valrozo.ReqMan.Infrastructure.UI;
 using System;
 using System.Diagnostics.Contracts;
@@ -9,11 +9,11 @@ namespace Valrozo.ReqMan.Actions.Wpf
 {
     public class ActionModule1 : Microsoft.Practices.Prism.Modularity.IModule
     {
-        private readonly Microsoft.Practices.Unity.IUnityContainer container;
+        private readonly IUnityContainer container;
 
         private readonly IRegionManager regionManager;
 
-        public ActionModule1(Microsoft.Practices.Unity.IUnityContainer container, Microsoft.Practices.Prism.Regions.IRegionManager regionManager)
+        public ActionModule1(IUnityContainer container, Microsoft.Practices.Prism.Regions.IRegionManager regionManager)
         {
             Contract.Requires(!(container == null), "container is null.");
             Contract.Requires(!(regionManager == null), "regionManager is null.");
@@ -32,7 +32,7 @@ namespace Valrozo.ReqMan.Actions.Wpf
             // Registered under a name so that other modules' navigation items can sit beside it
             // without replacing it.
             this.container.RegisterInstance<Valrozo.ReqMan.Infrastructure.UI.MainWorkspaceNavigationItem>("ActionListMainNavigationItem", instance);
-            this.container.RegisterType<object, ActionListViewContainer>("ActionListViewContainer", new Microsoft.Practices.Unity.InjectionMember[0]);
+            this.container.RegisterType<object, ActionListViewContainer>("ActionListViewContainer", new Unity.Injection.InjectionMember[0]);
         }
     }
 }
