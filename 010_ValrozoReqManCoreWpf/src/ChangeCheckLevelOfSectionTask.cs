@@ -85,7 +85,7 @@ namespace Valrozo.ReqMan.Core.Wpf
             {
                 // The follow-up message is shown only after a confirmed breaking change, once all
                 // handlers have run.
-                taskManager.Run(ChangeCheckLevelTasks.ShowFollowUpMessageAfterCheckLevelOfSectionHasChanged, fromLevel, toLevel);
+                taskManager.Run(this, ChangeCheckLevelTasks.ShowFollowUpMessageAfterCheckLevelOfSectionHasChanged, fromLevel, toLevel);
             }
         }
     }

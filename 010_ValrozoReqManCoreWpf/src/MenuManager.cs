@@ -198,14 +198,17 @@ namespace Valrozo.ReqMan.Core.Wpf
         }
 
         /// <summary>
-        /// All three reset items share one command, so the command has to tell them apart itself,
-        /// for example from the invoking item.
+        /// All three reset items share one command; each item's parameter names the verdict it
+        /// resets to.
         /// </summary>
         public void LinkResetSubRequirementCommands(ICommand command)
         {
             barManager.Items[@"bResetAllSectionToOpen"].Command = command;
+            barManager.Items[@"bResetAllSectionToOpen"].CommandParameter = "Open";
             barManager.Items[@"bResetAllSectionToNa"].Command = command;
+            barManager.Items[@"bResetAllSectionToNa"].CommandParameter = "Na";
             barManager.Items[@"bResetAllSectionToNo"].Command = command;
+            barManager.Items[@"bResetAllSectionToNo"].CommandParameter = "No";
         }
 
         public void LinkSaveAsCommand(ICommand command)
@@ -221,15 +224,21 @@ namespace Valrozo.ReqMan.Core.Wpf
         public void LinkSetAssessmentLevelOfSubRequirementsCommands(ICommand command)
         {
             barManager.Items[@"bSetAssessmentLevelOfSubRequirementsToLevel1"].Command = command;
+            barManager.Items[@"bSetAssessmentLevelOfSubRequirementsToLevel1"].CommandParameter = "1";
             barManager.Items[@"bSetAssessmentLevelOfSubRequirementsToLevel2"].Command = command;
+            barManager.Items[@"bSetAssessmentLevelOfSubRequirementsToLevel2"].CommandParameter = "2";
             barManager.Items[@"bSetAssessmentLevelOfSubRequirementsToLevel3"].Command = command;
+            barManager.Items[@"bSetAssessmentLevelOfSubRequirementsToLevel3"].CommandParameter = "3";
         }
 
         public void LinkSetLevelCommands(ICommand command)
         {
             barManager.Items[@"bLevel1"].Command = command;
+            barManager.Items[@"bLevel1"].CommandParameter = "1";
             barManager.Items[@"bLevel2"].Command = command;
+            barManager.Items[@"bLevel2"].CommandParameter = "2";
             barManager.Items[@"bLevel3"].Command = command;
+            barManager.Items[@"bLevel3"].CommandParameter = "3";
         }
 
         /// <summary>

@@ -6,7 +6,8 @@ using Valrozo.ReqMan.Infrastructure;
 using Valrozo.ReqMan.Infrastructure.UI;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using ViewResources = Valrozo.ReqMan.Core.Wpf.Views.ProductInformationViewResource;
 
 namespace Valrozo.ReqMan.Wpf.Core
@@ -91,9 +92,11 @@ namespace Valrozo.ReqMan.Wpf.Core
             container.RegisterType<object, Valrozo.ReqMan.Core.Wpf.ReportOptionsView>("ReportOptionsView");
 
             // ContainerControlledLifetimeManager makes these singletons, so every resolve of
-            // IRequirementMediator or IMenuManager returns the same instance.
+            // IRequirementMediator, and of MenuManager by its class or its interface, returns the
+            // same instance.
             container.RegisterType<IRequirementMediator, RequirementMediator>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IMenuManager, MenuManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<MenuManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IMenuManager, MenuManager>();
 
             container.RegisterType<MainView>();
 
@@ -108,9 +111,7 @@ namespace Valrozo.ReqMan.Wpf.Core
 
         private void RegisterMenuItems()
         {
-            // This resolves the concrete MenuManager, not the IMenuManager interface that is
-            // registered as a singleton. Unity therefore builds a separate instance here unless
-            // MenuManager itself is registered elsewhere.
+            // The concrete MenuManager is the one instance the view models get as IMenuManager.
             var menuManager = container.Resolve<MenuManager>();
             menuManager.LinkNewCommand(container.Resolve<ProjectController>().NewProjectCommand);
             menuManager.LinkSaveCommand(container.Resolve<ProjectController>().SaveCurrentProjectCommand);
