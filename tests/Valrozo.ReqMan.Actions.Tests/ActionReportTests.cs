@@ -4,9 +4,11 @@ namespace Valrozo.ReqMan.Actions.Tests
     using System.Linq;
     using System.Xml.Linq;
     using DocumentFormat.OpenXml.Packaging;
+    using CommonServiceLocator;
+    using Microsoft.Practices.Prism.Regions;
     using Unity;
     using Valrozo.ReqMan.Actions.Model;
-    using Valrozo.ReqMan.Reporting;
+    using Valrozo.ReqMan.Actions.Wpf;
     using Valrozo.ReqMan.Reporting.Tests;
     using Xunit;
 
@@ -22,8 +24,8 @@ namespace Valrozo.ReqMan.Actions.Tests
         {
             var container = host.Application.Container;
             new ActionModelModule(container);
-            container.RegisterType<IReportDataProvider, ActionListReportDataProvider>("ActionListReportDataProvider");
-            container.RegisterType<IReporterPlugin, ActionListReporterPlugin>("ActionListReporterPlugin");
+            ServiceLocator.SetLocatorProvider(() => new UnityServiceLocator(container));
+            new ActionModule2(container, new RegionManagerWithoutRegions()).Initialize();
             // The project made before the module was loaded is opened again, as a saved project is.
             host.Application.Save(host.Project);
             host.Project = host.Application.Open(host.Project.ProjectDataConnectionString);
@@ -69,6 +71,14 @@ namespace Valrozo.ReqMan.Actions.Tests
             using (var document = WordprocessingDocument.Open(without, false))
             {
                 Assert.DoesNotContain("Assigned to", document.MainDocumentPart.Document.Body.InnerText);
+            }
+        }
+
+        private sealed class RegionManagerWithoutRegions : IRegionManager
+        {
+            public RegionCollection Regions
+            {
+                get { return null; }
             }
         }
     }
