@@ -242,8 +242,7 @@ namespace Valrozo.ReqMan.Core.Wpf
         }
 
         /// <summary>
-        /// Only None clears the check marks; a Level value checks its own item and leaves the other
-        /// two as they are.
+        /// None clears the check marks; a Level value checks its own item and clears the other two.
         /// </summary>
         public void SetAssessmentLevelValue(SectionCheckLevel level)
         {
@@ -258,12 +257,18 @@ namespace Valrozo.ReqMan.Core.Wpf
                     break;
                 case SectionCheckLevel.Level1:
                     (barManager.Items["bLevel1"] as BarCheckItem).IsChecked = true;
+                    (barManager.Items["bLevel2"] as BarCheckItem).IsChecked = false;
+                    (barManager.Items["bLevel3"] as BarCheckItem).IsChecked = false;
                     break;
                 case SectionCheckLevel.Level2:
                     (barManager.Items["bLevel2"] as BarCheckItem).IsChecked = true;
+                    (barManager.Items["bLevel1"] as BarCheckItem).IsChecked = false;
+                    (barManager.Items["bLevel3"] as BarCheckItem).IsChecked = false;
                     break;
                 case SectionCheckLevel.Level3:
                     (barManager.Items["bLevel3"] as BarCheckItem).IsChecked = true;
+                    (barManager.Items["bLevel1"] as BarCheckItem).IsChecked = false;
+                    (barManager.Items["bLevel2"] as BarCheckItem).IsChecked = false;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
