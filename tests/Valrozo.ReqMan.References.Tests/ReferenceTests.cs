@@ -74,6 +74,23 @@ namespace Valrozo.ReqMan.References.Tests
         }
 
         [Fact]
+        public void DeletingACategoryInUseLeavesItsReferencesWithoutOneAndTheProjectSaves()
+        {
+            var categories = project.ProjectServiceLocator.GetInstance<IReferenceTypeRepository>().GetAll();
+            var category = new ReferenceType { Id = "c1", Name = "Manuals" };
+            categories.Add(category);
+            var reference = References.Create(null, false);
+            reference.ReferenceType = category;
+            References.GetAll().Add(reference);
+
+            categories.Remove(category);
+            host.Save(project);
+            host.Open(project.ProjectDataConnectionString);
+
+            Assert.Null(References.GetAll().Single().ReferenceType);
+        }
+
+        [Fact]
         public void ImageIsCopiedIntoTheProjectShrunkToTheMaximumSize()
         {
             var copy = utilities.CopyImageLocale(Picture("press.png", 640, 480), 100, true);

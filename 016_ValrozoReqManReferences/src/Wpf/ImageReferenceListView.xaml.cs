@@ -6,8 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 
-using Valrozo.ReqMan.Infrastucture;
-using Valrozo.ReqMan.Infrastucture.UI;
+using Valrozo.ReqMan.Infrastructure;
+using Valrozo.ReqMan.Infrastructure.UI;
 
 namespace Valrozo.ReqMan.References.Wpf
 {

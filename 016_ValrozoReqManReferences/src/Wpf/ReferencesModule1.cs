@@ -2,7 +2,7 @@ using System.Diagnostics.Contracts;
 using Valrozo.ReqMan.Infrastructure.UI;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Valrozo.ReqMan.References.Wpf
 {

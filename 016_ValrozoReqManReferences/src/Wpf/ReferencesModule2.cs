@@ -3,7 +3,7 @@ using Valrozo.ReqMan.Core.Wpf.Views;
 using Valrozo.ReqMan.Reporting;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 namespace Valrozo.ReqMan.References.Wpf
 {
     public class ReferencesModule2 : IModule
