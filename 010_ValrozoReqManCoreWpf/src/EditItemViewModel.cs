@@ -34,6 +34,7 @@ namespace Valrozo.ReqMan.Core.Wpf
     {
       this.editedObject = item;
       this.SetModelFromItem(this.editedObject);
+      this.NotifyPropertyChanged();
     }
 
     protected abstract void SetItemFromModel(T item);
