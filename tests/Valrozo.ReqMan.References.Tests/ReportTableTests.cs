@@ -91,6 +91,8 @@ namespace Valrozo.ReqMan.References.Tests
             var assessment = page.Descendants(Xhtml + "table").Single(x => (string)x.Attribute("id") == "assessmenttable");
             Assert.Contains("Safety of machinery, 2010", assessment.Value);
             Assert.Contains(assessment.Descendants(Xhtml + "img"), x => (string)x.Attribute("alt") == "Guard of the press");
+            Assert.True(File.Exists(Path.Combine(resources, "link.png")));
+            Assert.True(File.Exists(Path.Combine(resources, "image.png")));
             Assert.DoesNotContain("{MergeField", page.Root.Value);
         }
 
