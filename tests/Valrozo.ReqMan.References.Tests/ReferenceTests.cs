@@ -5,6 +5,8 @@ namespace Valrozo.ReqMan.References.Tests
     using System.IO;
     using System.Linq;
     using Unity;
+    using Valrozo.Process;
+    using Valrozo.ReqMan.Core.Wpf;
     using Valrozo.ReqMan.Infrastructure;
     using Valrozo.ReqMan.Infrastructure.Tests;
     using Valrozo.ReqMan.Model;
@@ -121,31 +123,25 @@ namespace Valrozo.ReqMan.References.Tests
         }
 
         [Fact]
-        public void ReferencesMoveWithTheCheckLevelOfTheirSection()
+        public void ReferencesMoveWithTheCheckLevelOfTheirSectionAfterTheUserAgrees()
         {
-            var requirements = project.ProjectServiceLocator.GetInstance<IRequirementRepository>();
-            var section = requirements.GetRequirement("s1");
+            var section = project.ProjectServiceLocator.GetInstance<IRequirementRepository>().GetRequirement("s1");
             var extracts = section.ExtractChildItems.Select(x => x.Id).ToArray();
             var reference = References.Create("s1", true);
             References.GetAll().Add(reference);
-            var handlers = host.Container.Resolve<IChangeSectionCheckLevelHandler[]>();
+            var tasks = host.Container.Resolve<ITaskManager>();
+            host.Messages.Answer = CustomDialogResults.Yes;
 
-            Assert.True(handlers.Any(x => x.ChangingLevelRequiresBreakingChanges(section, SectionCheckLevel.Level1, SectionCheckLevel.Level2)));
-            foreach (var handler in handlers)
-            {
-                handler.ChangeLevel(section, SectionCheckLevel.Level1, SectionCheckLevel.Level2);
-            }
+            tasks.Run(ChangeCheckLevelTasks.ChangeCheckLevelOfSection, section, SectionCheckLevel.Level2);
 
             Assert.NotEmpty(extracts);
             Assert.Equal(extracts, reference.RequirementReferences.Select(x => x.RefId));
             Assert.False(References.HasReferenceItemForRequirement("s1"));
 
-            foreach (var handler in handlers)
-            {
-                handler.ChangeLevel(section, SectionCheckLevel.Level2, SectionCheckLevel.Level1);
-            }
+            tasks.Run(ChangeCheckLevelTasks.ChangeCheckLevelOfSection, section, SectionCheckLevel.Level1);
 
             Assert.Equal(new[] { "s1" }, reference.RequirementReferences.Select(x => x.RefId));
+            Assert.Equal(4, host.Messages.Shown.Count);
         }
     }
 }
