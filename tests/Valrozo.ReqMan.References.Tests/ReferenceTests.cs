@@ -123,6 +123,16 @@ namespace Valrozo.ReqMan.References.Tests
         }
 
         [Fact]
+        public void OpeningAFileThatIsGoneIsReportedToTheUser()
+        {
+            string missing = Path.Combine(host.Folder, "Documents", "Gone.pdf");
+
+            utilities.Launch(missing, true);
+
+            Assert.Equal(new[] { string.Format("The file '{0}' cannot be opened: it does not exist.", missing) }, host.Messages.Shown);
+        }
+
+        [Fact]
         public void ReferencesMoveWithTheCheckLevelOfTheirSectionAfterTheUserAgrees()
         {
             var section = project.ProjectServiceLocator.GetInstance<IRequirementRepository>().GetRequirement("s1");
