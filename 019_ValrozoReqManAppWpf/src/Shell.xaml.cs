@@ -8,7 +8,7 @@ using System.Windows.Input;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Valrozo.ReqMan.Infrastructure;
 using Valrozo.ReqMan.Infrastructure.UI;
 
@@ -50,7 +50,21 @@ namespace Valrozo.ReqMan.App.Wpf
 
         #region ShowFullScreenOnStartup
 
-        public bool ShowFullScreenOnStartup { get; set; }
+        private bool showFullScreenOnStartup;
+
+        /// <summary>
+        /// Set by the bootstrapper after the constructor and before the window is shown, so the
+        /// window state is applied again here.
+        /// </summary>
+        public bool ShowFullScreenOnStartup
+        {
+            get { return showFullScreenOnStartup; }
+            set
+            {
+                showFullScreenOnStartup = value;
+                SetWindowState();
+            }
+        }
 
         #endregion
 
@@ -164,7 +178,7 @@ namespace Valrozo.ReqMan.App.Wpf
         /// </summary>
         private void BarStaticItem_ItemClick(object sender, ItemClickEventArgs e)
         {
-            Process.Start("Notepad.exe", PathHelper.SettingsPath);
+            System.Diagnostics.Process.Start("Notepad.exe", PathHelper.SettingsPath);
         }
 
         #endregion
