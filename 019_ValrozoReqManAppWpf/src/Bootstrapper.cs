@@ -140,6 +140,9 @@ namespace Valrozo.ReqMan.App.Wpf {
             DelegateCommand<string> openProjectWithFileNameCommand = Container.Resolve<IProjectController>().OpenProjectWithFileNameCommand;
             var commandLineArgumentsProcessor = new CommandLineArgumentsProcessor(commandLineArgumentsParser,
                                                     openProjectWithFileNameCommand.Execute);
+            // A missing argument or file is told to the user rather than dropped.
+            commandLineArgumentsProcessor.CommandLineError +=
+                (sender, e) => Container.Resolve<IMessageBoxService>().ShowError(e.ErrorMessage);
             commandLineArgumentsProcessor.ExecuteCommandLineCommands();
 
         }
