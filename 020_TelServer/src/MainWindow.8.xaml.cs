@@ -590,6 +590,8 @@ namespace TelServer
             tb = new TaskbarIcon();
             tb.IconSource = new BitmapImage(new Uri("pack://application:,,,/Images/TelServer.ico"));
             tb.ContextMenu = trayMenu;
+            tb.DoubleClickCommand = Commands.ShowMainWindowCommand.Instance;
+            tb.DoubleClickCommandParameter = tb;
             MainGrid.Children.Add(tb);
 
             DockPanel rootPanel = new DockPanel();
@@ -598,34 +600,34 @@ namespace TelServer
             DockPanel.SetDock(menuPanel, Dock.Top);
 
             ibMonitor = new ImageBrush();
-            tbMonitor = new TextBlock();
+            tbMonitor = new TextBlock { Text = "모니터" };
             tbMonitor.Background = ibMonitor;
             tbMonitor.MouseLeftButtonDown += tbMonitor_MouseLeftButtonDown;
             menuPanel.Children.Add(tbMonitor);
 
             ibReceived = new ImageBrush();
-            tbReceived = new TextBlock();
+            tbReceived = new TextBlock { Text = "수신내역" };
             tbReceived.Background = ibReceived;
             tbReceived.MouseLeftButtonDown += tbReceived_MouseLeftButtonDown;
             menuPanel.Children.Add(tbReceived);
 
             ibClients = new ImageBrush();
-            tbClients = new TextBlock();
+            tbClients = new TextBlock { Text = "접속자" };
             tbClients.Background = ibClients;
             tbClients.MouseLeftButtonDown += tbClients_MouseLeftButtonDown;
             menuPanel.Children.Add(tbClients);
 
             ibConfig = new ImageBrush();
-            tbConfig = new TextBlock();
+            tbConfig = new TextBlock { Text = "환경설정" };
             tbConfig.Background = ibConfig;
             tbConfig.MouseLeftButtonDown += tbConfig_MouseLeftButtonDown;
             menuPanel.Children.Add(tbConfig);
 
-            tbMinimize = new TextBlock();
+            tbMinimize = new TextBlock { Text = "_" };
             tbMinimize.MouseLeftButtonDown += tbControl_MouseLeftButtonDown;
             menuPanel.Children.Add(tbMinimize);
 
-            tbClose = new TextBlock();
+            tbClose = new TextBlock { Text = "X" };
             tbClose.MouseLeftButtonDown += tbClose_MouseLeftButtonDown;
             menuPanel.Children.Add(tbClose);
 

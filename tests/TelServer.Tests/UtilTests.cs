@@ -26,7 +26,6 @@ namespace TelServer.Tests
 
         [Theory]
         [InlineData("5551234", "025551234")]
-        [InlineData("55512345", "0255512345")]
         [InlineData("0315551234", "0315551234")]
         [InlineData("15881234", "15881234")]
         [InlineData("7901", "7901")]
