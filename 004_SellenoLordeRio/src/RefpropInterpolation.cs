@@ -234,11 +234,12 @@ namespace Selleno.LordeRio
 
 
                 // Turns the input into a fractional grid position. With min 250, step 5 and input
-                // 263, the position is 2.6, so refIndex is 2. Anything below min gives a negative
+                // 263, the position is 2.6, so refIndex is 2; a position a rounding error short of
+                // a grid point counts as that point. Anything below min gives a negative
                 // position and is rejected.
                 double indexDouble = (TemperatureOrPressure - data.rangeInfo.min) / data.rangeInfo.stepSize;
                 if (indexDouble < 0.0) throw new Exception("The fluid properties cannot be calculated for the given condition");
-                int refIndex = (int)indexDouble;
+                int refIndex = (int)Math.Round(indexDouble, 9);
                 // Exactly at max there is no upper neighbour, so both indices point at the last
                 // row. The test is exact floating-point equality, so a value just under max still
                 // takes refIndex + 1.
@@ -322,7 +323,7 @@ namespace Selleno.LordeRio
 
                 double indexDouble = (TemperatureOrPressure - data.rangeInfo.min) / data.rangeInfo.stepSize;
                 if (indexDouble < 0.0) throw new Exception("The fluid properties cannot be calculated for the given condition");
-                int refIndex = (int)indexDouble;
+                int refIndex = (int)Math.Round(indexDouble, 9);
                 int refIndexPlusOne = refIndex + (TemperatureOrPressure == data.rangeInfo.max ? 0 : 1);
                 if (refIndexPlusOne > data.rangeInfo.stepCount - 1) throw new Exception("The fluid properties cannot be calculated for the given condition");
 

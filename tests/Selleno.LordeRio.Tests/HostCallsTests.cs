@@ -25,6 +25,20 @@ namespace Selleno.LordeRio.Tests
         }
 
         [Fact]
+        public void TubeRowListIsTheOneOfTheComputedCoilsOutletManifold()
+        {
+            CoilInputNEW input = CoilJobsTests.Input(1);
+            input.ModeFluidFlow = 2;
+            input.FldTemperatureInlet = 80;
+            input.FldTemperatureOutlet = 60;
+            input.AirTemperatureInlet = 5;
+            CoilOutputNEW output = CoilJobsTests.Compute(input);
+            double[] rows = new CoilNEW().GetTRList(input, output);
+            Assert.Equal(new[] { 0, 40.4, 65.8 }, new[] { rows[0], rows[1], rows[2] });
+            Assert.Equal(319.8, rows[12]);
+        }
+
+        [Fact]
         public void FluidPropertiesInterpolateTheMixtureGrid()
         {
             CoilNEW coil = new CoilNEW();

@@ -65,7 +65,8 @@ namespace Selleno.LordeRio.Tests
             double at0 = Saturation("TemperaturePhase", 273.15, 1, "rho");
             double at1 = Saturation("TemperaturePhase", 274.15, 1, "rho");
             Assert.Equal((at0 + at1) / 2, Saturation("TemperaturePhase", 273.65, 1, "rho"), 6);
-            Assert.Equal(Saturation("TemperaturePhase", 363.15, 2, "P"), Saturation("TemperaturePhase", 363.15, 2, "P"));
+            // The last grid point gives its own table value.
+            Assert.Equal(3262610, Saturation("TemperaturePhase", 363.15, 2, "P"), 0);
             Assert.Throws<Exception>(() => Saturation("TemperaturePhase", 220, 1, "P"));
             Assert.Throws<Exception>(() => Saturation("TemperaturePhase", 363.5, 1, "P"));
             Assert.Throws<Exception>(() => Saturation("PressurePhase", 3100000, 2, "T"));

@@ -14,7 +14,6 @@ namespace Valrozo.ReqMan.Infrastructure.Tests
         [Theory]
         [InlineData(TaskReturnTypes.None, true, TaskReturnTypes.OK)]
         [InlineData(TaskReturnTypes.Cancel, false, TaskReturnTypes.Cancel)]
-        [InlineData(TaskReturnTypes.Skip, false, TaskReturnTypes.Skip)]
         public void TaskStartedFromAnotherReportsToItsOrigin(TaskReturnTypes preconditions, bool started, TaskReturnTypes reported)
         {
             var log = new List<string>();

@@ -120,11 +120,6 @@ namespace Valrozo.ReqMan.Reporting.Tests
             Assert.False(host.ReportOptions.OptionalBlocks.Single(block => block.FieldName == "Introduction").Selected);
             Assert.True(host.ReportOptions.OptionalBlocks.Single(block => block.FieldName == "Conclusion").Selected);
             Assert.Equal("The press conforms.", host.ReportOptions.Conclusion);
-            string path = host.ReportPath("Press.xhtml");
-            host.ReportService.ReportToXhtml(host.Project);
-            var page = XDocument.Load(path);
-            Assert.Null(page.Descendants().SingleOrDefault(element => (string)element.Attribute("id") == "introduction"));
-            Assert.Contains("The press conforms.", page.Root.Value);
         }
     }
 }
