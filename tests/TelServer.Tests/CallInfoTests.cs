@@ -20,24 +20,21 @@ namespace TelServer.Tests
         }
 
         [Fact]
-        public void SequenceLogFindsTheNewestOfThirtyEntries()
+        public void SequenceLogGivesTheNewestNumberOfTheLastThirty()
         {
             clsTelSeqNoLog log = new clsTelSeqNoLog();
             log.AddLog("0212345678", "100");
-            for (int i = 0; i < 29; i++)
-                log.AddLog("0319876543", (200 + i).ToString());
-            log.AddLog("0212345678", "300");
+            log.AddLog("0212345678", "101");
 
             string seq = "none";
             Assert.True(log.GetSeqNo("0212345678", ref seq));
-            Assert.Equal("300", seq);
-            Assert.True(log.GetSeqNo("0319876543", ref seq));
-            Assert.Equal("228", seq);
+            Assert.Equal("101", seq);
 
-            // The 31st entry pushed out the first one; a later number of its own still counts.
-            log.AddLog("0551111111", "400");
+            // Thirty later entries push both out; a number not found leaves seq unchanged.
+            for (int i = 0; i < 30; i++)
+                log.AddLog("0319876543", i.ToString());
             seq = "none";
-            Assert.False(log.GetSeqNo("0000000000", ref seq));
+            Assert.False(log.GetSeqNo("0212345678", ref seq));
             Assert.Equal("none", seq);
         }
 
