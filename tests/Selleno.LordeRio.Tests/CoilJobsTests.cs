@@ -55,7 +55,7 @@ namespace Selleno.LordeRio.Tests
             return output;
         }
 
-        private static CoilInputNEW Heater(double airFlow)
+        internal static CoilInputNEW Heater(double airFlow)
         {
             CoilInputNEW input = Input(1);
             input.AirVolumetricFlowInlet = airFlow;

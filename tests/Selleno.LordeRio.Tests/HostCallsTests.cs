@@ -27,11 +27,7 @@ namespace Selleno.LordeRio.Tests
         [Fact]
         public void TubeRowListIsTheOneOfTheComputedCoilsOutletManifold()
         {
-            CoilInputNEW input = CoilJobsTests.Input(1);
-            input.ModeFluidFlow = 2;
-            input.FldTemperatureInlet = 80;
-            input.FldTemperatureOutlet = 60;
-            input.AirTemperatureInlet = 5;
+            CoilInputNEW input = CoilJobsTests.Heater(5000);
             CoilOutputNEW output = CoilJobsTests.Compute(input);
             double[] rows = new CoilNEW().GetTRList(input, output);
             Assert.Equal(new[] { 0, 40.4, 65.8 }, new[] { rows[0], rows[1], rows[2] });
@@ -69,10 +65,7 @@ namespace Selleno.LordeRio.Tests
         [Fact]
         public void ValidationReportsTheLimitAndTheValueInTheChosenLanguage()
         {
-            CoilInputNEW input = CoilJobsTests.Input(1);
-            input.ModeFluidFlow = 2;
-            input.FldTemperatureInlet = 80;
-            input.FldTemperatureOutlet = 60;
+            CoilInputNEW input = CoilJobsTests.Heater(5000);
             input.AirTemperatureInlet = 250;
             CoilOutputNEW output = CoilJobsTests.Compute(input);
             Assert.Equal(28, output.ErrorNumber);
