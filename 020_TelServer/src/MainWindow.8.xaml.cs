@@ -572,7 +572,8 @@ namespace TelServer
         /// <summary>
         /// The window is built in code here. The menu strip is docked at the top and the host grids
         /// at the bottom, so the page grid added last fills the rest of the DockPanel. The tray icon is a
-        /// child of MainGrid, so its context menu's Exit item is wired here too.
+        /// child of MainGrid, so its context menu's Exit item and its click commands (balloon with
+        /// open and close buttons, window shown again) are wired here too.
         /// </summary>
         public void InitializeComponent()
         {
@@ -592,6 +593,8 @@ namespace TelServer
             tb.ContextMenu = trayMenu;
             tb.DoubleClickCommand = Commands.ShowMainWindowCommand.Instance;
             tb.DoubleClickCommandParameter = tb;
+            tb.LeftClickCommand = Commands.ShowCustomBalloonCommand.Instance;
+            tb.LeftClickCommandParameter = tb;
             MainGrid.Children.Add(tb);
 
             DockPanel rootPanel = new DockPanel();
