@@ -19,8 +19,6 @@ namespace Valrozo.ReqMan.References.Wpf {
                         System.Diagnostics.Contracts.Contract.Requires(
 (!((object)(viewmodel) == null)), "viewmodel is null.");
 this.DataContext = viewmodel;
-            // The bar items stand outside the element tree, so they take the view model from here.
-            foreach (var item in this.barManager.Items) item.DataContext = viewmodel;
         }
     }
 }

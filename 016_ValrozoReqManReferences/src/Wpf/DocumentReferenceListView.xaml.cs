@@ -28,8 +28,6 @@ namespace Valrozo.ReqMan.References.Wpf
         {
             Contract.Requires(model != null, "model is null.");
             DataContext = model;
-            // The bar items stand outside the element tree, so they take the view model from here.
-            foreach (var item in barManager.Items) item.DataContext = model;
         }
 
         /// <summary>

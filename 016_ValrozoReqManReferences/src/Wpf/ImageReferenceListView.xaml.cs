@@ -25,8 +25,6 @@ namespace Valrozo.ReqMan.References.Wpf
 			System.Diagnostics.Contracts.Contract.Requires(model != null);
 
 			this.DataContext = model;
-			// The bar items stand outside the element tree, so they take the view model from here.
-			foreach (var item in this.barManager.Items) item.DataContext = model;
 			this.IsVisibleChanged += new System.Windows.DependencyPropertyChangedEventHandler(ImageReferenceListView_IsVisibleChanged);
 		}
 

@@ -22,6 +22,15 @@ namespace DevExpress.Xpf.Bars
         public BarManager()
         {
             Bars.CollectionChanged += Bars_CollectionChanged;
+            // The items stand outside the element tree; like the bars' controls, they take the
+            // manager's data context, so their bindings reach the view's model.
+            Items.CollectionChanged += (sender, e) =>
+            {
+                foreach (BarItem item in e.NewItems ?? new BarItem[0])
+                {
+                    item.SetBinding(FrameworkContentElement.DataContextProperty, new Binding("DataContext") { Source = this });
+                }
+            };
             Loaded += (sender, e) => ShowBars();
         }
 
