@@ -101,7 +101,8 @@ namespace Selleno.LordeRio
                 // If mf is in kg/s, this is mass flux in kg/(m²·s). For example, 0.1 / 5.972e-4 ≈
                 // 167.4.
                 double Wv = fluid.mf / Ai;
-                double lwat = fluid.o.H - fluid.i.H; // Изменение энтальпии жидкости
+                // Latent heat (as in Kutl below); o.H - i.H is only the share that one pass evaporates.
+                double lwat = fluid.d.H - fluid.i.H; // Изменение энтальпии жидкости
                 double nustar = 2 * stfluid / (GravityConstant * (rofluid - fluid.d.rho));
                 nustar = Power(nustar, 0.5);
                 double netaL = 0.511 * nustar;

@@ -146,6 +146,8 @@ namespace Selleno.LordeRio.Tests
             input.circulationRate = 3;
             CoilOutputNEW output = ComputeBalanced(input);
             Assert.InRange(output.AirTemperatureOutlet, -5, 10);
+            input.circulationRate = 6;
+            Assert.InRange(ComputeBalanced(input).Capacity, output.Capacity * 0.9, output.Capacity * 1.1);
         }
 
         [Fact]
