@@ -152,10 +152,7 @@ namespace Valrozo.ReqMan.Model
         {
             foreach (var item in OwnItems())
             {
-                foreach (var verdict in item.Verdicts.ToArray())
-                {
-                    item.Remove(verdict);
-                }
+                item.RemoveVerdicts();
             }
         }
 
@@ -196,10 +193,7 @@ namespace Valrozo.ReqMan.Model
 
             foreach (var item in OwnItems().Where(x => !strategy.CanSetVerdict(x)))
             {
-                foreach (var verdict in item.Verdicts.ToArray())
-                {
-                    item.Remove(verdict);
-                }
+                item.RemoveVerdicts();
             }
         }
 
@@ -240,6 +234,14 @@ namespace Valrozo.ReqMan.Model
         private IEnumerable<Requirement> OwnItems()
         {
             return new[] { this }.Concat(ExtractChildItems).Concat(QuestionDescendantItems).ToArray();
+        }
+
+        private void RemoveVerdicts()
+        {
+            foreach (var verdict in Verdicts.ToArray())
+            {
+                Remove(verdict);
+            }
         }
 
         private Requirement SectionAtOffset(int offset)
