@@ -148,7 +148,7 @@ namespace DevExpress.Xpf.Bars
             if (inMenu || subItem != null)
             {
                 var menuItem = new MenuItem();
-                menuItem.SetBinding(HeaderedItemsControl.HeaderProperty, Bind(item, "Content", item.Name));
+                menuItem.SetBinding(HeaderedItemsControl.HeaderProperty, Bind(item, "Content"));
                 if (subItem != null)
                 {
                     FillSubMenu(menuItem, subItem);
@@ -176,7 +176,7 @@ namespace DevExpress.Xpf.Bars
                     button.SetBinding(ToggleButton.IsCheckedProperty, Bind(checkItem, "IsChecked"));
                 }
 
-                button.SetBinding(ContentControl.ContentProperty, Bind(item, "Content", item.Name));
+                button.SetBinding(ContentControl.ContentProperty, Bind(item, "Content"));
                 button.SetBinding(ButtonBase.CommandProperty, Bind(item, "Command"));
                 button.SetBinding(ButtonBase.CommandParameterProperty, Bind(item, "CommandParameter"));
                 button.Click += (sender, e) => item.OnItemClick(link);
@@ -209,9 +209,9 @@ namespace DevExpress.Xpf.Bars
             }
         }
 
-        private static Binding Bind(object source, string path, object nullValue = null)
+        private static Binding Bind(object source, string path)
         {
-            return new Binding(path) { Source = source, TargetNullValue = nullValue };
+            return new Binding(path) { Source = source };
         }
     }
 }
