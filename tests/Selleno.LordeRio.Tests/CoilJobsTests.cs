@@ -77,6 +77,15 @@ namespace Selleno.LordeRio.Tests
         }
 
         [Fact]
+        public void HeaterOnPressurisedWaterAbove150Degrees()
+        {
+            CoilInputNEW input = Heater(5000);
+            input.FldTemperatureInlet = 180;
+            input.FldTemperatureOutlet = 160;
+            Assert.InRange(ComputeBalanced(input).AirTemperatureOutlet, 5, 180);
+        }
+
+        [Fact]
         public void CoolerOnWaterCoolsAndDriesHumidAir()
         {
             CoilInputNEW input = Input(2);

@@ -46,7 +46,7 @@ namespace Selleno.LordeRio.Tests
             double glycol5 = coil.GetFluidRho(1, 5, 30);
             Assert.InRange(glycol0, coil.GetFluidRho(0, 0, 0), 1100);
             Assert.Equal((glycol0 + glycol5) / 2, coil.GetFluidRho(1, 2.5, 30), 6);
-            Assert.ThrowsAny<Exception>(() => coil.GetFluidCp(0, 200, 0));
+            Assert.ThrowsAny<Exception>(() => coil.GetFluidCp(0, 201, 0));
             Assert.Throws<Exception>(() => coil.GetFluidRho(1, -30, 30));
             Assert.Equal(-16, CoilNEW.FreezingPoint(1, 30));
         }
