@@ -13,5 +13,15 @@ namespace Valrozo.ReqMan.Core.Wpf
         {
             get { return ResourceManager.GetString("AdvancedOptionsHeader"); }
         }
+
+        internal static string ForceSoftwareRendering
+        {
+            get { return ResourceManager.GetString("ForceSoftwareRendering"); }
+        }
+
+        internal static string UIAutomationWorkaround
+        {
+            get { return ResourceManager.GetString("UIAutomationWorkaround"); }
+        }
     }
 }

@@ -30,6 +30,16 @@ namespace Valrozo.ReqMan.Core.Wpf
             get { return AdvancedOptionsResources.AdvancedOptionsHeader; }
         }
 
+        public static string ForceSoftwareRenderingCaption
+        {
+            get { return AdvancedOptionsResources.ForceSoftwareRendering; }
+        }
+
+        public static string UIAutomationWorkaroundCaption
+        {
+            get { return AdvancedOptionsResources.UIAutomationWorkaround; }
+        }
+
         /// <summary>
         /// Setters change the shared settings object straight away; nothing is persisted until Save
         /// runs.

@@ -23,5 +23,15 @@ namespace Valrozo.ReqMan.Core.Wpf
         {
             get { return ResourceManager.GetString("English"); }
         }
+
+        internal static string FullscreenAtStart
+        {
+            get { return ResourceManager.GetString("FullscreenAtStart"); }
+        }
+
+        internal static string Language
+        {
+            get { return ResourceManager.GetString("Language"); }
+        }
     }
 }

@@ -43,6 +43,16 @@ namespace Valrozo.ReqMan.Core.Wpf
             get { return DisplayOptionsResources.DisplayOptionsHeader; }
         }
 
+        public static string FullscreenAtStartCaption
+        {
+            get { return DisplayOptionsResources.FullscreenAtStart; }
+        }
+
+        public static string LanguageCaption
+        {
+            get { return DisplayOptionsResources.Language; }
+        }
+
         public bool FullscreenAtStart
         {
             get { return this.displaySettings.FullscreenAtStart; }

@@ -31,6 +31,46 @@ namespace Valrozo.ReqMan.Core.Wpf
             get { return Resource.ReportOptionsView.Caption; }
         }
 
+        public static string TitleCaption
+        {
+            get { return Resource.ReportOptionsView.Title; }
+        }
+
+        public static string SubtitleCaption
+        {
+            get { return Resource.ReportOptionsView.Subtitle; }
+        }
+
+        public static string StatusCaption
+        {
+            get { return Resource.ReportOptionsView.Status; }
+        }
+
+        public static string IntroductionCaption
+        {
+            get { return Resource.ReportOptionsView.Introduction; }
+        }
+
+        public static string ConclusionCaption
+        {
+            get { return Resource.ReportOptionsView.Conclusion; }
+        }
+
+        public static string ItemsShownCaption
+        {
+            get { return Resource.ReportOptionsView.ItemsShown; }
+        }
+
+        public static string RequirementTextCaption
+        {
+            get { return Resource.ReportOptionsView.RequirementText; }
+        }
+
+        public static string MotivationTextCaption
+        {
+            get { return Resource.ReportOptionsView.MotivationText; }
+        }
+
         /// <summary>
         /// Null while no project is open.
         /// </summary>

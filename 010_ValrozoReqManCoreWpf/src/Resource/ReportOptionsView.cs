@@ -18,5 +18,45 @@ namespace Valrozo.ReqMan.Core.Wpf.Resource
         {
             get { return ResourceManager.GetString("Tooltip"); }
         }
+
+        internal static string Title
+        {
+            get { return ResourceManager.GetString("Title"); }
+        }
+
+        internal static string Subtitle
+        {
+            get { return ResourceManager.GetString("Subtitle"); }
+        }
+
+        internal static string Status
+        {
+            get { return ResourceManager.GetString("Status"); }
+        }
+
+        internal static string Introduction
+        {
+            get { return ResourceManager.GetString("Introduction"); }
+        }
+
+        internal static string Conclusion
+        {
+            get { return ResourceManager.GetString("Conclusion"); }
+        }
+
+        internal static string ItemsShown
+        {
+            get { return ResourceManager.GetString("ItemsShown"); }
+        }
+
+        internal static string RequirementText
+        {
+            get { return ResourceManager.GetString("RequirementText"); }
+        }
+
+        internal static string MotivationText
+        {
+            get { return ResourceManager.GetString("MotivationText"); }
+        }
     }
 }

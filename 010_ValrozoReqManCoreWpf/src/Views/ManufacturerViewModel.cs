@@ -35,6 +35,36 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
             }
         }
 
+        public static string BusinessNameCaption
+        {
+            get { return ManufacturerViewModelResource.BusinessName; }
+        }
+
+        public static string AddressCaption
+        {
+            get { return ManufacturerViewModelResource.Address; }
+        }
+
+        public static string TelephoneCaption
+        {
+            get { return ManufacturerViewModelResource.Telephone; }
+        }
+
+        public static string FaxCaption
+        {
+            get { return ManufacturerViewModelResource.Fax; }
+        }
+
+        public static string EmailCaption
+        {
+            get { return ManufacturerViewModelResource.Email; }
+        }
+
+        public static string WebsiteCaption
+        {
+            get { return ManufacturerViewModelResource.Website; }
+        }
+
         /// <summary>
         /// Getters return null when no project is loaded. Setters assume a manufacturer exists and
         /// throw a NullReferenceException when none does.

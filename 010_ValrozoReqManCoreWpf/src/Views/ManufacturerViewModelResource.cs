@@ -13,5 +13,35 @@ namespace Valrozo.ReqMan.Core.Wpf.Source.Views.ProductInformation.Manufacturer
         {
             get { return ResourceManager.GetString("Manufacturer"); }
         }
+
+        internal static string BusinessName
+        {
+            get { return ResourceManager.GetString("BusinessName"); }
+        }
+
+        internal static string Address
+        {
+            get { return ResourceManager.GetString("Address"); }
+        }
+
+        internal static string Telephone
+        {
+            get { return ResourceManager.GetString("Telephone"); }
+        }
+
+        internal static string Fax
+        {
+            get { return ResourceManager.GetString("Fax"); }
+        }
+
+        internal static string Email
+        {
+            get { return ResourceManager.GetString("Email"); }
+        }
+
+        internal static string Website
+        {
+            get { return ResourceManager.GetString("Website"); }
+        }
     }
 }

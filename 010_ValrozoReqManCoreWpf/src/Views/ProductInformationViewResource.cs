@@ -23,5 +23,40 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
         {
             get { return ResourceManager.GetString("Product"); }
         }
+
+        internal static string ProductName
+        {
+            get { return ResourceManager.GetString("ProductName"); }
+        }
+
+        internal static string CommercialName
+        {
+            get { return ResourceManager.GetString("CommercialName"); }
+        }
+
+        internal static string Model
+        {
+            get { return ResourceManager.GetString("Model"); }
+        }
+
+        internal static string Series
+        {
+            get { return ResourceManager.GetString("Series"); }
+        }
+
+        internal static string SerialNumber
+        {
+            get { return ResourceManager.GetString("SerialNumber"); }
+        }
+
+        internal static string Function
+        {
+            get { return ResourceManager.GetString("Function"); }
+        }
+
+        internal static string YearOfManufacturing
+        {
+            get { return ResourceManager.GetString("YearOfManufacturing"); }
+        }
     }
 }

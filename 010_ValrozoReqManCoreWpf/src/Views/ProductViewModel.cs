@@ -26,6 +26,41 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
             get { return ProductInformationViewResource.Product; }
         }
 
+        public static string ProductNameCaption
+        {
+            get { return ProductInformationViewResource.ProductName; }
+        }
+
+        public static string CommercialNameCaption
+        {
+            get { return ProductInformationViewResource.CommercialName; }
+        }
+
+        public static string ModelCaption
+        {
+            get { return ProductInformationViewResource.Model; }
+        }
+
+        public static string SeriesCaption
+        {
+            get { return ProductInformationViewResource.Series; }
+        }
+
+        public static string SerialNumberCaption
+        {
+            get { return ProductInformationViewResource.SerialNumber; }
+        }
+
+        public static string FunctionCaption
+        {
+            get { return ProductInformationViewResource.Function; }
+        }
+
+        public static string YearOfManufacturingCaption
+        {
+            get { return ProductInformationViewResource.YearOfManufacturing; }
+        }
+
         /// <summary>
         /// Null while no project is open.
         /// </summary>
