@@ -58,11 +58,29 @@ namespace Valrozo.ReqMan.References.Wpf {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Shrink images added to a project.
+        /// </summary>
+        internal static string DoResizeImagesPropertyTitle {
+            get {
+                return ResourceManager.GetString("DoResizeImagesPropertyTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Images.
         /// </summary>
         internal static string ImageOptionsHeader {
             get {
                 return ResourceManager.GetString("ImageOptionsHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Largest width and height (pixels).
+        /// </summary>
+        internal static string MaxImageSizePropertyTitle {
+            get {
+                return ResourceManager.GetString("MaxImageSizePropertyTitle", resourceCulture);
             }
         }
     }

@@ -26,6 +26,16 @@ namespace Valrozo.ReqMan.References.Wpf
             get { return ImageOptionsResources.ImageOptionsHeader; }
         }
 
+        public static string DoResizeImagesPropertyTitle
+        {
+            get { return ImageOptionsResources.DoResizeImagesPropertyTitle; }
+        }
+
+        public static string MaxImageSizePropertyTitle
+        {
+            get { return ImageOptionsResources.MaxImageSizePropertyTitle; }
+        }
+
         public bool DoResizeImages
         {
             get { return this.imagesSettings.DoResizeImages; }
