@@ -1,10 +1,14 @@
 namespace Valrozo.ReqMan.Reporting.Tests
 {
     using System;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
+    using System.Threading;
     using System.Xml.Linq;
     using DocumentFormat.OpenXml.Packaging;
+    using Unity;
+    using Valrozo.ReqMan.Infrastructure;
     using Valrozo.ReqMan.Model;
     using Xunit;
 
@@ -65,6 +69,33 @@ namespace Valrozo.ReqMan.Reporting.Tests
                 Assert.DoesNotContain("MERGEFIELD", body.InnerXml);
                 Assert.True(body.Descendants<DocumentFormat.OpenXml.Wordprocessing.Table>().Count() >= 2);
                 Assert.Equal("Evaluation version", document.ExtendedFilePropertiesPart.Properties.Company.Text);
+            }
+        }
+
+        [Theory]
+        [InlineData("nl", "Identificatie", "Evaluatiegebruiker")]
+        [InlineData("en", "Identification", "Evaluation user")]
+        public void ReportIsInTheLanguageChosenInTheOptions(string language, string staticText, string resourceText)
+        {
+            var settings = host.Application.Container.Resolve<LanguageSettings>();
+            settings.GuiLanguage = language;
+            settings.Save();
+            CultureInfo uiCulture = Thread.CurrentThread.CurrentUICulture;
+            // The language is applied at start as the bootstrapper applies it.
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo(host.Application.Container.Resolve<LanguageSettings>().GuiLanguage);
+            try
+            {
+                string path = host.ReportPath("Press.xhtml");
+                host.ReportService.ReportToXhtml(host.Project);
+
+                var page = XDocument.Load(path);
+                Assert.Equal(language, (string)page.Root.Attribute("lang"));
+                Assert.Contains(staticText, page.Root.Value);
+                Assert.Contains(resourceText, page.Root.Value);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
             }
         }
 
