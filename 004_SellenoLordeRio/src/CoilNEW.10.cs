@@ -157,7 +157,7 @@ namespace Selleno.LordeRio
                     if (coil.geometryType.XT >= coil.geometryType.XL)
                         mki = 1.28*(coil.geometryType.XL/coil.tubeDiameter.OuterDiameter)*Math.Pow(coil.geometryType.XT/coil.geometryType.XL - 0.2, 0.5);
                     else
-                        mki = 1.28*(coil.geometryType.XT/coil.tubeDiameter.OuterDiameter)*Math.Pow(coil.geometryType.XT/coil.geometryType.XL - 0.2, 0.5);
+                        mki = 1.28*(coil.geometryType.XT/coil.tubeDiameter.OuterDiameter)*Math.Pow(coil.geometryType.XL/coil.geometryType.XT - 0.2, 0.5);
                 }
                 else
                 {
