@@ -505,9 +505,9 @@ namespace Selleno.LordeRio
         /// <param name="total">TotalData object containing the calculation total data</param>
         private void EvapTotalValuesAndLMTD(int NrOfIntervals, PointData[] point, IntervalData[] interval, Air air, Refrigerant fluid, CoilProperties coil, TotalData total)
         {
-            // Totals are reset because this runs on every iteration pass. kgeTotal is not in this
-            // reset list.
+            // Totals are reset because this runs on every iteration pass.
             total.requiredSurface = 0;
+            total.kgeTotal = 0;
             total.UArea = 0;
             total.q = 0;
             total.qFrost = 0;
