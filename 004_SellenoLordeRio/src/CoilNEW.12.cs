@@ -65,7 +65,7 @@ namespace Selleno.LordeRio
 
                             if (velocity <= resultOuterVelocity)
                             {
-                                coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - manifolds[i].Thickness;
+                                coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - 2 * manifolds[i].Thickness;
                                 coil.manifoldOutletThickness = manifolds[i].Thickness;
                                 coil.manifoldOutletDiameter = manifolds[i].OuterDiameter;
                                 coil.outletManifold = manifolds[i];
@@ -77,6 +77,7 @@ namespace Selleno.LordeRio
                     else if (coil.modeManifold == ModeManifold.MultipleSetManifold)
                     {
                         coil.manifoldSetCount = 1;
+                        double lastOuterVelocity = 1.0;
                         // Tries one to six parallel sets and stops at the lowest count for which
                         // some size passes. Each extra set divides the flow, so a size at 12.0
                         // with one set drops to 6.0 with two.
@@ -115,9 +116,10 @@ namespace Selleno.LordeRio
                                 else if (outerDiarounded == 133.0)//OD 5-1/8"
                                     resultOuterVelocity = 16.0;
 
+                                lastOuterVelocity = resultOuterVelocity;
                                 if (velocity <= resultOuterVelocity)
                                 {
-                                    coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - manifolds[i].Thickness;
+                                    coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - 2 * manifolds[i].Thickness;
                                     coil.manifoldOutletThickness = manifolds[i].Thickness;
                                     coil.manifoldOutletDiameter = manifolds[i].OuterDiameter;
                                     coil.outletManifold = manifolds[i];
@@ -127,12 +129,15 @@ namespace Selleno.LordeRio
                             }
                             // This test reads outletManifold, so it must be null on entry; a size
                             // left from an earlier call ends the loop after one set, whatever the
-                            // velocity. When six sets still fail, only outletManifold is set, to
-                            // the last array entry, and the diameter, thickness and velocity-limit
-                            // fields keep the values they held before.
+                            // velocity. When six sets still fail, the last array entry is taken
+                            // and its diameter, thickness and velocity-limit fields are set.
                             if (coil.outletManifold == null && coil.manifoldSetCount == 6)
                             {
                                 coil.outletManifold = manifolds[manifolds.Length - 1];
+                                coil.manifoldOutletInnerDiameter = manifolds[manifolds.Length - 1].OuterDiameter - 2 * manifolds[manifolds.Length - 1].Thickness;
+                                coil.manifoldOutletThickness = manifolds[manifolds.Length - 1].Thickness;
+                                coil.manifoldOutletDiameter = manifolds[manifolds.Length - 1].OuterDiameter;
+                                coil.manifoldOutletMaxVelocity = lastOuterVelocity;
                                 break;
                             }
                             else if (coil.outletManifold != null)
@@ -152,7 +157,7 @@ namespace Selleno.LordeRio
                         if (Math.Abs(coil.outletManifold.OuterDiameter - manifolds[i].OuterDiameter) < 1e-6)
                         {
                             coil.manifoldOutletThickness = manifolds[i].Thickness;
-                            coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - manifolds[i].Thickness;
+                            coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - 2 * manifolds[i].Thickness;
                             coil.manifoldOutletDiameter = manifolds[i].OuterDiameter;
                             break;
                         }
@@ -201,7 +206,7 @@ namespace Selleno.LordeRio
 
                             if (velocity <= resultOuterVelocity)
                             {
-                                coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - manifolds[i].Thickness;
+                                coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - 2 * manifolds[i].Thickness;
                                 coil.manifoldOutletThickness = manifolds[i].Thickness;
                                 coil.manifoldOutletDiameter = manifolds[i].OuterDiameter;
                                 coil.outletManifold = manifolds[i];
@@ -213,6 +218,7 @@ namespace Selleno.LordeRio
                     else if (coil.modeManifold == ModeManifold.MultipleSetManifold)
                     {
                         coil.manifoldSetCount = 1;
+                        double lastOuterVelocity = 1.0;
                         for (; coil.manifoldSetCount <= 6; )
                         {
                             for (int i = 0; i < manifoldCount; i++)
@@ -239,9 +245,10 @@ namespace Selleno.LordeRio
                                 else
                                     resultOuterVelocity = 23.8;
 
+                                lastOuterVelocity = resultOuterVelocity;
                                 if (velocity <= resultOuterVelocity)
                                 {
-                                    coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - manifolds[i].Thickness;
+                                    coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - 2 * manifolds[i].Thickness;
                                     coil.manifoldOutletThickness = manifolds[i].Thickness;
                                     coil.manifoldOutletDiameter = manifolds[i].OuterDiameter;
                                     coil.outletManifold = manifolds[i];
@@ -250,11 +257,15 @@ namespace Selleno.LordeRio
                                 }
                             }
                             // Needs outletManifold null on entry, as in the copper branch. At six
-                            // sets with no size passing, only outletManifold is assigned, to the
-                            // last array entry; the other outlet fields are left as they were.
+                            // sets with no size passing, the last array entry is taken and all
+                            // the outlet fields are set from it.
                             if (coil.outletManifold == null && coil.manifoldSetCount == 6)
                             {
                                 coil.outletManifold = manifolds[manifolds.Length - 1];
+                                coil.manifoldOutletInnerDiameter = manifolds[manifolds.Length - 1].OuterDiameter - 2 * manifolds[manifolds.Length - 1].Thickness;
+                                coil.manifoldOutletThickness = manifolds[manifolds.Length - 1].Thickness;
+                                coil.manifoldOutletDiameter = manifolds[manifolds.Length - 1].OuterDiameter;
+                                coil.manifoldOutletMaxVelocity = lastOuterVelocity;
                                 break;
                             }
                             else if (coil.outletManifold != null)
@@ -272,7 +283,7 @@ namespace Selleno.LordeRio
                         if (Math.Abs(coil.outletManifold.OuterDiameter - manifolds[i].OuterDiameter) < 1e-6)
                         {
                             coil.manifoldOutletThickness = manifolds[i].Thickness;
-                            coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - manifolds[i].Thickness;
+                            coil.manifoldOutletInnerDiameter = manifolds[i].OuterDiameter - 2 * manifolds[i].Thickness;
                             coil.manifoldOutletDiameter = manifolds[i].OuterDiameter;
                             break;
                         }
@@ -291,9 +302,9 @@ namespace Selleno.LordeRio
         /// </summary>
         private static void EvaporatorRefprop(Refrigerant refrigerant,int Coiltype)
         {
-            // The key is the refrigerant ID and the four temperatures, compared exactly. Coiltype
-            // is not part of it, so a result stored for one coil type is returned for another with
-            // equal temperatures. Only the latest set of conditions is held.
+            // The key is the refrigerant ID and the four temperatures, compared exactly. A result
+            // from coil type 6 is stored under a key that never matches, so it is not returned.
+            // Only the latest set of conditions is held.
             bool Cached = (refrigerant.ID == RefPropCacheEvaporator.ID
                                         && refrigerant.Tevaporation == RefPropCacheEvaporator.Tevaporation
                                         && refrigerant.Tcondensation == RefPropCacheEvaporator.Tcondensation
@@ -366,7 +377,7 @@ namespace Selleno.LordeRio
                 RefPropCacheEvaporator.Tevaporation = refrigerant.Tevaporation;
                 RefPropCacheEvaporator.Tcondensation = refrigerant.Tcondensation;
                 RefPropCacheEvaporator.Tsubcooling = refrigerant.Tsubcooling;
-                RefPropCacheEvaporator.Tsuperheating = refrigerant.Tsuperheating;
+                RefPropCacheEvaporator.Tsuperheating = Coiltype != 6 ? refrigerant.Tsuperheating : float.NaN;
                 RefPropCacheEvaporator.b.rho = refrigerant.b.rho;
                 RefPropCacheEvaporator.b.Cp = refrigerant.b.Cp;
                 RefPropCacheEvaporator.b.k = refrigerant.b.k;
