@@ -219,7 +219,7 @@ namespace Selleno.LordeRio
                 }
                 // Warns when finPitch exceeds the tabled value (converted from mm to metres) by
                 // more than 1e-9.
-                if (tempDouble1 != -1 && tempDouble1 / 1000.0 - coil.finPitch < -0.000000001)
+                if (tempDouble1 != 0.0 && tempDouble1 / 1000.0 - coil.finPitch < -0.000000001)
                 {
                     AccumulateWarningMessages(9, Language.GetMessage(Language.Message.WarningFinDistance, LanguageID), ref WarningNumbers, ref WarningDescription);
                 }
@@ -342,12 +342,13 @@ namespace Selleno.LordeRio
                         {
                             // A pad validation failure at a higher flow restarts from the
                             // midpoint. It rethrows once the bracket's lower bound has risen above
-                            // the last recorded value.
-                            if (volumetricFlow_old < minQ)
+                            // the last recorded value or the passes run out.
+                            if (volumetricFlow_old < minQ || k >= maxiter - 1)
                             {
                                 throw;
                             }
                             volumetricFlow_old = minQ;
+                            maxQ = volumetricFlow;
                             volumetricFlow = (maxQ + minQ) / 2;
                             continue;
                         }
@@ -463,7 +464,7 @@ namespace Selleno.LordeRio
                     }
                     // After a downward extension the loop re-tests the new, lower q. Otherwise it
                     // moves on to test Q.
-                    if (dPfan < dPair) volumetricFlow = q; else volumetricFlow = Q;
+                    if (coil.SurfaceReserveErrorType == 0 && dPfan < dPair) volumetricFlow = q; else volumetricFlow = Q;
                 }
                 else if (volumetricFlow == Q)
                 {
@@ -491,7 +492,7 @@ namespace Selleno.LordeRio
                     }
                     // When the range is extended upward, the loop re-tests at the doubled maxQ.
                     // Otherwise bisection starts from the midpoint.
-                    if (dPfan > dPair) volumetricFlow = maxQ; else volumetricFlow = (minQ + maxQ) / 2;
+                    if (coil.SurfaceReserveErrorType == 0 && dPfan > dPair) volumetricFlow = maxQ; else volumetricFlow = (minQ + maxQ) / 2;
                 }
                 else
                 {
