@@ -37,7 +37,7 @@ namespace Selleno.LordeRio
                     {
                     }
                     else
-                        if (rows == 1)
+                        if (rows == 1 && finPitch <= 4.0)
                             finThickness = 0.12;
                         else
                             if (finPitch <= 3.2)
