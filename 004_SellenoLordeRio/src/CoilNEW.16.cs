@@ -212,7 +212,7 @@ namespace Selleno.LordeRio
                 // Oil uses one closed-form expression that spans the laminar, transitional and
                 // turbulent ranges. The factor 8 turns it into the same Darcy-type friction factor
                 // used by the other branch.
-                double k1 = Math.Pow(-2.457 * Math.Log(Math.Pow(7 / Reman, 0.9) + 0.27 * (coil.Manifold_k / coil.manifoldInletInnerDiameter)), 16);
+                double k1 = Math.Pow(-2.457 * Math.Log(Math.Pow(7 / Reman, 0.9) + 0.27 * (coil.Manifold_k / (coil.manifoldInletInnerDiameter / 1000))), 16);
                 double k2 = Math.Pow(37530 / Reman, 16);
                 pManifoldInlet = 8 * Math.Pow(Math.Pow(8 / Reman, 12) + Math.Pow(k1 + k2, -1.5), 1.0 / 12);
             }
@@ -272,7 +272,7 @@ namespace Selleno.LordeRio
             else
             {
 
-                double k1 = Math.Pow(-2.457 * Math.Log(Math.Pow(7 / Remanout, 0.9) + 0.27 * (coil.Manifold_k / coil.manifoldOutletInnerDiameter)), 16);
+                double k1 = Math.Pow(-2.457 * Math.Log(Math.Pow(7 / Remanout, 0.9) + 0.27 * (coil.Manifold_k / (coil.manifoldOutletInnerDiameter / 1000))), 16);
                 double k2 = Math.Pow(37530 / Remanout, 16);
                 pManifoldOutlet = 8 * Math.Pow(Math.Pow(8 / Remanout, 12) + Math.Pow(k1 + k2, -1.5), 1.0 / 12);
             }
