@@ -527,10 +527,10 @@ namespace Selleno.LordeRio
 
         private void FluidGlideTemperature(PointData[] point2P, Refrigerant fluid, CoilProperties coil, int NrOfIntervals)
         {
-            // The inlet is set to the discharge temperature in kelvin. The outlet lies deltaT
+            // The inlet is set to the discharge temperature. The outlet lies deltaT
             // below it, where deltaT is the difference between that temperature and the
             // temperature returned by the phase-1 lookup at discharge pressure.
-            point2P[0].fluid.T_K = fluid.d.T;
+            point2P[0].fluid.T = fluid.d.T;
             RefpropInterpolation.RefrigerantData refrigerant = new RefpropInterpolation.RefrigerantData();
             refrigerant.P = fluid.d.P;
             refpropObject.PressurePhase(fluid.ID, refrigerant, 1);
@@ -564,7 +564,7 @@ namespace Selleno.LordeRio
 
                 RefpropInterpolation.RefrigerantData refrigerant = new RefpropInterpolation.RefrigerantData();
                 refrigerant.P = air.Patmosphere;
-                refrigerant.T = point2P[i - 1].air.T_K;
+                refrigerant.T = point2P[i - 1].air.T;
                 refpropObject.TemperaturePressure(1, refrigerant);
 
                 point2P[i - 1].air.Cp = refrigerant.Cp;
@@ -591,7 +591,7 @@ namespace Selleno.LordeRio
                 wm = Math.Min(wm, wSat);
 
                 RefpropInterpolation.RefrigerantData refrigerant = new RefpropInterpolation.RefrigerantData();
-                refrigerant.T = Tm;
+                refrigerant.T = Tm - 273.15;
                 refrigerant.P = air.Patmosphere;
                 refpropObject.TemperaturePressure(1, refrigerant);
 
