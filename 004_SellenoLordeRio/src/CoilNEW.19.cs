@@ -654,7 +654,7 @@ namespace Selleno.LordeRio
                     vt20 = (coil.passCount * (b * coil.length / coil.tubeFactors.dh + 1) + 5) * (total.SC.requiredSurface / total.requiredSurface);
                 }
 
-                interval[j2 - 1].dPTube = vt20 * vt10 * vt13 * vt13 * 0.5;
+                interval[j2 - 1].dPTube = vt20 * vt10 * vt15 * vt15 * 0.5;
                 total.dPTubeArea += interval[j2 - 1].dPTube * interval[j2 - 1].area;
             }
 
