@@ -86,7 +86,7 @@ namespace Selleno.LordeRio {
                         Rtot = Ui + Rtub + coil.foulingFactorOutside + Rfi + Rfh;
                         // Later iterations use hAir and hFluid from the previous pass, so this
                         // method must run after AirSideHeatTransfer has filled them.
-                        point[n].Twinner = point[n].air.T + (Ui + Rtub) / Rtot;
+                        point[n].Twinner = point[n].air.T + logAvg * (Ui + Rtub) / Rtot;
                     }
                     FluidMixtures.MixtureData mixtureData2 = new FluidMixtures.MixtureData();
                     mixtureData2.T = point[n].Twinner;
@@ -357,7 +357,7 @@ namespace Selleno.LordeRio {
                         if (coil.geometryType.XT >= coil.geometryType.XL)
                             APX = 1.28 * (coil.geometryType.XL / coil.tubeDiameter.OuterDiameter) * Power(coil.geometryType.XT / coil.geometryType.XL - 0.2, 0.5);
                         else
-                            APX = 1.28 * (coil.geometryType.XT / coil.tubeDiameter.OuterDiameter) * Power(coil.geometryType.XT / coil.geometryType.XL - 0.2, 0.5);
+                            APX = 1.28 * (coil.geometryType.XT / coil.tubeDiameter.OuterDiameter) * Power(coil.geometryType.XL / coil.geometryType.XT - 0.2, 0.5);
                     } else {
                         XMM = Math.Pow(Math.Pow(coil.geometryType.XT / 2, 2) + Math.Pow(coil.geometryType.XL, 2), 0.5);
                         if (coil.geometryType.XL >= coil.geometryType.XT / 2)
