@@ -316,7 +316,7 @@ namespace Selleno.LordeRio
 				output.CoolPadThermalConductivityOutlet = CoolPadAir.o.k;
 				output.CoolPadVelocityOutlet = CoolPadAir.o.v;
 				output.CoolPadViscosityOutlet = CoolPadAir.o.mu;
-				output.CoolPadVolumetricFlowOutlet = CoolPadAir.o.vf;
+				output.CoolPadVolumetricFlowOutlet = CoolPadAir.o.vf * 3600;
 			}
 
 			output.ModeAirReferenceMassFlow = air.ModeAirReferenceMassFlow;
@@ -478,7 +478,7 @@ namespace Selleno.LordeRio
 			output.LR = coil.LR * 1000;
 			output.Length = coil.length * 1000;
 			output.TubeCount = coil.tubeCount;
-			output.ManifoldSetCount = coil.outletManifold.OuterDiameter == -1 ? -1 : coil.manifoldSetCount;
+			output.ManifoldSetCount = (coil.outletManifold == null || coil.outletManifold.OuterDiameter == -1) ? -1 : coil.manifoldSetCount;
 			output.ManifoldDiameterInlet = (double)(coil.inletManifold == null ? -1 : coil.inletManifold.OuterDiameter);
 			output.ManifoldDiameterOutlet = (double)(coil.outletManifold == null ? -1 : coil.outletManifold.OuterDiameter);
 			output.ConnectionInletDiameter = (double)coil.connectionInletDiameter * 1000;
