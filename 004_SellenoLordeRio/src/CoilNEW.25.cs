@@ -151,7 +151,7 @@ namespace Selleno.LordeRio
                         #endregion
                         #region percentage interpolate
                         // Interpolate based on percentage
-                        if (fluidInfo[ID].PercentageStep != 0)
+                        if (fluidInfo[ID].PercentageStep != 0 && MixtureRatio != fluidInfo[ID].PercentageMax)
                             factorPerc = (MixtureRatio - fluidInfo[ID].DataPoint[itemlow1].Percentage) / (fluidInfo[ID].DataPoint[itemlow2].Percentage - fluidInfo[ID].DataPoint[itemlow1].Percentage);
                         else
                             factorPerc = 0;
@@ -183,14 +183,15 @@ namespace Selleno.LordeRio
                     // Check for data exist/NaN
                     if (fluidInfo[ID].PercentageStep != 0)
                     {
-                        // All corners that may be used are checked before any branch, including
-                        // the one that returns the exact value.
-                        if (!fluidInfo[ID].DataPoint[itemlow1].IsValid || !fluidInfo[ID].DataPoint[itemhigh1].IsValid || !fluidInfo[ID].DataPoint[itemlow2].IsValid || !fluidInfo[ID].DataPoint[itemhigh2].IsValid)
+                        // The corners that may be used are checked before any branch, including
+                        // the one that returns the exact value. At TemperatureMax there is no
+                        // higher temperature, and at a grid percentage no higher block is read.
+                        if (!fluidInfo[ID].DataPoint[itemlow1].IsValid || (Temperature < fluidInfo[ID].TemperatureMax && !fluidInfo[ID].DataPoint[itemhigh1].IsValid) || (!SameWithDatabasePercentage && (!fluidInfo[ID].DataPoint[itemlow2].IsValid || (Temperature < fluidInfo[ID].TemperatureMax && !fluidInfo[ID].DataPoint[itemhigh2].IsValid))))
                             throw new CalterexException(Language.Message.NoFluidDataError, 1000);
                     }
                     else if (fluidInfo[ID].PercentageStep == 0)
                     {
-                        if (!fluidInfo[ID].DataPoint[itemlow1].IsValid || !fluidInfo[ID].DataPoint[itemhigh1].IsValid)
+                        if (!fluidInfo[ID].DataPoint[itemlow1].IsValid || (Temperature < fluidInfo[ID].TemperatureMax && !fluidInfo[ID].DataPoint[itemhigh1].IsValid))
                             throw new CalterexException(Language.Message.NoFluidDataError, 1000);
                     }
                     #endregion
@@ -202,7 +203,7 @@ namespace Selleno.LordeRio
                     double Thigh2 = -1;
                     // Fraction of the way from the lower to the higher grid temperature. Example:
                     // 7 °C between 5 and 10 gives 0.4.
-                    double factorT = (Temperature - fluidInfo[ID].DataPoint[itemlow1].T) / (fluidInfo[ID].DataPoint[itemhigh1].T - fluidInfo[ID].DataPoint[itemlow1].T);
+                    double factorT = Temperature < fluidInfo[ID].TemperatureMax ? (Temperature - fluidInfo[ID].DataPoint[itemlow1].T) / (fluidInfo[ID].DataPoint[itemhigh1].T - fluidInfo[ID].DataPoint[itemlow1].T) : 0;
                     bool SameWithDatabaseTemperature = (Math.Abs(fluidInfo[ID].DataPoint[itemlow1].T - Temperature) < 0.000001d);
                     switch (variable)
                     {
@@ -321,7 +322,11 @@ namespace Selleno.LordeRio
                     throw new Exception("The given fluid ID is not a valid water mixture");
 
                 if (fluidInfo[ID].UsesFormulaInCode)
+                {
                     CalculateMixtureFromFormula(ID, mixtureData);
+                    mixtureData.IsOil = fluidInfo[ID].IsOil;
+                    return;
+                }
 
                 // IsOil is copied from the table before validation, so it is set even when a later
                 // check throws.
