@@ -671,9 +671,9 @@ namespace Selleno.LordeRio
 				TemperaturePressureData tp = new TemperaturePressureData();
 				
 				// Get the ranges from the information database
-				tp.rangeInfoPressure.min		= Math.Round(Convert.ToDouble(drFluidInformation["TP_Pmin"]), 5);
-				tp.rangeInfoPressure.max		= Math.Round(Convert.ToDouble(drFluidInformation["TP_Pmax"]), 5);
-				tp.rangeInfoPressure.stepSize	= Math.Round(Convert.ToDouble(drFluidInformation["TP_Pst"]), 5);
+				tp.rangeInfoPressure.min		= Math.Round(Convert.ToDouble(drFluidInformation["TP_Pmin"], CultureInfo.InvariantCulture), 5);
+				tp.rangeInfoPressure.max		= Math.Round(Convert.ToDouble(drFluidInformation["TP_Pmax"], CultureInfo.InvariantCulture), 5);
+				tp.rangeInfoPressure.stepSize	= Math.Round(Convert.ToDouble(drFluidInformation["TP_Pst"], CultureInfo.InvariantCulture), 5);
 				// The count includes both ends of the range. For example, min 100000, max 3000000
 				// and step 100000 give 29 + 1 = 30 isobars. A step of zero makes the quotient
 				// infinite, and Convert.ToInt32 then throws OverflowException.
@@ -685,9 +685,9 @@ namespace Selleno.LordeRio
 				
 				
 				// Get the ranges from the information database
-				tp.rangeInfoTemperature.min			= Math.Round(Convert.ToDouble(drFluidInformation["TP_Tmin"]), 5);
-				tp.rangeInfoTemperature.max			= Math.Round(Convert.ToDouble(drFluidInformation["TP_Tmax"]), 5);
-				tp.rangeInfoTemperature.stepSize	= Math.Round(Convert.ToDouble(drFluidInformation["TP_Tst"]), 5);
+				tp.rangeInfoTemperature.min			= Math.Round(Convert.ToDouble(drFluidInformation["TP_Tmin"], CultureInfo.InvariantCulture), 5);
+				tp.rangeInfoTemperature.max			= Math.Round(Convert.ToDouble(drFluidInformation["TP_Tmax"], CultureInfo.InvariantCulture), 5);
+				tp.rangeInfoTemperature.stepSize	= Math.Round(Convert.ToDouble(drFluidInformation["TP_Tst"], CultureInfo.InvariantCulture), 5);
 				tp.rangeInfoTemperature.stepCount	= Convert.ToInt32(Math.Round((tp.rangeInfoTemperature.max - tp.rangeInfoTemperature.min) / tp.rangeInfoTemperature.stepSize) + 1);
 				
 				// A Runtime exception may be thrown when the number of steps calculated is smaller than 0
@@ -721,7 +721,7 @@ namespace Selleno.LordeRio
 						
 						// Add this data point to the matrix at the current position
 						double row = (item.T - tp.rangeInfoTemperature.min) / tp.rangeInfoTemperature.stepSize;
-						if ((double)(row % 1) > 0.000001)
+						if (Math.Abs(row - Math.Round(row)) > 0.000001)
 							throw new Exception("Data inconsistant for the given refrigerant in the database");
 						
 						// A row beyond the last slot throws IndexOutOfRangeException, which is
