@@ -18,6 +18,7 @@ namespace Selleno.LordeRio
             // Sums are reset because this runs on every iteration pass.
             total.requiredSurface = 0;
             total.UArea = 0;
+            total.kgeTotal = 0;
             total.q = 0;
             total.qFrost = 0;
             total.mFrost = 0;
