@@ -319,7 +319,7 @@ namespace Selleno.LordeRio
 				two_phase_density_2 = vapor_c / fluid.d.rho + (1 - vapor_c) / fluid.b.rho;
 
 				temp = 1.18 * (1 - vapor_c) * Math.Pow(GravityConstant * fluid.b.ST *
-					(fluid.b.rho - fluid.d.rho), 0.25) / (Math.Pow(fluid.b.rho, 0.5) * Math.Pow(V_flow, 2));
+					(fluid.b.rho - fluid.d.rho), 0.25) / (Math.Pow(fluid.b.rho, 0.5) * V_flow);
 
 				double beta_2 = (vapor_c / fluid.d.rho) * Math.Pow((1 + 0.12 * (1 - vapor_c)) *
 					(two_phase_density_2) + temp, -1);
@@ -328,7 +328,7 @@ namespace Selleno.LordeRio
 				double beta_b = vapor_qual_out;
 				two_phase_density_2 = (beta_b / fluid.d.rho) + ((1 - beta_b) / fluid.b.rho);
 				temp = 1.18 * (1 - beta_b) * Math.Pow(GravityConstant * fluid.b.ST *
-					(fluid.b.rho - fluid.d.rho), 0.25) / (Math.Pow(fluid.b.rho, 0.5) * Math.Pow(V_flow, 2));
+					(fluid.b.rho - fluid.d.rho), 0.25) / (Math.Pow(fluid.b.rho, 0.5) * V_flow);
 				double beta = (beta_b / fluid.d.rho) * Math.Pow((1 + 0.12 * (1 - beta_b)) *
 						(two_phase_density_2) + temp, -1);
 				double res = Math.Pow((1 - beta_b), 2) / (fluid.b.rho * (1 - beta)) + Math.Pow(beta_b, 2) / (fluid.d.rho * (beta));
@@ -456,7 +456,7 @@ namespace Selleno.LordeRio
 				two_phase_density_2 = vapor_c / fluid.d.rho + (1 - vapor_c) / fluid.b.rho;
 
 				temp = 1.18 * (1 - vapor_c) * Math.Pow(GravityConstant * fluid.b.ST *
-					(fluid.b.rho - fluid.d.rho), 0.25) / (Math.Pow(fluid.b.rho, 0.5) * Math.Pow(V_flow, 2));
+					(fluid.b.rho - fluid.d.rho), 0.25) / (Math.Pow(fluid.b.rho, 0.5) * V_flow);
 
 				double beta_2 = (vapor_c / fluid.d.rho) * Math.Pow((1 + 0.12 * (1 - vapor_c)) *
 					(two_phase_density_2) + temp, -1);
@@ -465,7 +465,7 @@ namespace Selleno.LordeRio
 				double beta_b = vapor_qual_out;
 				two_phase_density_2 = (beta_b / fluid.d.rho) + ((1 - beta_b) / fluid.b.rho);
 				temp = 1.18 * (1 - beta_b) * Math.Pow(GravityConstant * fluid.b.ST *
-					(fluid.b.rho - fluid.d.rho), 0.25) / (Math.Pow(fluid.b.rho, 0.5) * Math.Pow(V_flow, 2));
+					(fluid.b.rho - fluid.d.rho), 0.25) / (Math.Pow(fluid.b.rho, 0.5) * V_flow);
 				double beta = (beta_b / fluid.d.rho) * Math.Pow((1 + 0.12 * (1 - beta_b)) *
 						(two_phase_density_2) + temp, -1);
 				double res = Math.Pow((1 - beta_b), 2) / (fluid.b.rho * (1 - beta)) + Math.Pow(beta_b, 2) / (fluid.d.rho * (beta));
@@ -719,10 +719,10 @@ namespace Selleno.LordeRio
 
 			if (coil.type == CoilType.PumpedEvaporator)
 			{
-				// Values are rounded to 4 decimals before converting mm to m, so the exact ==
+				// Values are converted from mm to m and then rounded to 7 decimals, so the exact ==
 				// tests against table sizes below can match.
-				coil.connectionOutletDiameter = Math.Round(coil.manifoldOutletDiameter, 4) / 1000;
-				coil.connectionInletDiameter = Math.Round(coil.manifoldInletDiameter, 4) / 1000;
+				coil.connectionOutletDiameter = Math.Round(coil.manifoldOutletDiameter / 1000, 7);
+				coil.connectionInletDiameter = Math.Round(coil.manifoldInletDiameter / 1000, 7);
 
 				// The size override applies only when there is more than one circuit per manifold
 				// set.
