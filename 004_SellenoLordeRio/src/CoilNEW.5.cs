@@ -330,11 +330,11 @@ namespace Selleno.LordeRio
                     coilOutput.manifoldInletThickness = properties[i].Thickness;
                     coilOutput.manifoldInletInnerDiameter = properties[i].OuterDiameter - 2 * properties[i].Thickness;
 
-                    // For heaters, oil coolers and coolers, an inlet outer diameter of 0.092
+                    // For heaters, oil coolers and coolers, an inlet outer diameter of 92 mm
                     // zeroes the inner diameter and the search continues. If no later entry
                     // matches, the zero triggers the unsupported-diameter error below.
                     if ((coil.type == CoilType.Heater || coil.type == CoilType.OilCooler || coil.type == CoilType.Cooler) &&
-                        System.Math.Abs(coil.inletManifold.OuterDiameter - 0.092) < 0.000001
+                        System.Math.Abs(coil.inletManifold.OuterDiameter - 92) < 0.000001
                         )
                         coilOutput.manifoldInletInnerDiameter = 0;
                     else
@@ -355,7 +355,7 @@ namespace Selleno.LordeRio
                     // The outlet check covers heaters and coolers only, not oil coolers as the
                     // inlet check does.
                     if ((coil.type == CoilType.Heater || coil.type == CoilType.Cooler) &&
-                        System.Math.Abs(coil.outletManifold.OuterDiameter - 0.092) < 0.000001
+                        System.Math.Abs(coil.outletManifold.OuterDiameter - 92) < 0.000001
                         )
                         coilOutput.manifoldOutletInnerDiameter = 0;
                     else

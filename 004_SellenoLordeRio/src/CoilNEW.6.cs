@@ -516,7 +516,7 @@ namespace Selleno.LordeRio
 
             // For these liquid coil types, a 92 mm inlet manifold is marked unsupported by zeroing
             // its inner diameter, which triggers the exception below.
-            if ((coil.type == CoilType.Heater || coil.type == CoilType.OilCooler || coil.type == CoilType.Cooler) && Math.Abs(coil.inletManifold.OuterDiameter - 0.092) < (1e-6))
+            if ((coil.type == CoilType.Heater || coil.type == CoilType.OilCooler || coil.type == CoilType.Cooler) && Math.Abs(coil.inletManifold.OuterDiameter - 92) < (1e-6))
                 coilOutput.manifoldInletInnerDiameter = 0d;
 
             if (coilOutput.manifoldInletInnerDiameter == 0)
