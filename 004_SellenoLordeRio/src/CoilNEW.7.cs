@@ -137,21 +137,21 @@ namespace Selleno.LordeRio
             if (coil.modeManifold == 0)
             {
                 coil.inletManifold = GetManifoldSizeMm(fluid, null, coil, OutletManifold);
-                // Fallback diameters are in metres and depend on the manifold material ID and the
+                // Fallback diameters are in millimetres and depend on the manifold material ID and the
                 // coil type.
                 if (coil.inletManifold == null)// in case no solution found, use automatic size
                 {
                     if (coil.manifoldMaterialID == 2 || coil.type == CoilType.Condenser) //solder manifold
                     {
-                        coil.manifoldInletDiameter = 0.133;
+                        coil.manifoldInletDiameter = 133;
                     }
                     else if (coil.manifoldMaterialID == 5) //copper
                     {
-                        coil.manifoldInletDiameter = 0.1397;
+                        coil.manifoldInletDiameter = 139.7;
                     }
                     else
                     {
-                        coil.manifoldInletDiameter = 0.0889;
+                        coil.manifoldInletDiameter = 88.9;
                     }
                 }
                 // -1 marks the outlet as not yet sized. The check below relies on the outlet
@@ -164,7 +164,7 @@ namespace Selleno.LordeRio
                     coil.outletManifold = GetManifoldSizeMm(fluid, null, coil, OutletManifold);
                     if (coil.manifoldOutletDiameter == -1)
                     {
-                        coil.manifoldOutletDiameter = 0.133;
+                        coil.manifoldOutletDiameter = 133;
                     }
                 }
                 else
@@ -188,13 +188,13 @@ namespace Selleno.LordeRio
                     {
                         if (coil.manifoldMaterialID == 2 || coil.type == CoilType.Condenser) //solder manifold
                         {
-                            coil.manifoldInletDiameter = 0.133;
-                            coil.manifoldOutletDiameter = 0.133;
+                            coil.manifoldInletDiameter = 133;
+                            coil.manifoldOutletDiameter = 133;
                         }
                         else //copper
                         {
-                            coil.manifoldInletDiameter = 0.1397;
-                            coil.manifoldOutletDiameter = 0.1397;
+                            coil.manifoldInletDiameter = 139.7;
+                            coil.manifoldOutletDiameter = 139.7;
                         }
                     }
                 }
@@ -233,7 +233,10 @@ namespace Selleno.LordeRio
                 // The manifold length is 0.175 m plus the finned height. The shell is approximated
                 // as circumference × wall thickness.
                 outletManifoldWeight = (0.175 + coil.geometryType.XT * coil.tubeCount) * 2 * pi * (coil.outletManifold.OuterDiameter / 2 / 1000) * coil.outletManifold.Thickness / 1000 * Database.Materials[density].Density;
-                inletManifoldWeight = (0.175 + coil.geometryType.XT * coil.tubeCount) * 2 * pi * (coil.outletManifold.OuterDiameter / 2 / 1000) * coil.outletManifold.Thickness / 1000 * Database.Materials[density].Density;
+                // A DX evaporator is fed by a distributor and has no inlet manifold; its outlet
+                // manifold dimensions stand in for it.
+                Database.ManifoldProperty inletManifold = coil.inletManifold == null ? coil.outletManifold : coil.inletManifold;
+                inletManifoldWeight = (0.175 + coil.geometryType.XT * coil.tubeCount) * 2 * pi * (inletManifold.OuterDiameter / 2 / 1000) * inletManifold.Thickness / 1000 * Database.Materials[density].Density;
             }
 
             double tempThickness = 0.0015;
