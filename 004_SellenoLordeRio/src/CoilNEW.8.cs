@@ -228,6 +228,7 @@ namespace Selleno.LordeRio
             #region TubeCount
             // tube count
             double count;
+            double geometryHR = coil.geometry.HR;
             if (input.ModeHeight == 0)
                 coil.tubeCount = input.TubeCount;
             else
@@ -246,16 +247,16 @@ namespace Selleno.LordeRio
 
                 double tempHeigt = coil.CoverBottomWidthBendLength + coil.CoverTopWidthBendLength;
 
-                // The geometry HR allowance is raised to the sum of the bends. Bends smaller than
+                // The HR allowance used for this coil is raised to the sum of the bends. Bends smaller than
                 // the standard allowance are rejected.
-                if (coil.geometry.HR <= tempHeigt)
-                    coil.geometry.HR = tempHeigt;
+                if (geometryHR <= tempHeigt)
+                    geometryHR = tempHeigt;
                 else
                     throw new Exception("Üst ve alt kapak bükümleri Calterex standardından küçüktür.");
 
                 // Input height is in mm and is converted to m. The tube count is the whole number
                 // of tube pitches that fit. Example: 0.6 m usable with XT = 0.025 gives 24 tubes.
-                coil.LH = input.HR / 1000 - coil.geometry.HR;
+                coil.LH = input.HR / 1000 - geometryHR;
 
                 input.TubeCount = coil.LH / coil.geometryType.XT;
 
@@ -489,7 +490,7 @@ namespace Selleno.LordeRio
             // The total sizes add the geometry allowances to the active length and to the tube
             // bank height.
             coil.LR = coil.geometry.LR + coil.length;
-            coil.HR = coil.geometry.HR + coil.LH;
+            coil.HR = geometryHR + coil.LH;
 
             // LDMax
             if (input.ModeLength == 1)
