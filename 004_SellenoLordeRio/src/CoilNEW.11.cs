@@ -569,14 +569,14 @@ namespace Selleno.LordeRio
             {
                 total.UArea = total.UArea + interval[i].area * interval[i].U;
                 total.requiredSurface += interval[i].area;
-                total.kgeTotal += interval[i].kge;
+                total.kgeTotal += interval[i].kge * interval[i].area;
             }
 
             // Area-weighted overall coefficient.
             total.U = total.UArea / total.requiredSurface;
             total.hAir = total.hAir / NrOfIntervals;
             total.hFluid = total.hFluid / NrOfIntervals;
-            // The kge total ends up divided by the required surface, not by the interval count.
+            // Area-weighted mean of kge.
             total.kgeTotal = total.kgeTotal / total.requiredSurface;
 
             //LMTD without desuperheating and subcooling

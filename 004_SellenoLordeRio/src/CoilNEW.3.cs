@@ -67,7 +67,7 @@ namespace Selleno.LordeRio
             {
                 total.UArea += interval[i].area * interval[i].U;
                 total.requiredSurface += interval[i].area;
-                total.kgeTotal += interval[i].kge;
+                total.kgeTotal += interval[i].kge * interval[i].area;
                 total.hAirArea += interval[i].area * interval[i].hAir;
                 total.hFluidArea += interval[i].area * interval[i].hFluid;
             }

@@ -214,6 +214,7 @@ namespace Selleno.LordeRio
 			totals.condensingFlow = 0;
 			totals.LMTDArea = 0;
 			totals.mFrost = 0;
+			totals.kgeTotal = 0;
 
 			//total power
 			for (int i = 0; i < NrOfIntervals; i++)
@@ -265,7 +266,7 @@ namespace Selleno.LordeRio
 			{
 				totals.UArea = totals.UArea + interval[i].area * interval[i].U;
 				totals.requiredSurface = totals.requiredSurface + interval[i].area;
-				totals.kgeTotal = totals.kgeTotal + interval[i].kge;
+				totals.kgeTotal = totals.kgeTotal + interval[i].kge * interval[i].area;
 				dtmxTotal = dtmxTotal + interval[i].area * interval[i].dtmx;
 			}
 			// Divides by the summed area; a zero total surface gives NaN.
@@ -302,8 +303,12 @@ namespace Selleno.LordeRio
 
             bool IsTheoraticalTempLimit = false;
             if (control.CheckForTheoMaxMin)
+            {
 				CheckForTemperatureLimitsCooler(fluid, point, control, previous, surfaceReserve, IsTheoraticalTempLimit,
                     NrOfIntervals, leavingConditionSimulation);
+                IsTheoraticalTempLimit = (control.AirOutTempNearTheoMin && control.PositiveSR) ||
+                    (control.AirOutTempNearTheoMax && control.NegativeSR);
+            }
 
 
             // Leaving-condition modes, and the first pass of any mode, use the effectiveness-NTU
@@ -867,7 +872,7 @@ namespace Selleno.LordeRio
 			while (g4Loop < 100);
 
 			//rugoz
-			g8 = 1 / Power(2 * Math.Log10(coil.tubeDiameterInternal / coil.Manifold_k) + 1.14, 2);
+			g8 = 1 / Power(2 * Math.Log10((coil.manifoldOutletInnerDiameter / 1000) / coil.Manifold_k) + 1.14, 2);
 
 			int g7Loop2 = 0;
 			do
