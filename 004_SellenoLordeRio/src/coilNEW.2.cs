@@ -166,7 +166,7 @@ namespace Selleno.LordeRio
                     double HBombageMist = 172.41379310344828 * (Math.Log(0.61 / Gtr) + 0.57) * Power(coil.tubeDiameterInternal / (fluid.d.rho * stfluid), -38.0 / 100);
                     double Bombage = Power(1 / (GravityConstant * coil.tubeDiameterInternal * fluid.d.rho * (rofluid - fluid.d.rho)), -15.0 / 100) * Power(fluid.d.rho / rofluid, 0.09) * Power(q_flux / Kutl, -0.27);
                     double UTRZ = Power(HBombageMist * Bombage, 0.943);
-                    double alphaStWavy = (1 + 0.12 * (1 - spFforQfS)) * (spFforQfS / fluid.d.rho - (1 - spFforQfS) / rofluid);
+                    double alphaStWavy = (1 + 0.12 * (1 - spFforQfS)) * (spFforQfS / fluid.d.rho + (1 - spFforQfS) / rofluid);
                     double spVjg = 1.18 * (1 - spFforQfS) / Wv * Power(GravityConstant * stfluid * (rofluid - fluid.d.rho), 0.25) / Power(rofluid, 0.5);
                     double Xst_wavy = spFforQfS / fluid.d.rho * Power(alphaStWavy + spVjg, -1);
                     double spUdilg = AtutaDryVJ4WJT * (1 - Xst_wavy) / Power(coil.tubeDiameterInternal, 2);
@@ -176,7 +176,7 @@ namespace Selleno.LordeRio
                     double Wbeken = Math.Sin((2 * pi - spUtrast) / 2);
                     double sHST = 16 * Power(spUdstwavy, 3) * GravityConstant * coil.tubeDiameterInternal * rofluid * fluid.d.rho;
                     double sNtrT = spFforQfS * spFforQfS * pi * pi * Power(1 - Power(2 * spUzast - 1, 2), 0.5);
-                    double sCdash = Power(sHST / sNtrT * q3, 0.5) + 50;
+                    double sCdash = Power(sHST / sNtrT * (pi * pi / (25 * Power(spUzast, 2)) * Power(BondWJT, -1) + 1), 0.5) + 50;
                     double WeIStratCIAter = 51211.69 * spUdilg * spUdstwavy * spUdstwavy * fluid.d.rho * (rofluid - fluid.d.rho) * mifluid * GravityConstant;
                     double WeIStratCIAt = Power(WeIStratCIAter / (spFforQfS * spFforQfS * (1 - spFforQfS) * Power(pi, 3)), 1.0 / 3);
                     slug4 = false;
@@ -348,7 +348,7 @@ namespace Selleno.LordeRio
                     tetaDry = 0;
                     if ((!intermittent && !annular && !stratWavy) || qflux)
                     {
-                        if (slug4 || annular4 || intermittent4)
+                        if (slug4 || annular4 || intermittent4 || mist4)
                         { 
                             tetaDry = 0; 
                         }
@@ -360,7 +360,7 @@ namespace Selleno.LordeRio
                         }
                         else if (slugStratWavy4)
                         {
-                            tetaDry = UtrWJT * (Gtr/spFforQfS)*Power((sCdash - Wv) / (sCdash - WeIStrat), 61.0 / 100);
+                            tetaDry = UtrWJT * (Gtr/spFforQfS)*Power((sCdash - Wv) / (sCdash - WeIStratCIAt), 61.0 / 100);
                         }
                         else if (strat4)
                         {
@@ -675,7 +675,7 @@ namespace Selleno.LordeRio
                         Avap = pi * Math.Pow(dCore / 2, 2);
                         Pint = pi * dCore;
                         double dhVap = 4 * Avap / Pint;
-                        double filmAnn = coil.tubeDiameterInternal * (1 - Math.Pow(voidAnn, 0.5));
+                        double filmAnn = coil.tubeDiameterInternal / 2 * (1 - Math.Pow(voidAnn, 0.5));
                         ReL = Wv * (1 - Gtr) * coil.tubeDiameterInternal / fluid.b.mu;
                         double hLiqConv = 0.01361 * Math.Pow(ReL, 0.6965) * Math.Pow(fluid.b.Pr, 0.4) * fluid.b.k / filmAnn;
                         double rCavity = 0.38 * Math.Pow(10, -6);
@@ -686,7 +686,7 @@ namespace Selleno.LordeRio
                         if (qWet > qOnset) hNucl = 55 * Math.Pow(pRed, 0.12) * Math.Pow(-1 * Math.Log10(pRed), -0.55) * Math.Pow(fluid.MassMolar, -0.5) * Math.Pow(qWet, 0.67);
                         double ReVap = Wv * Gtr * coil.tubeDiameterInternal / (voidAnn * fluid.d.mu);
                         double hVap = 0.023 * Math.Pow(ReVap, 0.8) * Math.Pow(fluid.d.Pr, 0.4) * (fluid.d.k / dhVap);
-                        double film = coil.tubeDiameterInternal / 2 * (1 - cosHalfAnn);
+                        double film = filmAnn;
                         double hConv = 0.01361 * Math.Pow(ReL, 0.6965) * Math.Pow(fluid.b.Pr, 0.4) * (fluid.b.k / film);
                         hWetZ = Math.Pow(Math.Pow(hConv, 3) + Math.Pow(hNucl, 3), 1.0 / 3);
                         hTotalZ = (thetaAnn * hWetZ + (2 * pi - thetaAnn) * hVap) / (2 * pi);
@@ -699,8 +699,7 @@ namespace Selleno.LordeRio
                         double c4 = Wv * Math.Pow(fluid.b.rho, 0.5);
                         double voidInt = Gtr / fluid.d.rho * Math.Pow(c1 * c2 + 1.18 * (1 - Gtr) * c3 / c4, -1);
                         double thetaInt = 2 * pi;
-                        // As in the annular branch, cos(π) is -1, so filmInt equals the full
-                        // internal diameter.
+                        // cos(π) is -1, so filmInt equals the full internal diameter.
                         double cosHalfInt = Math.Round(Math.Cos(thetaInt / 2), 15);
                         double dCore = Math.Pow(voidInt, 0.5) * coil.tubeDiameterInternal;
                         Avap = pi * Math.Pow(dCore / 2, 2);
