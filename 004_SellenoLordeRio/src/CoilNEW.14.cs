@@ -1240,9 +1240,9 @@ namespace Selleno.LordeRio
             for (int i = 0; i < NrOfIntervals + 1; i++)
             {
                 RefpropInterpolation.RefrigerantData d_data = new RefpropInterpolation.RefrigerantData();
-                d_data.T = point[i].air.T_K;
+                d_data.T = point[i].air.T;
                 d_data.P = air.Patmosphere;
-                // The air properties are evaluated at this point's absolute temperature and
+                // The air properties are evaluated at this point's temperature and
                 // atmospheric pressure, using fluid index 1.
                 refpropObject.TemperaturePressure(1, d_data);
                 double Pws = AirCalculations.Pws(point[i].air.T_K);

@@ -43,8 +43,8 @@ namespace Selleno.LordeRio
 			for (int hi = 1; hi < (NrOfIntervals + 1); hi++)
 			{
 				double meanTemperatureK = (point[hi].air.T_K + point[hi - 1].air.T_K) / 2.0;
-				double meanTemperature = meanTemperatureK;
-				airData.T = meanTemperatureK;
+				double meanTemperature = meanTemperatureK - 273.15;
+				airData.T = meanTemperature;
 				airData.P = air.Patmosphere;
 				refpropObject.TemperaturePressure(1, airData);
 				double viscosity = airData.mu;
