@@ -155,6 +155,7 @@ namespace Calterex.UpdaterDLL
 							currentProcess.Id != frmmProcesses[i].Id)
 						{
 							frmmProcesses[i].Kill();
+							frmmProcesses[i].WaitForExit();
 						}
 					}
 					/*To prevent error message by getting acces denaid error*/
