@@ -235,9 +235,10 @@ namespace Calterex.UpdaterDLL
 
                 try
                 {
-                    // This is a relative path, so it is resolved against the current working
-                    // directory and not the library's folder.
-                    if (!File.Exists("SellenoUpdater.exe"))
+                    // The updater ships beside the host program, as Update.xml does, so the path is
+                    // resolved against the program's folder and not the current working directory.
+                    string updaterPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "SellenoUpdater.exe");
+                    if (!File.Exists(updaterPath))
                     {
                         if (MessageBox.Show(Language.msgErrorNotFoundSellenoUpdaterexe, "", MessageBoxButtons.RetryCancel, MessageBoxIcon.Error) == DialogResult.Retry)
                         {
@@ -272,7 +273,7 @@ namespace Calterex.UpdaterDLL
                         {
                             // The application exits right after the updater starts, so the updater
                             // runs as a separate process.
-                            Process.Start("SellenoUpdater.exe");
+                            Process.Start(updaterPath);
                             //So do a Windows Forms application close call:
                             Application.Exit();
                             //And a WindowsFormsApp class call:
