@@ -52,7 +52,7 @@ namespace Valrozo.Document.Model
 		{
 			// Text goes into the element value, so a heading saves as plain element content plus a
 			// role attribute.
-			element.Value = Text;
+			element.Value = Text ?? string.Empty;
 			element.Add(RepositoryHelpers.CreateXAttribute(Role, "role"));
 		}
 
