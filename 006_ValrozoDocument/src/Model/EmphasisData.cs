@@ -57,7 +57,7 @@ namespace Valrozo.Document.Model
 		{
 			// As in RunData, highlight colour and metadata are not written to XML.
 			element.Add(RepositoryHelpers.CreateXAttribute(Role, "role"));
-			element.Value = Text;
+			element.Value = Text ?? string.Empty;
 		}
 
 		private void OnReadXElement(XElement element)

@@ -65,7 +65,7 @@ namespace Valrozo.Document.Model
             
             // The text is written as the element value, and OnReadXElement reads it back as the
             // value. linkend is not read back, because FindTarget recomputes it.
-            element.Value = this.Text;
+            element.Value = this.Text ?? string.Empty;
         }
 
         /// <summary>

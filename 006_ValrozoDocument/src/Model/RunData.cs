@@ -59,7 +59,7 @@ namespace Valrozo.Document.Model
 			// not saved.
 			element.Add(RepositoryHelpers.CreateXAttribute(Role, "role"));
 			// The text is written as the element value after the role attribute is added.
-			element.Value = Text;
+			element.Value = Text ?? string.Empty;
 		}
 
 		private void OnReadXElement(XElement element)

@@ -32,7 +32,7 @@ namespace Valrozo.Document.Model
             element.Add(RepositoryHelpers.CreateXAttribute(this.Role, "role"));
             // Setting Value replaces any child content, so the run is stored as plain text inside
             // the element.
-            element.Value = this.Text;
+            element.Value = this.Text ?? string.Empty;
         }
 
         private void OnReadXElement(XElement element)
