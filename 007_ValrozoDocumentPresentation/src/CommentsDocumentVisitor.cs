@@ -101,16 +101,16 @@ namespace Valrozo.Document.Presentation
 
         protected override Valrozo.Document.Model.DocumentVisitorAction VisitCitateBlockDataEnd(Valrozo.Document.Model.CitateBlockData item)
         {
-            // Closing a citation block sends later blocks back to the list item, table cell,
-            // section or document, in that order of preference.
+            // Closing a citation block sends later blocks back to the innermost open list item or
+            // table cell, else to the section or document.
             this.currentSpecialContainer = null;
 
             return base.VisitCitateBlockDataEnd(item);
         }
 
         /// <summary>
-        /// Blocks added while a citation is open go into this section, unless a list item is open,
-        /// which wins in AddBlockToContainer.
+        /// Blocks added while a citation is open go into this section, unless a list item or table
+        /// cell opens inside it.
         /// </summary>
         protected override Valrozo.Document.Model.DocumentVisitorAction VisitCitateBlockDataStart(Valrozo.Document.Model.CitateBlockData item)
         {
@@ -557,18 +557,18 @@ namespace Valrozo.Document.Presentation
                 this.CreateFlowDocument();
             }
 
-            // Precedence is list item, then citation, then table cell, then section, then
-            // document. An open list item captures blocks even inside a nested table cell or
-            // citation.
-            if (this.currentListItem != null)
+            // The innermost open list item, citation or table cell receives the block; otherwise
+            // the section, then the document.
+            FrameworkContentElement innermost = this.InnermostOpenContainer();
+            if (innermost != null && innermost == this.currentListItem)
             {
                 this.currentListItem.Blocks.Add(block);
             }
-            else if (this.currentSpecialContainer != null)
+            else if (innermost != null && innermost == this.currentSpecialContainer)
             {
                 this.currentSpecialContainer.Blocks.Add(block);
             }
-            else if (this.currentTableCell != null)
+            else if (innermost != null && innermost == this.currentTableCell)
             {
                 this.currentTableCell.Blocks.Add(block);
             }
@@ -581,6 +581,31 @@ namespace Valrozo.Document.Presentation
                 this.flowDocument.Blocks.Add(block);
             }
             SetStyle(block, styleName);
+        }
+
+        private FrameworkContentElement InnermostOpenContainer()
+        {
+            FrameworkContentElement innermost = null;
+            foreach (FrameworkContentElement candidate in new FrameworkContentElement[] { this.currentListItem, this.currentSpecialContainer, this.currentTableCell })
+            {
+                if (candidate != null && (innermost == null || IsInside(candidate, innermost)))
+                {
+                    innermost = candidate;
+                }
+            }
+            return innermost;
+        }
+
+        private static bool IsInside(FrameworkContentElement element, FrameworkContentElement container)
+        {
+            for (DependencyObject parent = element.Parent; parent != null; parent = LogicalTreeHelper.GetParent(parent))
+            {
+                if (parent == container)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private void AddInlineToContainer(Inline inline)
@@ -673,11 +698,10 @@ namespace Valrozo.Document.Presentation
 
         private void RemoveCurrentListFromStartedLists()
         {
-            // Clearing currentListItem sends blocks after a nested list to the outer container,
-            // not to the outer list's open item.
+            // Blocks after a nested list go back to the outer list's last item.
             this.startedLists.Pop();
             this.currentList = (this.startedLists.Count > 0) ? this.startedLists.Peek() : null;
-            this.currentListItem = null;
+            this.currentListItem = (this.currentList != null) ? this.currentList.ListItems.LastListItem : null;
         }
     }
 }

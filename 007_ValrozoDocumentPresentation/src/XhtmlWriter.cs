@@ -583,25 +583,16 @@ namespace Valrozo.Document.Presentation
                 documentbody = CreateBody();
             }
 
-            // The order of these checks decides where a block lands: an open list item wins over
-            // an open quote, a quote over a table cell, a table cell over the innermost section,
-            // and that over the body. A paragraph in a list inside a quote therefore goes into the
-            // li.
-            if (currentListItem != null)
+            // The innermost open list item, quote or table cell receives the block; otherwise the
+            // innermost section, and then the body. A paragraph in a list inside a quote therefore
+            // goes into the li, and one in a table inside a li into the cell.
+            var container = new[] { currentListItem, quoteContainer, currentTableCell }
+                .Where(element => element != null)
+                .OrderByDescending(element => element.Ancestors().Count())
+                .FirstOrDefault();
+            if (container != null)
             {
-                currentListItem.Add(block);
-                return;
-            }
-
-            if (quoteContainer != null)
-            {
-                quoteContainer.Add(block);
-                return;
-            }
-
-            if (currentTableCell != null)
-            {
-                currentTableCell.Add(block);
+                container.Add(block);
                 return;
             }
 
