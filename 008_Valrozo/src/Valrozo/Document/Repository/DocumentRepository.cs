@@ -90,7 +90,7 @@ namespace Valrozo.Document.Repository
                 // Only the first SectionData in document order with this exact, case-sensitive id
                 // is used. Later duplicates are ignored.
                 var sectionElement = this.xmlDocument.Descendants("SectionData")
-                    .FirstOrDefault(element => element.Attribute("id").Value == id);
+                    .FirstOrDefault(element => (string)element.Attribute("id") == id);
 
                 if (sectionElement != null)
                 {
@@ -220,12 +220,12 @@ namespace Valrozo.Document.Repository
             this.LoadXmlDocument();
             if (this.xmlDocument != null)
             {
-                // Every XText node in the file is tested, titles and numbers included. The result
-                // has one entry per matching node, so a section with three matching text nodes is
-                // returned three times.
+                // Every XText node inside a SectionData is tested, titles and numbers included. The
+                // result has one entry per matching node, so a section with three matching text
+                // nodes is returned three times.
                 var sectionsWithText = this.xmlDocument.DescendantNodes()
                     .OfType<XText>()
-                    .Where(x => x.Value.ToLower().Contains(text))
+                    .Where(x => x.Value.ToLower().Contains(text) && x.Ancestors("SectionData").Any())
                     .Select(e =>
                         {
                             var section = new SectionData();
