@@ -151,7 +151,7 @@ namespace Valrozo.Document.Repository
                 DocumentData[] sections =
                     this.mapping.Where(entry => entry.From == sourceId)
                         .Select(entry => new { entry, topic = InternalLoadTopicById(unpackager, entry.To) })
-                        .Select(e => e.topic)
+                        .Select(e => e.topic ?? CreateNoTopicsFoundMessage(e.entry.To))
                         .ToArray();
 
                 // The placeholder is used only when no mapping entry matches.
