@@ -131,6 +131,7 @@ namespace Valrozo.Document.Repository
                     using (var decryptedStream = new MemoryStream())
                     {
                         Decrypt(partStream, decryptedStream, encryptionKey);
+                        decryptedStream.Position = 0;
                         onHandleStream(decryptedStream);
                     }
                 }
