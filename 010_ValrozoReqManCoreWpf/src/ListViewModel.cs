@@ -176,7 +176,7 @@ namespace Valrozo.ReqMan.Core.Wpf
 
     protected virtual bool CreateNewCommandOnCanExecute(EmptyCommandParameter arg)
     {
-      return true;
+      return this.getEditView != null;
     }
 
     protected virtual string GetItemName()
@@ -352,7 +352,9 @@ namespace Valrozo.ReqMan.Core.Wpf
     {
       // The factory captures the project, so edit views always resolve from the project that was
       // loaded last.
-      this.getEditView = item =>
+      this.getEditView = null;
+      if (project != null)
+        this.getEditView = item =>
         {
           // A new view per edit gives every dialog a fresh view model loaded from the item.
           var editView = project.ProjectServiceLocator.GetInstance(this.GetEditItemViewType()) as IEditItemView<T>;
@@ -361,6 +363,7 @@ namespace Valrozo.ReqMan.Core.Wpf
         };
 
       this.SetData(project);
+      this.CreateNewCommand.RaiseCanExecuteChanged();
     }
 
     protected abstract void SetData(IProject project);
