@@ -37,6 +37,7 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
         private string currentSectionId;
         private IPackageDocumentRepository guideRepository;
         private Navigator navigator;
+        private int topicsRequest;
 
         public CommentsViewModel(IUserSession userSession,
             IEventAggregator eventAggregator,
@@ -156,6 +157,7 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
             }
             else
             {
+                topicsRequest++;
                 CommentsDocument = null;
             }
         }
@@ -230,6 +232,7 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
         {
             // Disposing the worker at the end of the using block does not stop it; the load still
             // runs and its result arrives later.
+            var request = ++topicsRequest;
             using (var worker = new BackgroundWorker())
             {
                 worker.DoWork +=
@@ -243,13 +246,26 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
                         };
                 // The completion handler runs on the thread that started the worker, so building
                 // the FlowDocument there stays on the UI thread.
-                worker.RunWorkerCompleted += (sender, e) => ShowTopics(e.Result as DocumentData);
+                worker.RunWorkerCompleted += (sender, e) =>
+                    {
+                        if (request != topicsRequest)
+                        {
+                            return;
+                        }
+                        if (e.Error != null)
+                        {
+                            CommentsDocument = null;
+                            return;
+                        }
+                        ShowTopics(e.Result as DocumentData);
+                    };
                 worker.RunWorkerAsync(sectionId);
             }
         }
 
         private void ShowTopicsByPaths(string hyperlinkTarget)
         {
+            var request = ++topicsRequest;
             using (var worker = new BackgroundWorker())
             {
                 worker.DoWork += (sender, e) =>
@@ -263,7 +279,19 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
                         var combinedDocument = new DocumentData(sections);
                         e.Result = combinedDocument;
                     };
-                worker.RunWorkerCompleted += (sender, e) => ShowTopics(e.Result as DocumentData);
+                worker.RunWorkerCompleted += (sender, e) =>
+                    {
+                        if (request != topicsRequest)
+                        {
+                            return;
+                        }
+                        if (e.Error != null)
+                        {
+                            CommentsDocument = null;
+                            return;
+                        }
+                        ShowTopics(e.Result as DocumentData);
+                    };
                 worker.RunWorkerAsync(hyperlinkTarget);
             }
         }
