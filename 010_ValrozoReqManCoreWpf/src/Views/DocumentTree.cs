@@ -47,7 +47,7 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
         private void createTreeViewItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             var item = sender as TreeViewItem;
-            if (item != null)
+            if (item != null && item.IsSelected)
             {
                 // The header holds the bound document part; headers of another type raise no
                 // event.
