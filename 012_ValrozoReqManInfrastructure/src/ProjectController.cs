@@ -39,6 +39,7 @@ namespace Valrozo.ReqMan.Infrastructure
         private readonly IRegionManager regionManager;
         private readonly UI.IShell shell;
         private readonly IUserSession userSession;
+        private bool lastSaveSucceeded;
 
         #endregion Private fields
 
@@ -208,9 +209,12 @@ namespace Valrozo.ReqMan.Infrastructure
 
             if (clickedButton == MessageBoxResult.Yes)
             {
-                // A failed save shows its own error but does not stop the close, so the project is
-                // dropped even when Yes was chosen and the save did not succeed.
+                // A failed save shows its own error and keeps the project open.
                 SaveProject(userSession.CurrentProject);
+                if (!lastSaveSucceeded)
+                {
+                    return false;
+                }
             }
             else if (clickedButton == MessageBoxResult.Cancel)
             {
@@ -727,6 +731,7 @@ namespace Valrozo.ReqMan.Infrastructure
         {
             Contract.Requires(project != null, "project is null.");
 
+            lastSaveSucceeded = false;
             Mouse.OverrideCursor = Cursors.Wait;
             try
             {
@@ -739,6 +744,7 @@ namespace Valrozo.ReqMan.Infrastructure
                 }
                 var context = projectServiceLocator.GetInstance<IDataContext>("ProjectContext");
                 context.Commit();
+                lastSaveSucceeded = true;
                 // The caption and the recent files list change only after the commit succeeded.
                 SetCaption(project.ProjectDataConnectionString);
 
