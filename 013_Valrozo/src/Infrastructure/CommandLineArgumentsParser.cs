@@ -39,7 +39,11 @@ namespace Valrozo.Infrastructure
 				// Split with at most 3 parts: a leading prefix yields an empty first part and the
 				// name, and a '=' or ':' adds the value. Example: "/file:C:\p.rpf" gives "",
 				// "file", "C:\p.rpf".
-				string[] parts = splitter.Split(line, 3);
+				// While a name is pending, text without a leading prefix is its whole value.
+				string[] parts = parameter != null && !line.StartsWith("-", StringComparison.Ordinal) &&
+				                 !line.StartsWith("/", StringComparison.Ordinal)
+					? new[] { line }
+					: splitter.Split(line, 3);
 				switch (parts.Length)
 				{
 						// Found a value (for the last parameter 
