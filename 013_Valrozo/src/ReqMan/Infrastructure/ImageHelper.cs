@@ -118,11 +118,9 @@ namespace Valrozo.ReqMan.Infrastructure
             Contract.Requires<ArgumentException>(data != null && data.Length > 0, "data is null or empty.");
 
             // GDI+ generally needs the source stream to stay open for as long as the image is in
-            // use, and this stream is disposed on return.
-            using (MemoryStream memoryStream = new MemoryStream(data))
-            {
-                return Image.FromStream(memoryStream);
-            }
+            // use, so this stream is left open and lives as long as the image.
+            MemoryStream memoryStream = new MemoryStream(data);
+            return Image.FromStream(memoryStream);
         }
 
         public static Image ImageFromFile(string fileName)
