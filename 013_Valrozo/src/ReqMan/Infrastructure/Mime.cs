@@ -69,8 +69,9 @@ namespace Valrozo.ReqMan.Infrastructure
         public static Mime FromFileInfo(FileInfo fileInfo)
         {
             Contract.Requires<ArgumentNullException>(fileInfo != null, "fileInfo is null.");
-            // Substring(1) drops the dot. A file with no extension makes Substring throw.
-            Mime mime = FromFileExtension(fileInfo.Extension.Substring(1));
+            // Substring(1) drops the dot. A file with no extension gives Unknown.
+            string extension = fileInfo.Extension;
+            Mime mime = extension.Length > 1 ? FromFileExtension(extension.Substring(1)) : Unknown;
             return mime;
         }
 
