@@ -123,7 +123,7 @@ namespace Valrozo.ReqMan.Infrastructure
 					// The offset is added to the original number each pass, not to the previous
 					// candidate, so each loop tries the next free number.
 					int number = Convert.ToInt32(numberStr);
-					var oldNumberStr = String.Format("({0})", number);
+					var oldNumberStr = String.Format("({0})", numberStr);
 					int newNumber = number + i;
 					var newNumberStr = String.Format("({0})", newNumber);
 					// Replace swaps every "(n)" occurrence, not just the suffix; "A(2)B(2)" with i
