@@ -171,10 +171,10 @@ namespace Valrozo.ReqMan.Infrastructure
 
 		private void ProcessChilds(XElement element)
 		{
-			// First() throws for an element with no children, for example an empty List or
+			// Both are null for an element with no children, for example an empty List or
 			// ListItem.
-			var firstItem = element.Elements().First();
-			var lastItem = element.Elements().Last();
+			var firstItem = element.Elements().FirstOrDefault();
+			var lastItem = element.Elements().LastOrDefault();
 			foreach (var item in element.Elements())
 			{
 				if (item.Name == "Paragraph")
