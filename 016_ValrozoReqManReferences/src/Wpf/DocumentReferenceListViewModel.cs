@@ -117,8 +117,8 @@ namespace Valrozo.ReqMan.References.Wpf
             get { return IsTrackingActiveRequirement; }
         }
         /// <summary>
-        /// Passing the mediator already tracked does nothing. Passing null stops tracking, leaves
-        /// the filter cleared and makes creating new items always allowed again.
+        /// Passing the mediator already tracked does nothing. Passing null stops tracking, resets
+        /// the filter to hide only image references and makes creating new items always allowed again.
         /// </summary>
         public void TrackActiveRequirement(IRequirementMediator requirementMediator)
         {
@@ -133,8 +133,8 @@ namespace Valrozo.ReqMan.References.Wpf
                 this.requirementMediator.ActiveRequirementChanged -= ActiveRequirementChanged;
             }
 
-            // Clearing the filter before the new mediator is stored means the tracking-off state
-            // shows every item until a new filter is set.
+            // Clearing the filter before the new mediator is stored drops the old requirement's
+            // filter until a new filter is set below.
             ClearFilter();
 
             this.requirementMediator = requirementMediator;
@@ -144,6 +144,11 @@ namespace Valrozo.ReqMan.References.Wpf
                 // subscribing, so the view is right even if no change event ever arrives.
                 UpdateForActiveRequirement(this.requirementMediator.ActiveRequirementId);
                 this.requirementMediator.ActiveRequirementChanged += ActiveRequirementChanged;
+            }
+            else
+            {
+                UpdateFilter(null);
+                CreateNewCommand.RaiseCanExecuteChanged();
             }
         }
         /// <summary>
