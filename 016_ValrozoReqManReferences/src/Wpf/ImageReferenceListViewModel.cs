@@ -125,6 +125,8 @@ namespace Valrozo.ReqMan.References.Wpf
 
                 this.requirementMediator.ActiveRequirementChanged += ActiveRequirementChanged;
             }
+            else
+                UpdateForActiveRequirement(null);
         }
 
         protected override void CreateNewCommandOnExecute(EmptyCommandParameter argument)
