@@ -172,7 +172,7 @@ namespace Valrozo.ReqMan.References.Wpf
                     // Replace swaps every occurrence of "(n)", so "x(2)(2)" becomes "x(3)(3)"; the
                     // loop still ends because each pass yields a name not tried before.
                     int index = Convert.ToInt32(indexStr);
-                    var oldString = String.Format("({0})", index);
+                    var oldString = String.Format("({0})", indexStr);
                     int number = index + 1;
                     var newString = String.Format("({0})", number);
                     newFilename = String.Format("{0}{1}", filename.Replace(oldString, newString), extension);
