@@ -33,10 +33,9 @@ namespace Valrozo.ReqMan.Actions.Wpf
                 {
                     notifyCollectionChangedEventHandler = new System.Collections.Specialized.NotifyCollectionChangedEventHandler((object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) =>
                     {
-                        // The original event args are passed through unchanged, so their indexes
-                        // refer to the unsorted source and not to the sorted order a listener
-                        // enumerates.
-                        this.OnCollectionChanged(this, e);
+                        // Each source change is raised as a reset, since source indexes do not
+                        // match the sorted order a listener enumerates.
+                        this.OnCollectionChanged(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Reset));
                     });
                 }
                 // The handler is never detached, so the source keeps this wrapper alive for as

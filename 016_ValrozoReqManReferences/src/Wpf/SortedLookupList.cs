@@ -22,9 +22,9 @@ namespace Valrozo.ReqMan.References.Wpf
             var itemsObserver = this.items as INotifyCollectionChanged;
             if (itemsObserver != null)
             {
-                // Forwarded events carry this list as the sender. Indices in the event arguments
-                // refer to the unsorted source, not to the sorted order.
-                itemsObserver.CollectionChanged += (sender, e) => OnCollectionChanged(this, e);
+                // Forwarded events carry this list as the sender. Each source change is raised as a
+                // reset, since source indices do not match the sorted order.
+                itemsObserver.CollectionChanged += (sender, e) => OnCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
         public event NotifyCollectionChangedEventHandler CollectionChanged;
