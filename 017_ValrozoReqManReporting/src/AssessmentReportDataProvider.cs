@@ -70,10 +70,9 @@ namespace Valrozo.ReqMan.Reporting
             // item per descendant of its section.
             foreach (var requirement in requirements)
             {
-                // IncludeItem reads Value before any null check, so a missing viewport fails here
-                // rather than falling back to the NA verdict below.
+                // A missing viewport is filtered as the NA verdict, matching the fallback below.
                 var verdictViewPort = requirementRepository.GetVerdictViewPort(requirement.Id);
-                if (!IncludeItem(verdictViewPort.Value, filter))
+                if (!IncludeItem(verdictViewPort != null ? verdictViewPort.Value : VerdictValue.NA, filter))
                 {
                     continue;
                 }
@@ -122,7 +121,7 @@ namespace Valrozo.ReqMan.Reporting
                                        Content = rootSection.Descendants.First(x => x is SectionContent).
                                            ContentAsDocumentXaml,
                                        HasChildRequirements = hasRequirementDescendants,
-                                       CanSetOwnVerdict = verdictViewPort.CanAssessSection ,
+                                       CanSetOwnVerdict = verdictViewPort != null && verdictViewPort.CanAssessSection ,
                                        Type = AssessmentItemType.SectionWithContent
                                    };
 
@@ -144,9 +143,8 @@ namespace Valrozo.ReqMan.Reporting
                         {
                             hasChildRequirements = hasRequirementDescendants;
                             type = AssessmentItemType.SectionAsTitle;
-                            // CanAssessSection is read without a null check, so a section needs a
-                            // viewport even though the item fields below allow none.
-                            canSetOwnVerdict = verdictViewPort.CanAssessSection;
+                            // A section without a viewport cannot set its own verdict.
+                            canSetOwnVerdict = verdictViewPort != null && verdictViewPort.CanAssessSection;
                         }
                         else if (document is TextExtract)
                         {
