@@ -151,9 +151,9 @@ namespace Valrozo.ReqMan.Reporting
                                 // ignored.
                                 if (cell != null && row != null)
                                 {
-                                    // Dictionary.Add throws if two cells in the template use the
-                                    // same template name.
-                                    this.cellFormattingOptions.Add(templateName, new FormattingOptions(cell.CellFormat, field.Font, paragraph.ParagraphFormat));
+                                    // If two cells in the template use the same template name,
+                                    // the later cell's formatting is kept.
+                                    this.cellFormattingOptions[templateName] = new FormattingOptions(cell.CellFormat, field.Font, paragraph.ParagraphFormat);
                                 }
                             }
                         }
