@@ -191,8 +191,8 @@ namespace Valrozo.ReqMan.Reporting
         }
         else if (isBlockEnd && blocks.Count >= 1)
         {
-          TemplateBlock templateBlock = blocks.Peek();
-          if (templateBlock.Name == blockName)
+          TemplateBlock templateBlock = blocks.FirstOrDefault(b => b.EndParagraph == null);
+          if (templateBlock != null && templateBlock.Name == blockName)
           {
             templateBlock.EndParagraph = paragraph;
           }
