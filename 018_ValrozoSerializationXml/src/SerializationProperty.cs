@@ -103,7 +103,7 @@ namespace Valrozo.Serialization.Xml
 										  typeof(ICollectionSerializer<>).MakeGenericType(itemType).GetMethod("Deserialize"),
 										  Expression.Convert(source, typeof(XElement)),
 										  Expression.Lambda(Expression.Call(Expression.Call(target, propertyInfo.GetGetMethod()),
-																			 typeof(PT).GetMethod("Add"), item),
+																			 typeof(ICollection<>).MakeGenericType(itemType).GetMethod("Add"), item),
 														   item));
 
 			var method = Expression.Lambda(callSerializer, source, target).Compile();
@@ -167,7 +167,10 @@ namespace Valrozo.Serialization.Xml
 
 				case SerializerXmlNodeType.Content:
 					var contentInstanceInfo = typeof(XText).GetConstructor(new[] { typeof(string) });
-					newXObjectCall = Expression.New(contentInstanceInfo, getStringValueOfObjectCall);
+					newXObjectCall = Expression.New(contentInstanceInfo,
+						Expression.Condition(Expression.Equal(getStringValueOfObjectArgs, Expression.Constant(null)),
+											 Expression.Constant(string.Empty),
+											 getStringValueOfObjectCall));
 					break;
 				default:
 					throw new InvalidOperationException("Unsupported SerializerXmlNodeType");
