@@ -27,19 +27,22 @@ namespace TelServer
 
 		public static void Add(CallInfo c)
 		{
-			bool exist = false;
-			foreach (CallInfo info in cil)
+			lock (cil)
 			{
-				if (info.TrunkId == c.TrunkId)
+				bool exist = false;
+				foreach (CallInfo info in cil)
 				{
-					info.CallerId = c.CallerId;
-					info.CalledId = c.CalledId;
-					exist = true;
+					if (info.TrunkId == c.TrunkId)
+					{
+						info.CallerId = c.CallerId;
+						info.CalledId = c.CalledId;
+						exist = true;
+					}
 				}
-			}
 
-			if (exist == false)
-				cil.Add(c);
+				if (exist == false)
+					cil.Add(c);
+			}
 		}
 
 		public static void Del(int i)
@@ -55,10 +58,13 @@ namespace TelServer
 		/// </summary>
 		public static string GetRedirectingId(int Id)
 		{
-			foreach (CallInfo info in cil)
+			lock (cil)
 			{
-				if (info.TrunkId == Id && info.CalledId.Length > 0)
-					return info.CalledId;
+				foreach (CallInfo info in cil)
+				{
+					if (info.TrunkId == Id && info.CalledId.Length > 0)
+						return info.CalledId;
+				}
 			}
 
 			return "Err";
