@@ -28,6 +28,7 @@ namespace TelServer
     static class ClientList
     {
         public static List<Client> cl = new List<Client>();
+        private static readonly object clLock = new object();
 
         /// <summary>
         /// Clients without a UserId are never listed, so they stay out of counts and lookups.
@@ -35,12 +36,20 @@ namespace TelServer
         public static void Add(Client c)
         {
             if (c.UserId.Length > 0)
-                cl.Add(c);
+            {
+                lock (clLock)
+                {
+                    cl.Add(c);
+                }
+            }
         }
 
         public static void Remove(Client c)
         {
-            cl.Remove(c);
+            lock (clLock)
+            {
+                cl.Remove(c);
+            }
         }
 
         /// <summary>
@@ -49,16 +58,16 @@ namespace TelServer
         /// </summary>
         public static void CleanList()
         {
-            List<Client> newCl = new List<Client>();
-
-            foreach (Client c in cl)
+            lock (clLock)
             {
-                if (c.clientSocket.Connected == true)
-                    newCl.Add(c);
-            }
+                List<Client> newCl = new List<Client>();
 
-            lock (cl)
-            {
+                foreach (Client c in cl)
+                {
+                    if (c.clientSocket.Connected == true)
+                        newCl.Add(c);
+                }
+
                 cl = newCl;
             }
         }
@@ -70,22 +79,23 @@ namespace TelServer
         public static string RemoveClient(Socket s)
         {
             string ret = string.Empty;
-            List<Client> newCl = new List<Client>();
 
-            foreach (Client c in cl)
+            lock (clLock)
             {
-                if (c.clientSocket.Equals(s) == false)
-                {
-                    newCl.Add(c);
-                }
-                else
-                {
-                    ret = string.Format("[접속자 종료] :: {0}({1})", c.UserId, c.ClientIP);
-                }
-            }
+                List<Client> newCl = new List<Client>();
 
-            lock (cl)
-            {
+                foreach (Client c in cl)
+                {
+                    if (c.clientSocket.Equals(s) == false)
+                    {
+                        newCl.Add(c);
+                    }
+                    else
+                    {
+                        ret = string.Format("[접속자 종료] :: {0}({1})", c.UserId, c.ClientIP);
+                    }
+                }
+
                 cl = newCl;
             }
 
