@@ -51,8 +51,8 @@ namespace TelServer
             //tcp 바인딩 정의
             NetTcpBinding tcp = new NetTcpBinding(SecurityMode.None);
             tcp.SendTimeout = new TimeSpan(0, 0, 0, 3, 0);
-            // On a sessionful TCP channel this also limits idle time to 3 seconds.
-            tcp.ReceiveTimeout = new TimeSpan(0, 0, 0, 3, 0);
+            // On a sessionful TCP channel this also limits idle time, so it is left unbounded.
+            tcp.ReceiveTimeout = TimeSpan.MaxValue;
             tcp.MaxReceivedMessageSize = (Int64)2147483647;
             // Buffered transfer requires MaxBufferSize to equal MaxReceivedMessageSize, and both
             // are Int32.MaxValue.
