@@ -105,7 +105,8 @@ namespace TelServer
 
                     // The array sizes for the LG and LG IMS controls are counted here. In EACH
                     // mode, only rows whose column 4 passes getIPhoneLoginEachData against
-                    // _IPhoneLoginTelNo are counted. This is the same filter the loop applies
+                    // _IPhoneLoginTelNo are counted, except that a Centrix login counts every L
+                    // row. This is the same filter the loop applies
                     // before it advances lgOcxIndex or lgIMSOcxIndex. If you change one filter,
                     // change the other so the index stays below the array length.
                     if (_IPhoneLoginType == IPhoneLoginType.EACH)
@@ -115,7 +116,7 @@ namespace TelServer
                         {
                             if (dr[0].ToString().Equals("L"))
                             {
-                                if (mUtil.getIPhoneLoginEachData(_IPhoneLoginTelNo, dr[4].ToString()))
+                                if (isCentrixLogin || mUtil.getIPhoneLoginEachData(_IPhoneLoginTelNo, dr[4].ToString()))
                                     lgLength++;
                             }
                             else if (dr[0].ToString().Equals("I"))
