@@ -879,6 +879,10 @@ namespace TelServer
                             // it as is.
                             byte[] buffersi415 = new byte[2048];
                             int read1 = ns.Read(buffersi415, 0, buffersi415.Length);
+                            if (read1 == 0)
+                            {
+                                throw new IOException("PBX connection closed");
+                            }
                             data = System.Text.Encoding.ASCII.GetString(buffersi415, 0, read1);
                             mUtil.SaveCallLog(data);
                         }
@@ -912,9 +916,13 @@ namespace TelServer
                         }
                         else {
                             byte[] buffer = new byte[2048];
-                            // For the remaining types an empty read is only skipped, with no
-                            // reconnect, so the loop keeps reading the closed stream.
+                            // For the remaining types an empty read closes the connection and
+                            // the outer loop connects again.
                             int a = ns.Read(buffer, 0, buffer.Length);
+                            if (a == 0)
+                            {
+                                throw new IOException("PBX connection closed");
+                            }
                             data = System.Text.Encoding.ASCII.GetString(buffer, 0, a);
                             mUtil.SaveCallLog(data);
                         }
@@ -924,9 +932,9 @@ namespace TelServer
                         mUtil.SaveErrorLog("SMDR SOCKET", ex.Message);
 
                         // 소켓 종료 처리~
-                        sread.Close();
-                        ns.Close();
-                        socket.Close();
+                        if (sread != null) sread.Close();
+                        if (ns != null) ns.Close();
+                        if (socket != null) socket.Close();
                         break;
                     }
 
