@@ -874,8 +874,13 @@ namespace TelServer
                         showMonitor(string.Format("Calling : {0} [{1}]", sNum, tmpCid));
                     }
                 }
+                else
+                {
+                    socket.Close();
+                    return;
+                }
                 SK070WaitForData(client);
-            } catch(System.Exception) { }
+            } catch(System.Exception) { socket.Close(); }
         }
 
         private void LG070_SendLoginResultEvent(string bstrLoginResult, string baseName, string baseMode)
