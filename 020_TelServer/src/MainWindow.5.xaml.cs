@@ -548,6 +548,8 @@ namespace TelServer
 
             
             // The handlers are attached after every login attempt, whether it succeeded or failed.
+            ktOcx.EventCID -= new _IKTPCBizXEvents_EventCIDEventHandler(KTOCX_EventCID);
+            ktOcx.EventCTC -= new _IKTPCBizXEvents_EventCTCEventHandler(ktOcx_EventCTC);
             ktOcx.EventCID += new _IKTPCBizXEvents_EventCIDEventHandler(KTOCX_EventCID);
             ktOcx.EventCTC += new _IKTPCBizXEvents_EventCTCEventHandler(ktOcx_EventCTC);
             
