@@ -658,7 +658,7 @@ namespace TelServer
             // order.
             mUtil.DelTelRejectList();
 
-            if (rejectPhoneNum != null) rejectPhoneNum = new string[dsNoTel.Tables["T_TelReject"].Rows.Count];
+            rejectPhoneNum = new string[dsNoTel.Tables["T_TelReject"].Rows.Count];
 
             int cnt = 0;
             foreach (DataRow row in dsNoTel.Tables["T_TelReject"].Rows)
@@ -686,7 +686,7 @@ namespace TelServer
             dsNoTel.Tables["T_TelReject"].Rows.Add(dataRow);
             mUtil.DelTelRejectList();
 
-            if (rejectPhoneNum != null) rejectPhoneNum = new string[dsNoTel.Tables["T_TelReject"].Rows.Count];
+            rejectPhoneNum = new string[dsNoTel.Tables["T_TelReject"].Rows.Count];
 
             int cnt = 0;
             
@@ -794,7 +794,7 @@ namespace TelServer
             {
                 if ( _machine == MACHINE.Si415|| _machine == MACHINE.BS_TEL)
                 {
-                    MakeCallforPBX(data);
+                    return MakeCallforPBX(data);
                 }
                 else
                 {
