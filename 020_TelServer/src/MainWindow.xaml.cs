@@ -258,8 +258,8 @@ namespace TelServer
             _selectedPage = SelectedPage.Monitor;
 
             // The version label is read from the assembly in the file TelServer.exe; LoadFrom
-            // resolves a relative path against the current directory.
-            Assembly assembly = Assembly.LoadFrom("TelServer.exe");
+            // is given its full path in the application base directory.
+            Assembly assembly = Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TelServer.exe"));
             AssemblyName assName = assembly.GetName();
             lbExcuteFileVersion.Dispatcher.Invoke(new Action(() =>
             {
@@ -470,7 +470,7 @@ namespace TelServer
 
                             int port = int.Parse(szPort.Replace("COM", ""));
                             string strMsg = string.Empty;
-                            StringBuilder buff = new StringBuilder();
+                            StringBuilder buff = new StringBuilder(128);
 
                             // wParam carries the port number handed back to SeeID4GetMsg.
                             SeeID4GetMsg(wParam.ToInt32(), buff);
