@@ -115,9 +115,10 @@ namespace TelServer
             // CONN|CONNECTED|LoginTelNumber
 
             string[] arrData = strOriginalData.ToUpper().Split('|');
-            // Fewer than four fields returns an error text without raising eResult; unknown first
-            // fields also return a text, and handled ones return empty.
-            if (arrData.Length <= 3)
+            // Fewer than three fields, or a CALL of fewer than four, returns an error text
+            // without raising eResult; unknown first fields also return a text, and handled ones
+            // return empty.
+            if (arrData.Length < 3 || (arrData.Length == 3 && arrData[0] == "CALL"))
                 return "인자부족";
 
             switch (arrData[0])
