@@ -40,6 +40,8 @@ namespace TelServer
         Microsoft.Office.Interop.Excel.Workbook excelWorkbook;
         Microsoft.Office.Interop.Excel.Sheets excelSheets;
         Microsoft.Office.Interop.Excel.Worksheet excelWorksheet;
+        [DllImport("user32.dll")]
+        private static extern int GetWindowThreadProcessId(IntPtr hWnd, out int lpdwProcessId);
         public ucReceivedData()
         {
             InitializeComponent();
@@ -453,7 +455,7 @@ namespace TelServer
                 excelApp.Application.Quit();
                 excelApp = null;
 
-                ProcessStartInfo psi = new ProcessStartInfo("excel.exe", path);
+                ProcessStartInfo psi = new ProcessStartInfo("excel.exe", "\"" + path + "\"");
                 Process.Start(psi);
             }
             catch (Exception)
@@ -490,8 +492,9 @@ namespace TelServer
                 excelWorkbook = null;
                 if (excelApp != null)
                 {
-                    Process[] kProcess = Process.GetProcessesByName("Excel");
-                    kProcess[0].Kill();
+                    int excelPid;
+                    GetWindowThreadProcessId(new IntPtr(excelApp.Hwnd), out excelPid);
+                    Process.GetProcessById(excelPid).Kill();
                 }
                 excelApp = null;
                 MessageBox.Show(string.Format("CreateExcelFile 오류\r\n {0}", ex.Message), "오류", MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -619,7 +622,7 @@ namespace TelServer
 
                 if (ret)
                 {
-                    ProcessStartInfo psi = new ProcessStartInfo("excel.exe", path);
+                    ProcessStartInfo psi = new ProcessStartInfo("excel.exe", "\"" + path + "\"");
                     Process.Start(psi);
                 }
             }
@@ -672,7 +675,7 @@ namespace TelServer
 
                 if (ret)
                 {
-                    ProcessStartInfo psi = new ProcessStartInfo("excel.exe", path);
+                    ProcessStartInfo psi = new ProcessStartInfo("excel.exe", "\"" + path + "\"");
                     Process.Start(psi);
                 }
             }
@@ -705,7 +708,7 @@ namespace TelServer
                 excelApp.Application.Quit();
                 excelApp = null;
 
-                ProcessStartInfo psi = new ProcessStartInfo("excel.exe", path);
+                ProcessStartInfo psi = new ProcessStartInfo("excel.exe", "\"" + path + "\"");
                 Process.Start(psi);
             }
             catch (Exception)

@@ -30,6 +30,12 @@ namespace Microsoft.Office.Interop.Excel
 
         public Workbooks Workbooks { get; private set; }
 
+        /// <summary>Handle of Excel's main window; the stand-in has no window.</summary>
+        public int Hwnd
+        {
+            get { return 0; }
+        }
+
         public void Quit()
         {
             Workbooks.Clear();
