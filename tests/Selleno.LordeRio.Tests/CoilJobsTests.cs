@@ -160,6 +160,31 @@ namespace Selleno.LordeRio.Tests
         }
 
         [Fact]
+        public void DirectExpansionEvaporatorAfterAPumpedOneOnTheSameTemperatures()
+        {
+            // Temperatures that no other case uses, so no refrigerant state of theirs is reused.
+            CoilInputNEW input = Input(6);
+            input.AirTemperatureInlet = 27;
+            input.FldID = 19;
+            input.FldTemperatureEvaporation = 1;
+            input.FldTemperatureSuperHeating = 5;
+            input.FldTemperatureCondensation = 40;
+            input.FldTemperatureSubCooling = 3;
+            input.circulationRate = 3;
+            Assert.Equal(0, Compute(input).ErrorNumber);
+            input.CoilType = 3;
+            Assert.InRange(ComputeBalanced(input).AirTemperatureOutlet, 1, 27);
+        }
+
+        [Fact]
+        public void NoFinDistanceWarningForAFinMaterialTheTableDoesNotList()
+        {
+            CoilInputNEW input = Heater(5000);
+            input.FinMaterialID = 6;
+            Assert.Equal("", ComputeBalanced(input).WarningNumber);
+        }
+
+        [Fact]
         public void OilCoolerGivesTheOilHeatToTheAir()
         {
             CoilInputNEW input = Input(7);
