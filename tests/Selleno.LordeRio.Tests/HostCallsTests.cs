@@ -52,6 +52,15 @@ namespace Selleno.LordeRio.Tests
         }
 
         [Fact]
+        public void FluidLookUpsReachTheLastGridTemperatureAndMixtureRatio()
+        {
+            CoilNEW coil = new CoilNEW();
+            // Water at 200 °C is the last grid row, glycol at 60 % the last mixture block.
+            Assert.Equal(4494.01, coil.GetFluidCp(0, 200, 0), 6);
+            Assert.Equal(1070.74, coil.GetFluidRho(1, 30, 60), 6);
+        }
+
+        [Fact]
         public void WrongPasswordGivesError1111WithItsText()
         {
             CoilInputNEW input = CoilJobsTests.Input(1);
