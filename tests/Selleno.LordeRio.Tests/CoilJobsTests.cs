@@ -86,6 +86,21 @@ namespace Selleno.LordeRio.Tests
         }
 
         [Fact]
+        public void CoolPadOutletFlowIsPerHourLikeTheOtherAirFlows()
+        {
+            CoilInputNEW input = Heater(5000);
+            input.AirTemperatureInlet = 30;
+            input.AirHumidityInlet = 20;
+            input.AddCoolPad = 1;
+            input.CoolPadEffA = 50;
+            input.CoolPadVelMax = 100;
+            CoilOutputNEW output = Compute(input);
+            Assert.True(output.ErrorNumber == 0, output.ErrorDescription);
+            // The pad cools the air, so the same mass leaves it in a slightly smaller volume.
+            Assert.InRange(output.CoolPadVolumetricFlowOutlet, 4500, 5000);
+        }
+
+        [Fact]
         public void CoolerOnWaterCoolsAndDriesHumidAir()
         {
             CoilInputNEW input = Input(2);
