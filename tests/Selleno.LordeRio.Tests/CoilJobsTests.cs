@@ -200,6 +200,17 @@ namespace Selleno.LordeRio.Tests
         }
 
         [Fact]
+        public void PumpedEvaporatorReachesAnnularFlowBelowCirculationRate2()
+        {
+            CoilInputNEW input = Input(6);
+            input.AirTemperatureInlet = 10;
+            input.FldID = 19;
+            input.FldTemperatureEvaporation = -5;
+            input.circulationRate = 1.5;
+            Assert.InRange(ComputeBalanced(input).AirTemperatureOutlet, -5, 10);
+        }
+
+        [Fact]
         public void OilCoolerGivesTheOilHeatToTheAir()
         {
             CoilInputNEW input = Input(7);
