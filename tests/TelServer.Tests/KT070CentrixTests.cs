@@ -48,6 +48,13 @@ namespace TelServer.Tests
         }
 
         [Fact]
+        public void ThreeFieldLoginSuccessIsReported()
+        {
+            Assert.Equal(string.Empty, centrix.Event("LOGIN|SUCCESS|07012345678"));
+            Assert.Equal(new[] { "2/1/[성공] KT070 로그인 - ID : 07012345678 - OK//" }, events);
+        }
+
+        [Fact]
         public void ShortOrUnknownMessagesRaiseNothing()
         {
             Assert.Equal("인자부족", centrix.Event("CALL|x|y"));
