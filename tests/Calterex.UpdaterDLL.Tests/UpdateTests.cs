@@ -9,14 +9,15 @@ namespace Calterex.UpdaterDLL.Tests
 {
     /// <summary>
     /// Each test starts the host program (HostProgram) with an Update.xml beside it, in a working
-    /// folder holding SellenoUpdater.exe, and reads what it printed. The server offers 1.0.0.0 and,
-    /// last, 1.1.0.0.
+    /// folder holding SellenoUpdater.exe unless the test leaves it out, and reads what it printed.
+    /// The server offers 1.0.0.0 and, last, 1.1.0.0.
     /// </summary>
     public class UpdateTests : IClassFixture<UpdateServerFixture>, IDisposable
     {
         const string Url = "updater?s3cret@http://www.updateserver.example/updates/";
         const string NewVersionShown = "dialog frmUpdate: Remind me: | A new version is available";
         string workingDirectory;
+        bool updaterInWorkingFolder = true;
 
         string RunHost(string version, string url, string forceUpdate, params string[] arguments)
         {
@@ -28,7 +29,8 @@ namespace Calterex.UpdaterDLL.Tests
                     + "</MainExecutable><ForceUpdate>" + forceUpdate + "</ForceUpdate></VersionInfo></Update>");
             workingDirectory = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(workingDirectory);
-            File.Copy(Path.Combine(UpdateServerFixture.Folder, "SellenoUpdater.exe"), Path.Combine(workingDirectory, "SellenoUpdater.exe"));
+            if (updaterInWorkingFolder)
+                File.Copy(Path.Combine(UpdateServerFixture.Folder, "SellenoUpdater.exe"), Path.Combine(workingDirectory, "SellenoUpdater.exe"));
             using (Process host = UpdateServerFixture.StartMono(workingDirectory, "Calterex.UpdaterDLL.Tests.dll", arguments))
             {
                 Task<string> output = host.StandardOutput.ReadToEndAsync();
@@ -70,6 +72,16 @@ namespace Calterex.UpdaterDLL.Tests
             string output = RunHost("1.0.0.0", Url, "0", "keep", "Yes");
 
             Assert.Contains("ApplicationClose" + Environment.NewLine + "defaultRemindMeID=0", output);
+            Assert.True(UpdaterStarted);
+        }
+
+        [Fact]
+        public void Yes_StartsTheUpdaterBesideTheHostFromAnotherWorkingFolder()
+        {
+            updaterInWorkingFolder = false;
+            string output = RunHost("1.0.0.0", Url, "0", "keep", "Yes", "Cancel");
+
+            Assert.Contains("ApplicationClose", output);
             Assert.True(UpdaterStarted);
         }
 
