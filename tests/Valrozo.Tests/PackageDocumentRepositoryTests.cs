@@ -25,7 +25,7 @@ namespace Valrozo.Tests
             using (var package = Package.Open(fileName, FileMode.Create))
             {
                 AddPart(package, "/topics/abcd.topic", Encoding.UTF8.GetBytes(topic.ToString()), "topic");
-                AddPart(package, "/mapping.xml", Encoding.UTF8.GetBytes("<Mapping><Link end1=\"req-1\" end2=\"ab-cd\" /></Mapping>"), "mapping");
+                AddPart(package, "/mapping.xml", Encoding.UTF8.GetBytes("<Mapping><Link end1=\"req-1\" end2=\"ab-cd\" /><Link end1=\"req-2\" end2=\"gone\" /></Mapping>"), "mapping");
                 AddPart(package, "/images/press.png", Image, null);
             }
         }
@@ -71,6 +71,14 @@ namespace Valrozo.Tests
             Assert.Contains("req-9", TextOf(unmapped));
             Assert.Contains(unmapped.Children.Single().Children, x => x.Role == "UnknownId");
             Assert.Contains("zz", TextOf(repository.GetTopicByTopicId("zz")));
+        }
+
+        [Fact]
+        public void GuidePackage_AnswersAMappedTopicThatIsMissingWithAMessage()
+        {
+            var repository = new PackageDocumentRepository(fileName);
+
+            Assert.Contains("gone", TextOf(repository.GetTopicsByMapping("req-2").Single()));
         }
 
         [Fact]
