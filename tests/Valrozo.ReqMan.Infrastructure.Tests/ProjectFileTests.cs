@@ -113,6 +113,15 @@ namespace Valrozo.ReqMan.Infrastructure.Tests
         }
 
         [Fact]
+        public void CommandLineValueAfterASpaceIsTheWholePath()
+        {
+            var parser = new CommandLineArgumentsParser(new[] { "-action", "open", "-file", @"C:\Projects\Press.rpf" });
+
+            Assert.Equal("open", parser["action"]);
+            Assert.Equal(@"C:\Projects\Press.rpf", parser["file"]);
+        }
+
+        [Fact]
         public void RecentFilesListTheLastOpenedFirstAndSurviveARestart()
         {
             var first = host.New(host.ShippedLibrary, "First").ProjectDataConnectionString;
