@@ -122,6 +122,15 @@ namespace Valrozo.ReqMan.Infrastructure.Tests
         }
 
         [Fact]
+        public void CopyOfAProjectNumberedWithALeadingZeroGetsTheNextNumber()
+        {
+            var existing = ProjectFileInfo.FromLocationAndProjectName(host.Folder, "Press(03)");
+            existing.CreateDirectory();
+
+            Assert.Equal("Press(4)", ProjectFileInfo.FromExisting(existing).DirectoryName);
+        }
+
+        [Fact]
         public void RecentFilesListTheLastOpenedFirstAndSurviveARestart()
         {
             var first = host.New(host.ShippedLibrary, "First").ProjectDataConnectionString;
