@@ -71,5 +71,14 @@ namespace Valrozo.ReqMan.Infrastructure.Tests
                 text.Split(new[] { System.Environment.NewLine }, System.StringSplitOptions.RemoveEmptyEntries));
             Assert.Equal("1. Guards are of [...] to any additional hazard.", title);
         }
+
+        [Fact]
+        public void TextWithAnEmptyListConverts()
+        {
+            const string xaml = "<Paragraph>Guards</Paragraph><List></List>";
+
+            Assert.Equal("Guards", new XamlDocumentToFlatTextConvertor().Convert(xaml).Trim());
+            Assert.Equal("Guards", (string)new XamlDocumentToXhtmlConvertor().Convert(xaml).Element("p"));
+        }
     }
 }
