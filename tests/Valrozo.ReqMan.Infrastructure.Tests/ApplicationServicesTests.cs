@@ -83,5 +83,11 @@ namespace Valrozo.ReqMan.Infrastructure.Tests
             Assert.True(File.Exists(path + ".backup"));
             Assert.Contains("Unable to convert project file.", host.Messages.Shown.Last());
         }
+
+        [Fact]
+        public void FileWithoutExtensionHasTheUnknownType()
+        {
+            Assert.Same(Mime.Unknown, Mime.FromFileName("Manual"));
+        }
     }
 }
