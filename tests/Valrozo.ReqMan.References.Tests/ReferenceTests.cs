@@ -1,5 +1,8 @@
 namespace Valrozo.ReqMan.References.Tests
 {
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Collections.Specialized;
     using System.Drawing;
     using System.Drawing.Imaging;
     using System.IO;
@@ -120,6 +123,33 @@ namespace Valrozo.ReqMan.References.Tests
                 new[] { "press.png", "press(1).png", "press(2).png", "press.png" },
                 new[] { first, second, third, replaced }.Select(x => Path.GetFileName(x.AbsolutePath)));
             Assert.Equal(3, host.Messages.Shown.Count);
+        }
+
+        [Fact]
+        public void ANumberWrittenWithALeadingZeroIsCountedOnInTheCopysName()
+        {
+            string source = Picture("press(01).png", 64, 48);
+            utilities.CopyImageLocale(source, 0, false);
+
+            host.Messages.Answer = CustomDialogResults.No;
+            var copy = utilities.CopyImageLocale(source, 0, false);
+
+            Assert.Equal("press(2).png", Path.GetFileName(copy.AbsolutePath));
+        }
+
+        [Fact]
+        public void ASortedListReportsASourceChangeSoThatAListenerSeesTheSortedOrder()
+        {
+            var source = new ObservableCollection<string> { "b", "c" };
+            var sorted = new SortedLookupList<string>(source, items => items.OrderBy(x => x));
+            var changes = new List<NotifyCollectionChangedEventArgs>();
+            sorted.CollectionChanged += (sender, e) => changes.Add(e);
+
+            source.Add("a");
+
+            var change = changes.Single();
+            Assert.True(change.Action == NotifyCollectionChangedAction.Reset
+                || sorted.ElementAt(change.NewStartingIndex) == "a");
         }
 
         [Fact]
