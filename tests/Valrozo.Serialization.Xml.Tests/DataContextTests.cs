@@ -78,6 +78,20 @@ namespace Valrozo.Serialization.Xml.Tests
         }
 
         [Fact]
+        public void ContentWithoutAValue_IsSavedAndReadBackEmpty()
+        {
+            var dataLayer = CreateDataLayer();
+            var context = OpenContext(dataLayer);
+            var board = new Board { Title = "Plan" };
+            board.Notes.Add(new TextNote());
+            context.GetRootSet<Board>().Add(board);
+            context.Commit();
+
+            context = OpenContext(dataLayer);
+            Assert.Null(((TextNote)context.GetRootSet<Board>().Single().Notes.Single()).Text);
+        }
+
+        [Fact]
         public void EncryptedPackage_RoundTripsAndHoldsNoPlainText()
         {
             var dataLayer = CreateDataLayer();
