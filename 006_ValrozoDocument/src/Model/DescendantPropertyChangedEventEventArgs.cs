@@ -4,6 +4,8 @@ namespace Valrozo.Document.Model
 {
 	/// <summary>
 	/// Event data for a property change raised somewhere below the receiving node.
+	/// Same shape as the links-model class, but declared separately in the document-content
+	/// namespace.
 	/// </summary>
 	[Serializable]
 	public class DescendantPropertyChangedEventEventArgs : EventArgs
