@@ -6,7 +6,8 @@ namespace System.IO
     {
         /// <summary>
         /// Returns the whole content of a seekable stream from its start, whatever the current
-        /// position. A non-seekable stream is read only from where it is.
+        /// position. A non-seekable stream is read only from where it is, and the data read from
+        /// it is consumed.
         /// </summary>
         public static byte[] GetBytes(this Stream stream)
         {
