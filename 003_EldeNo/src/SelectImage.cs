@@ -19,8 +19,7 @@ namespace EldeNo
                 // ".png" is removed wherever it occurs.
                 ImageName = ImageName.Replace(".png", "");
                 ImageName = ImageName.Replace(" ", "_");
-                System.Drawing.Image img = ((System.Drawing.Image)(images.ResourceManager.GetObject(ImageName)));
-                return img;
+                return ((System.Drawing.Image)(images.ResourceManager.GetObject(ImageName)));
             }
             catch
             {
