@@ -363,8 +363,7 @@ namespace Calterex.UpdaterDLL
             ICryptoTransform cTransform = tdes.CreateDecryptor();
             byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
             tdes.Clear();
-            string returnValue = UTF8Encoding.UTF8.GetString(resultArray);
-            return returnValue;
+            return UTF8Encoding.UTF8.GetString(resultArray);
         }
 
         /// <summary>
