@@ -70,8 +70,7 @@ namespace Valrozo.ReqMan.Core.Wpf
         {
             // These 600x400 values become the edit window's minimum size and also its initial
             // size, because EditWindow sizes itself to the minimums on load.
-            var result = new Size(600, 400);
-            return result;
+            return new Size(600, 400);
         }
 
 

@@ -120,8 +120,7 @@ namespace Valrozo.ReqMan.Core.Wpf
         {
             Contract.Requires(!string.IsNullOrEmpty(name), "name is null or empty.");
 
-            string fullname = string.Format(ResourcePath, name);
-            return fullname;
+            return string.Format(ResourcePath, name);
         }
 
         /// <summary>
@@ -162,8 +161,7 @@ namespace Valrozo.ReqMan.Core.Wpf
             
             // The name must match exactly, including case, a resource embedded in the assembly
             // that defines this view model.
-            Stream result = GetType().Assembly.GetManifestResourceStream(resourceName);
-            return result;
+            return GetType().Assembly.GetManifestResourceStream(resourceName);
         }
 
         #endregion Methods

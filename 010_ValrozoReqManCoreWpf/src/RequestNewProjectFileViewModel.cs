@@ -112,9 +112,8 @@ namespace Valrozo.ReqMan.Core.Wpf
 
     public ProjectFileInfo GetProjectFileInfo()
     {
-      var projectInfo = ProjectFileInfo.FromLocationAndProjectName(
+      return ProjectFileInfo.FromLocationAndProjectName(
         this.ProjectLocation, this.Projectname);
-      return projectInfo;
     }
 
     public void SetProjectFileInfo(ProjectFileInfo value)

@@ -178,9 +178,7 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
             if (project == null)
                 return null;
 
-            var repository = project.ProjectServiceLocator.GetInstance<IAssessmentContextRepository>();
-
-            return repository;
+            return project.ProjectServiceLocator.GetInstance<IAssessmentContextRepository>();
         }
 
         private void InitData(IUserSession userSession)
