@@ -121,9 +121,7 @@ namespace Valrozo.ReqMan.Infrastructure.Repositories
 
             // Returns the title in the requested language or the fallback that
             // FirstInLanguageOrFallbackLanguage chooses.
-            var title = Items.OfType<TitleData>().FirstInLanguageOrFallbackLanguage(language);
-
-            return title;
+            return Items.OfType<TitleData>().FirstInLanguageOrFallbackLanguage(language);
         }
     }
 }
