@@ -40,8 +40,7 @@ namespace Valrozo.ReqMan.Infrastructure
             Contract.Requires<ArgumentOutOfRangeException>(requiredVersion >= 0, "requiredVersion is smaller than 0");
             Contract.Requires<ArgumentOutOfRangeException>(actualVersion >= 0, "actualVersion is smaller than 0");
 
-            ProjectFileConverterResult result = this.DriveConversion(projectFilePath, actualVersion, requiredVersion);
-            return result;
+            return this.DriveConversion(projectFilePath, actualVersion, requiredVersion);
         }
 
         private static bool AskToProceedWithConversion(IMessageBoxService messageBoxService)

@@ -35,8 +35,7 @@ namespace Valrozo.ReqMan.Infrastructure
          Contract.Requires(!string.IsNullOrEmpty(path));
          Contract.Requires(!string.IsNullOrEmpty(searchPatern));
 
-         var directoryEnumerateFiles = Directory.EnumerateFiles(path, searchPatern, searchOption);
-         return directoryEnumerateFiles;
+         return Directory.EnumerateFiles(path, searchPatern, searchOption);
       }
 
       /// <summary>
@@ -70,8 +69,7 @@ namespace Valrozo.ReqMan.Infrastructure
 
          // Load throws for a missing file or malformed XML; nothing is caught here, so the caller
          // sees the exception.
-         var xDocument = XDocument.Load(path);
-         return xDocument;
+         return XDocument.Load(path);
       }
 
       /// <summary>

@@ -61,8 +61,7 @@ namespace Valrozo.ReqMan.Infrastructure
 
             // A relative guide name resolves against the library's folder. A rooted GuideFileName
             // replaces the folder entirely, because Path.Combine keeps the rooted part.
-            var result = Path.Combine(folder, guideFileName);
-            return result;
+            return Path.Combine(folder, guideFileName);
         }
 
         private static IEnumerable<string> GetSearchFolders()
@@ -78,8 +77,7 @@ namespace Valrozo.ReqMan.Infrastructure
                                                               select this.GetChecklistInfoFromFile(filePath);
 
             // ReSharper restore PossibleNullReferenceException
-            var result = new LibraryCatalogus(catalogEntries.ToList());
-            return result;
+            return new LibraryCatalogus(catalogEntries.ToList());
         }
 
         private IEnumerable<string> GetChecklistFilesInFolder(string folderPath)
@@ -87,9 +85,8 @@ namespace Valrozo.ReqMan.Infrastructure
             Contract.Requires(
                 !String.IsNullOrWhiteSpace(folderPath), "folderPath is null or empty.");
 
-            IEnumerable<string> result = this.fileSystemProxy.DirectoryEnumerateFiles(
+            return this.fileSystemProxy.DirectoryEnumerateFiles(
                 folderPath, "*.checklistdata", SearchOption.TopDirectoryOnly);
-            return result;
         }
 
         private LibraryCatalogEntry GetChecklistInfoFromFile(string path)

@@ -54,18 +54,14 @@ namespace Valrozo.ReqMan.Infrastructure.UI
             string extension = path.Extension;
 
             // Extension includes the dot, so "a.b.txt" gives "a.b".
-            string fileNameWithoutExtension = fileName.Remove(fileName.Length - extension.Length);
-
-            return fileNameWithoutExtension;
+            return fileName.Remove(fileName.Length - extension.Length);
         }
 
         public static string GetFileNameWithoutExtension(string path)
         {
             Contract.Requires<ArgumentException>(!string.IsNullOrEmpty(path), "path is null or empty.");
 
-            string fileNameWithoutExtension = GetFileNameWithoutExtension(new FileInfo(path));
-
-            return fileNameWithoutExtension;
+            return GetFileNameWithoutExtension(new FileInfo(path));
         }
     }
 }
