@@ -47,8 +47,7 @@ namespace Valrozo.ReqMan.Reporting
 
             // An unknown key throws KeyNotFoundException; call HasData first when a key may be
             // absent.
-            var result = this.dataStore[key];
-            return result;
+            return this.dataStore[key];
         }
 
         /// <summary>
@@ -60,8 +59,7 @@ namespace Valrozo.ReqMan.Reporting
         {
             Contract.Requires<ArgumentException>(!string.IsNullOrEmpty(key), "key is null or empty.");
 
-            var result = this.dataStore.ContainsKey(key);
-            return result;
+            return this.dataStore.ContainsKey(key);
         }
 
         /// <summary>

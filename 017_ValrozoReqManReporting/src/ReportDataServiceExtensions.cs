@@ -17,8 +17,7 @@ namespace Valrozo.ReqMan.Reporting
         {
             // The as cast yields null if the stored data has another type; the indexer throws if
             // the key is missing.
-            var data = reportDataService[AssessmentReportDataProvider.Key] as IEnumerable<AssessmentItem>;
-            return data;
+            return reportDataService[AssessmentReportDataProvider.Key] as IEnumerable<AssessmentItem>;
         }
 
         /// <summary>
@@ -28,8 +27,7 @@ namespace Valrozo.ReqMan.Reporting
         public static AsessementContext GetAssessmentContext(this ReportDataService reportDataService)
         {
             // Returns null when the stored object is not an AsessementContext.
-            var data = reportDataService[AssessmentContextReportDataProvider.Key] as AsessementContext;
-            return data;
+            return reportDataService[AssessmentContextReportDataProvider.Key] as AsessementContext;
         }
 
         /// <summary>
@@ -52,8 +50,7 @@ namespace Valrozo.ReqMan.Reporting
         {
             // The stored options are the clone made by OptionsReportDataProvider, not the
             // repository instance.
-            var data = reportDataService[OptionsReportDataProvider.Key] as ReportOptions;
-            return data;
+            return reportDataService[OptionsReportDataProvider.Key] as ReportOptions;
         }
     }
 }

@@ -55,8 +55,7 @@ namespace Valrozo.ReqMan.Reporting
             System.Diagnostics.Contracts.Contract.Requires<ArgumentNullException>(document != null, "document is null.");
             System.Diagnostics.Contracts.Contract.Requires<ArgumentException>(!string.IsNullOrEmpty(targetFileName), "targetFileName is null or empty.");
 
-            SaveReportResult result = SaveDocument(document, targetFileName);
-            return result;
+            return SaveDocument(document, targetFileName);
         }
 
         /// <summary>
@@ -70,9 +69,7 @@ namespace Valrozo.ReqMan.Reporting
             IEnumerable<string> result =
                 (from block in reportOptions.OptionalBlocks where block.Selected
                     select block.FieldName);
-            List<string> list = result.ToList();
-
-            return list;
+            return result.ToList();
         }
 
         private ReportGenerationResult<T> GetTemplateDocument(string templateFileName)

@@ -56,9 +56,7 @@ namespace Valrozo.ReqMan.Reporting
         {
             System.Diagnostics.Contracts.Contract.Requires<ArgumentException>(!string.IsNullOrEmpty(key), "key is null or empty.");
 
-            var value = items[key];
-
-            return value;
+            return items[key];
         }
 
         /// <summary>

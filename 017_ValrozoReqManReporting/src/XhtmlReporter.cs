@@ -31,8 +31,7 @@ namespace Valrozo.ReqMan.Reporting
 		{
 			Contract.Requires(!string.IsNullOrEmpty(fileName));
 
-			XDocument templateDocument = XDocument.Load(fileName);
-			return templateDocument;
+			return XDocument.Load(fileName);
 		}
 
 		private static void MergeTemplatePaths(XDocument document, string relativePathToResourcesFolder)
