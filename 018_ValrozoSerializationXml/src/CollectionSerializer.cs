@@ -167,14 +167,12 @@ namespace Valrozo.Serialization.Xml
 
             // The serializer is chosen by each item's runtime type, so derived types use their own
             // registered serializer. A null entry would throw on GetType.
-            XElement element = new XElement(name,
+            return new XElement(name,
                 item.Select(collectionItem =>
                     GetSerializer(collectionItem.GetType())
                         .Serialize(collectionItem, null, currentRootType)
                     )
                 );
-
-            return element;
         }
 
         #endregion Methods 

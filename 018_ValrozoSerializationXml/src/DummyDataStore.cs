@@ -96,8 +96,7 @@ namespace Valrozo.Serialization.Xml
             Contract.Requires<ArgumentException>(!string.IsNullOrEmpty(resourceName), "resourceName is null or empty.");
             #endregion
             // A pure key check; nothing is loaded.
-            var exists = HasResource(resourceName);
-            return exists;
+            return HasResource(resourceName);
         }
 
         /// <summary>

@@ -205,8 +205,7 @@ namespace Valrozo.Serialization.Xml
                 // Records the id so CheckIfAllItemsSavedAsReferenceAreSerialized can later confirm
                 // that its own root collection wrote the full copy.
                 data.RegisterItemThatNeedsToBeSerialized(itemId);
-                var reference = new XElement(name, new XAttribute(ReferenceIdAttributeName, itemId));
-                return reference;
+                return new XElement(name, new XAttribute(ReferenceIdAttributeName, itemId));
             }
             else
             {
@@ -364,8 +363,7 @@ namespace Valrozo.Serialization.Xml
                 Contract.Requires(!string.IsNullOrEmpty(id), "id is null or empty.");
                 #endregion
 
-                var exists = itemCache.Contains(id);
-                return exists;
+                return itemCache.Contains(id);
             }
 
             /// <summary>

@@ -100,8 +100,7 @@ namespace Valrozo.Serialization.Xml
             string relationshipType = GetRelationshipType(resourceName);
 
             // Only the first relationship of the type counts.
-            bool result = package.GetRelationshipsByType(relationshipType).FirstOrDefault() != null;
-            return result;
+            return package.GetRelationshipsByType(relationshipType).FirstOrDefault() != null;
         }
 
         /// <summary>
