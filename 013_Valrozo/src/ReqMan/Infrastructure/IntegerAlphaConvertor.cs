@@ -49,7 +49,7 @@ namespace Valrozo.ReqMan.Infrastructure {
             // Plain base-26 digits first; 52 becomes [2, 0].
             for (int curPosition = position; curPosition >= 0; curPosition--) {
                 int exponent = (int)Math.Pow(BaseValue, curPosition);
-                int curValue = (int)(value / exponent);
+                int curValue = value / exponent;
 
                 value -= (curValue * exponent);
 
