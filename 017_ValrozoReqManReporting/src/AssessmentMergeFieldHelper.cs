@@ -52,8 +52,8 @@ namespace Valrozo.ReqMan.Reporting
             {
                 // Item index i goes to row i mod rows and column i div rows; with 3 rows item 4
                 // lands at row 1, column 1. Unused trailing cells stay null.
-                var row = (int)item % rows;
-                var column = (int)item / rows;
+                var row = item % rows;
+                var column = item / rows;
                 itemsInMatrix[row, column] = itemsArray[item];
             }
 
