@@ -63,7 +63,7 @@ namespace Valrozo.ReqMan.Infrastructure {
                 // becomes [1, 26], which is "AZ".
                 if (characterList[index] <= 0 && index > 0) {
                     characterList[index - 1] = characterList[index - 1] - 1;
-                    characterList[index] = characterList[index] + 26;
+                    characterList[index] = characterList[index] + BaseValue;
                 }
             }
 
