@@ -28,8 +28,7 @@ namespace Valrozo.Document.Repository
             Contract.Requires(fileName.IsNotNullOrEmpty());
             Contract.Requires(encryptionKey == null || encryptionKey.Length > 0, "encryptionKey must either be null of contain data");
 
-            var stream = new Unpackager(fileName, encryptionKey, fileMode, fileAccess, fileShare);
-            return stream;
+            return new Unpackager(fileName, encryptionKey, fileMode, fileAccess, fileShare);
         }
 
         public void Close()
