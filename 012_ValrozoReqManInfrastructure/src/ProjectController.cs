@@ -291,8 +291,7 @@ namespace Valrozo.ReqMan.Infrastructure
 
             // A null result means the user cancelled, and Save As then stops without changing
             // anything.
-            ProjectFileInfo result = projectLocations.Show(current);
-            return result;
+            return projectLocations.Show(current);
         }
 
         private bool CloseCurrentProjectCommandCanExecute()
