@@ -72,8 +72,7 @@ namespace Valrozo.ReqMan.Infrastructure
         {
             Contract.Requires<ArgumentNullException>(mime != null, "mime is null.");
 
-            ImageCodecInfo imageCodecInfo = GetEncoderInfo(mime.Id);
-            return imageCodecInfo;
+            return GetEncoderInfo(mime.Id);
         }
 
         public static ImageCodecInfo GetEncoderInfo(string mimeType)

@@ -71,15 +71,13 @@ namespace Valrozo.ReqMan.Infrastructure
             Contract.Requires<ArgumentNullException>(fileInfo != null, "fileInfo is null.");
             // Substring(1) drops the dot. A file with no extension gives Unknown.
             string extension = fileInfo.Extension;
-            Mime mime = extension.Length > 1 ? FromFileExtension(extension.Substring(1)) : Unknown;
-            return mime;
+            return extension.Length > 1 ? FromFileExtension(extension.Substring(1)) : Unknown;
         }
 
         public static Mime FromFileName(string fileName)
         {
             Contract.Requires<ArgumentException>(!String.IsNullOrEmpty(fileName), "fileName is null or empty.");
-            Mime mime = FromFileInfo(new FileInfo(fileName));
-            return mime;
+            return FromFileInfo(new FileInfo(fileName));
         }
 
         public static IEnumerable<Mime> GetAllValues()
@@ -103,9 +101,7 @@ namespace Valrozo.ReqMan.Infrastructure
             Contract.Requires<ArgumentException>(!String.IsNullOrEmpty(id), "id is null or empty.");
 
             // Returns null when no id matches, unlike FromFileExtension, which returns Unknown.
-            Mime result = GetAllValues().FirstOrDefault(x => x.Id == id);
-
-            return result;
+            return GetAllValues().FirstOrDefault(x => x.Id == id);
         }
         #endregion
 

@@ -135,9 +135,7 @@ namespace Valrozo.ReqMan.Infrastructure
 			}
 
 			// The file name follows the new directory name, so the copy's .rpf is renamed as well.
-			var returnValue = ProjectFileInfo.FromLocationAndProjectName(value.ParentDirectoryPath, projectDirectoryName);
-
-			return returnValue;
+			return ProjectFileInfo.FromLocationAndProjectName(value.ParentDirectoryPath, projectDirectoryName);
 		}
 
 		public static ProjectFileInfo FromLocationAndProjectName(string projectParentDirectoryPath, string projectName)
@@ -193,9 +191,7 @@ namespace Valrozo.ReqMan.Infrastructure
 
 			CheckForInvalidPathCharacters(name);
 
-			var returnValue = new DirectoryInfo(Path.Combine(DirectoryInfo.FullName, name));
-
-			return returnValue;
+			return new DirectoryInfo(Path.Combine(DirectoryInfo.FullName, name));
 		}
 
 		private static void CheckForInvalidFileNameCharacters(string value)
