@@ -375,8 +375,7 @@ namespace Valrozo.ReqMan.References.Wpf
             openFileService.MultiSelect = true;
 
             openFileService.SetImageFilter(true, true);
-            var result = openFileService.ShowDialog(null);
-            return result;
+            return openFileService.ShowDialog(null);
         }
 
         private void UpdateCreateNewCommandStatus(string activeRequirementId)
