@@ -41,8 +41,7 @@ namespace Valrozo.ReqMan.Reporting
     {
       Contract.Requires(!String.IsNullOrEmpty(fileName), "fileName is null or empty.");
 
-      var document = new Document(fileName);
-      return document;
+      return new Document(fileName);
     }
 
     protected override void MergeFields(
