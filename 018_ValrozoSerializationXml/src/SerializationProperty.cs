@@ -198,8 +198,7 @@ namespace Valrozo.Serialization.Xml
 												Expression.Constant(name),
 												currentType);
 
-			var method = Expression.Lambda<Func<T, Type, XObject>>(serializeCall, instance, currentType).Compile();
-			return method;
+			return Expression.Lambda<Func<T, Type, XObject>>(serializeCall, instance, currentType).Compile();
 		}
 
 		private static Func<T, Type, XObject> CreateWriteMethodUsingItemSerializer(PropertyInfo propertyInfo, string name, IItemSerializer<PT> serializer)
@@ -444,9 +443,7 @@ namespace Valrozo.Serialization.Xml
 		public object ReadXml(XObject source)
 		{
 			Contract.Requires<ArgumentNullException>(source != null, "source is null.");
-			var value = read.Value(source);
-
-			return value;
+			return read.Value(source);
 		}
 
 		public void ReadXmlAndSetPropertyOnTarget(XObject source, T target)
@@ -469,9 +466,7 @@ namespace Valrozo.Serialization.Xml
 			if (write == null) throw new SerializationException("This property has not a getter.");
 			// The result may be null for attributes and elements when the value equals
 			// default(PT), so callers must skip null results.
-			var result = write.Value(source, currentRoot);
-
-			return result;
+			return write.Value(source, currentRoot);
 		}
 	}
 }
