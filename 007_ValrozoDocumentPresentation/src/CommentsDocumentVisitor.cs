@@ -345,16 +345,16 @@ namespace Valrozo.Document.Presentation
             }
             else if (item.Width.EndsWith("*"))
             {
-                int num;
-                bool parsedStar = int.TryParse(item.Width.Substring(0, item.Width.Length - 1), out num);
-                length = new GridLength(parsedStar ? num : 1, GridUnitType.Star);
+                int stars;
+                bool parsedStar = int.TryParse(item.Width.Substring(0, item.Width.Length - 1), out stars);
+                length = new GridLength(parsedStar ? stars : 1, GridUnitType.Star);
             }
             else
             {
                 string width = (item.Width.ToLower().EndsWith("px")) ? item.Width.Substring(0, item.Width.Length - 2) : item.Width;
-                int num2;
-                bool parsed = int.TryParse(width, out num2);
-                length = parsed ? new GridLength(num2, GridUnitType.Pixel) : new GridLength(1, GridUnitType.Star);
+                int pixels;
+                bool parsed = int.TryParse(width, out pixels);
+                length = parsed ? new GridLength(pixels, GridUnitType.Pixel) : new GridLength(1, GridUnitType.Star);
             }
             this.currentTable.Columns.Add(new TableColumn { Width = length });
 
@@ -375,8 +375,8 @@ namespace Valrozo.Document.Presentation
             // of 2 and 4 cells give 4 columns. Max throws if the table has no rows.
             if (!item.ChildrenByType<Valrozo.Document.Model.TableColumnDefinitionData>().Any<Valrozo.Document.Model.TableColumnDefinitionData>())
             {
-                int num = item.DescendantsByType<Valrozo.Document.Model.TableRowData>().Max<Valrozo.Document.Model.TableRowData>(row => row.Children.Count<Valrozo.Document.Model.TableCellData>());
-                for (int index = 0; index < num; index++)
+                int columnCount = item.DescendantsByType<Valrozo.Document.Model.TableRowData>().Max<Valrozo.Document.Model.TableRowData>(row => row.Children.Count<Valrozo.Document.Model.TableCellData>());
+                for (int index = 0; index < columnCount; index++)
                 {
                     this.currentTable.Columns.Add(new TableColumn());
                 }
