@@ -90,7 +90,7 @@ namespace Valrozo.ReqMan.References
                 documentBuilder.CellFormat.Width = autoSizeCellsWidth*0.42;
 
                 string fileFullPath = String.Empty;
-                // A file path wins over a URL; with neither, the link address stays empty.
+                // A file path wins over a URL; with neither, the shown link text stays empty.
                 if (!string.IsNullOrEmpty(item.FilePath))
                 {
                     fileFullPath = item.FilePath;
@@ -104,8 +104,8 @@ namespace Valrozo.ReqMan.References
                 var oldColor = documentBuilder.Font.Color;
                 documentBuilder.Font.Color = Color.Blue;
                 documentBuilder.Font.Underline = Underline.Single;
-                // Shown text comes from GetPrintUri, and the link target is the path or URL chosen
-                // above.
+                // The path or URL chosen above is the shown text, and GetPrintUri gives the link
+                // target.
                 documentBuilder.InsertHyperlink(fileFullPath, item.GetPrintUri(), false);
                 documentBuilder.Font.Color = oldColor;
                 documentBuilder.Font.Underline = Underline.None;
