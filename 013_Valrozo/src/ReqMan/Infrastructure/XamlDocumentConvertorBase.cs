@@ -181,12 +181,12 @@ namespace Valrozo.ReqMan.Infrastructure
 				{
 					// ElementsAfterSelf gives the sibling, so nextIsParagraph is about the same
 					// container only.
-					var nextItem = ((object)item == (object)lastItem) ? null : item.ElementsAfterSelf().First();
+					var nextItem = (item == lastItem) ? null : item.ElementsAfterSelf().First();
 					var nextIsParagraph = ((nextItem != null) && (nextItem.Name == "Paragraph"));
 					// First and last are judged among all child elements, not only paragraphs.
-					OnParagraphStart(item, ((object)item == (object)firstItem), ((object)item == (object)lastItem), nextIsParagraph);
-					OnParagraphContent((string)item, ((object)item == (object)firstItem), ((object)item == (object)lastItem), nextIsParagraph);
-					OnParagraphEnd(item, ((object)item == (object)firstItem), ((object)item == (object)lastItem), nextIsParagraph);
+					OnParagraphStart(item, (item == firstItem), (item == lastItem), nextIsParagraph);
+					OnParagraphContent((string)item, (item == firstItem), (item == lastItem), nextIsParagraph);
+					OnParagraphEnd(item, (item == firstItem), (item == lastItem), nextIsParagraph);
 				}
 				else if (item.Name == "List")
 				{
@@ -198,9 +198,9 @@ namespace Valrozo.ReqMan.Infrastructure
 				}
 				else if (item.Name == "ListItem")
 				{
-					OnListItemStart(item, ((object)item == (object)firstItem), ((object)item == (object)lastItem));
+					OnListItemStart(item, (item == firstItem), (item == lastItem));
 					ProcessChilds(item);
-					OnListItemEnd(item, ((object)item == (object)firstItem), ((object)item == (object)lastItem));
+					OnListItemEnd(item, (item == firstItem), (item == lastItem));
 				}
 			}
 		}
