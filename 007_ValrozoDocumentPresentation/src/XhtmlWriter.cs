@@ -327,7 +327,7 @@ namespace Valrozo.Document.Presentation
         {
             return new XElement(ns + "p",
                                 String.IsNullOrEmpty(className) ? null : new XAttribute("class", className),
-                                String.IsNullOrEmpty(text) ? null : (object) text
+                                String.IsNullOrEmpty(text) ? null : text
                     );
         }
 
@@ -360,7 +360,7 @@ namespace Valrozo.Document.Presentation
         {
             return new XElement(ns + "sup",
                                 String.IsNullOrEmpty(className) ? null : new XAttribute("class", className),
-                                String.IsNullOrEmpty(text) ? null : (object) text
+                                String.IsNullOrEmpty(text) ? null : text
                     );
         }
 
