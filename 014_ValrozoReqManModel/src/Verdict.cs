@@ -77,9 +77,8 @@ namespace Valrozo.ReqMan.Model
             {
                 if (value != Parent)
                 {
-                    // The cast to Requirement is only for the call; SetParent runs only when the
-                    // parent actually changes.
-                    SetParent((Requirement)value);
+                    // SetParent runs only when the parent actually changes.
+                    SetParent(value);
                 }
             }
         }
