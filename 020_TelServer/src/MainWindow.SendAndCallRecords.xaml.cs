@@ -406,10 +406,10 @@ namespace TelServer
                         break;
                     }
 
-                    XmlDocument xVideoClips = new XmlDocument();
-                    xVideoClips.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><TelInfo></TelInfo>");
-                    xVideoClips.PreserveWhitespace = true;
-                    xVideoClips.Save(filePath);
+                    XmlDocument newDayFile = new XmlDocument();
+                    newDayFile.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><TelInfo></TelInfo>");
+                    newDayFile.PreserveWhitespace = true;
+                    newDayFile.Save(filePath);
                     StreamReader reader = File.OpenText(filePath);
                     string sSchema = reader.ReadLine();
                     if (sSchema == null || sSchema.IndexOf("<?xml") < 0)
@@ -492,10 +492,10 @@ namespace TelServer
                 if (!File.Exists(filePath))
                 {
                     
-                    XmlDocument xVideoClips = new XmlDocument();
-                    xVideoClips.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><TelInfo></TelInfo>");
-                    xVideoClips.PreserveWhitespace = true;
-                    xVideoClips.Save(filePath);
+                    XmlDocument newDayFile = new XmlDocument();
+                    newDayFile.LoadXml("<?xml version=\"1.0\" encoding=\"utf-8\"?><TelInfo></TelInfo>");
+                    newDayFile.PreserveWhitespace = true;
+                    newDayFile.Save(filePath);
                 }
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.Load(filePath);
@@ -552,14 +552,14 @@ namespace TelServer
 
                 if (!File.Exists(filePath))
                 {
-                    XmlDocument xVideoClips = new XmlDocument();
+                    XmlDocument newDayFile = new XmlDocument();
                     if (_bizDiv == BizDiv.Drive)
-                        xVideoClips.LoadXml("<?xml version=\"1.0\" standalone=\"yes\"?><TelInfo><Info><Time>8</Time><Count>0</Count></Info><Info><Time>9</Time><Count>0</Count></Info><Info><Time>10</Time><Count>0</Count></Info><Info><Time>11</Time><Count>0</Count></Info><Info><Time>12</Time><Count>0</Count></Info><Info><Time>13</Time><Count>0</Count></Info><Info><Time>14</Time><Count>0</Count></Info><Info><Time>15</Time><Count>0</Count></Info><Info><Time>16</Time><Count>0</Count></Info><Info><Time>17</Time><Count>0</Count></Info><Info><Time>18</Time><Count>0</Count></Info><Info><Time>19</Time><Count>0</Count></Info><Info><Time>20</Time><Count>0</Count></Info><Info><Time>21</Time><Count>0</Count></Info><Info><Time>22</Time><Count>0</Count></Info><Info><Time>23</Time><Count>0</Count></Info><Info><Time>0</Time><Count>0</Count></Info><Info><Time>1</Time><Count>0</Count></Info><Info><Time>2</Time><Count>0</Count></Info><Info><Time>3</Time><Count>0</Count></Info><Info><Time>4</Time><Count>0</Count></Info><Info><Time>5</Time><Count>0</Count></Info><Info><Time>6</Time><Count>0</Count></Info><Info><Time>7</Time><Count>0</Count></Info></TelInfo>");
+                        newDayFile.LoadXml("<?xml version=\"1.0\" standalone=\"yes\"?><TelInfo><Info><Time>8</Time><Count>0</Count></Info><Info><Time>9</Time><Count>0</Count></Info><Info><Time>10</Time><Count>0</Count></Info><Info><Time>11</Time><Count>0</Count></Info><Info><Time>12</Time><Count>0</Count></Info><Info><Time>13</Time><Count>0</Count></Info><Info><Time>14</Time><Count>0</Count></Info><Info><Time>15</Time><Count>0</Count></Info><Info><Time>16</Time><Count>0</Count></Info><Info><Time>17</Time><Count>0</Count></Info><Info><Time>18</Time><Count>0</Count></Info><Info><Time>19</Time><Count>0</Count></Info><Info><Time>20</Time><Count>0</Count></Info><Info><Time>21</Time><Count>0</Count></Info><Info><Time>22</Time><Count>0</Count></Info><Info><Time>23</Time><Count>0</Count></Info><Info><Time>0</Time><Count>0</Count></Info><Info><Time>1</Time><Count>0</Count></Info><Info><Time>2</Time><Count>0</Count></Info><Info><Time>3</Time><Count>0</Count></Info><Info><Time>4</Time><Count>0</Count></Info><Info><Time>5</Time><Count>0</Count></Info><Info><Time>6</Time><Count>0</Count></Info><Info><Time>7</Time><Count>0</Count></Info></TelInfo>");
                     else
-                        xVideoClips.LoadXml("<?xml version=\"1.0\" standalone=\"yes\"?><TelInfo><Info><Time>2</Time><Count>0</Count></Info><Info><Time>3</Time><Count>0</Count></Info><Info><Time>4</Time><Count>0</Count></Info><Info><Time>5</Time><Count>0</Count></Info><Info><Time>6</Time><Count>0</Count></Info><Info><Time>7</Time><Count>0</Count></Info><Info><Time>8</Time><Count>0</Count></Info><Info><Time>9</Time><Count>0</Count></Info><Info><Time>10</Time><Count>0</Count></Info><Info><Time>11</Time><Count>0</Count></Info><Info><Time>12</Time><Count>0</Count></Info><Info><Time>13</Time><Count>0</Count></Info><Info><Time>14</Time><Count>0</Count></Info><Info><Time>15</Time><Count>0</Count></Info><Info><Time>16</Time><Count>0</Count></Info><Info><Time>17</Time><Count>0</Count></Info><Info><Time>18</Time><Count>0</Count></Info><Info><Time>19</Time><Count>0</Count></Info><Info><Time>20</Time><Count>0</Count></Info><Info><Time>21</Time><Count>0</Count></Info><Info><Time>22</Time><Count>0</Count></Info><Info><Time>23</Time><Count>0</Count></Info><Info><Time>0</Time><Count>0</Count></Info><Info><Time>1</Time><Count>0</Count></Info></TelInfo>");
+                        newDayFile.LoadXml("<?xml version=\"1.0\" standalone=\"yes\"?><TelInfo><Info><Time>2</Time><Count>0</Count></Info><Info><Time>3</Time><Count>0</Count></Info><Info><Time>4</Time><Count>0</Count></Info><Info><Time>5</Time><Count>0</Count></Info><Info><Time>6</Time><Count>0</Count></Info><Info><Time>7</Time><Count>0</Count></Info><Info><Time>8</Time><Count>0</Count></Info><Info><Time>9</Time><Count>0</Count></Info><Info><Time>10</Time><Count>0</Count></Info><Info><Time>11</Time><Count>0</Count></Info><Info><Time>12</Time><Count>0</Count></Info><Info><Time>13</Time><Count>0</Count></Info><Info><Time>14</Time><Count>0</Count></Info><Info><Time>15</Time><Count>0</Count></Info><Info><Time>16</Time><Count>0</Count></Info><Info><Time>17</Time><Count>0</Count></Info><Info><Time>18</Time><Count>0</Count></Info><Info><Time>19</Time><Count>0</Count></Info><Info><Time>20</Time><Count>0</Count></Info><Info><Time>21</Time><Count>0</Count></Info><Info><Time>22</Time><Count>0</Count></Info><Info><Time>23</Time><Count>0</Count></Info><Info><Time>0</Time><Count>0</Count></Info><Info><Time>1</Time><Count>0</Count></Info></TelInfo>");
 
-                    xVideoClips.PreserveWhitespace = true;
-                    xVideoClips.Save(filePath);
+                    newDayFile.PreserveWhitespace = true;
+                    newDayFile.Save(filePath);
                 }
 
                 using (DataSet ds = new DataSet())
