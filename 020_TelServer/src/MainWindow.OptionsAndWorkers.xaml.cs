@@ -867,10 +867,10 @@ namespace TelServer
                         if (_machine == MACHINE.LG_LDK || _machine == MACHINE.BS_TEL) {
                             data = sread.ReadLine();
                             Encoding outencoding = Encoding.UTF8;
-                            Encoding incodingLg1 = Encoding.GetEncoding("euc-kr");
-                            byte[] temp_TypeConversion1 = incodingLg1.GetBytes(data);
-                            byte[] temp_TypeConversion2 = Encoding.Convert(incodingLg1, outencoding, temp_TypeConversion1);
-                            data = outencoding.GetString(temp_TypeConversion2);
+                            Encoding inencoding = Encoding.GetEncoding("euc-kr");
+                            byte[] inBytes = inencoding.GetBytes(data);
+                            byte[] outBytes = Encoding.Convert(inencoding, outencoding, inBytes);
+                            data = outencoding.GetString(outBytes);
                             mUtil.SaveCallLog(data);
                         }
                         else if (_machine == MACHINE.Si415) {
@@ -878,18 +878,18 @@ namespace TelServer
                             // block may hold part of a record or several records; the parser gets
                             // it as is.
                             byte[] buffersi415 = new byte[2048];
-                            int read1 = ns.Read(buffersi415, 0, buffersi415.Length);
-                            if (read1 == 0)
+                            int bytesRead = ns.Read(buffersi415, 0, buffersi415.Length);
+                            if (bytesRead == 0)
                             {
                                 throw new IOException("PBX connection closed");
                             }
-                            data = System.Text.Encoding.ASCII.GetString(buffersi415, 0, read1);
+                            data = System.Text.Encoding.ASCII.GetString(buffersi415, 0, bytesRead);
                             mUtil.SaveCallLog(data);
                         }
                         else if (_machine == MACHINE.SAMSUNG_IDCS) {
                             byte[] buffers = new byte[2048];
-                            int a = ns.Read(buffers, 0, buffers.Length);
-                            data = System.Text.Encoding.ASCII.GetString(buffers, 0, a);
+                            int bytesRead = ns.Read(buffers, 0, buffers.Length);
+                            data = System.Text.Encoding.ASCII.GetString(buffers, 0, bytesRead);
                             // A zero-byte read means the exchange closed the connection. This type
                             // reconnects in place, and the empty block is still logged and then
                             // skipped because its length is 0.
@@ -918,12 +918,12 @@ namespace TelServer
                             byte[] buffer = new byte[2048];
                             // For the remaining types an empty read closes the connection and
                             // the outer loop connects again.
-                            int a = ns.Read(buffer, 0, buffer.Length);
-                            if (a == 0)
+                            int bytesRead = ns.Read(buffer, 0, buffer.Length);
+                            if (bytesRead == 0)
                             {
                                 throw new IOException("PBX connection closed");
                             }
-                            data = System.Text.Encoding.ASCII.GetString(buffer, 0, a);
+                            data = System.Text.Encoding.ASCII.GetString(buffer, 0, bytesRead);
                             mUtil.SaveCallLog(data);
                         }
 
