@@ -42,15 +42,15 @@ namespace TelServer
             foreach (var item in items)
             {
                 IPhoneListData pinfo = (IPhoneListData)item;
-                XElement PANIC_NODE_SET = new XElement("Info");
-                PANIC_NODE_SET.Add(new XElement("LTELNO", pinfo.TelNo));
+                XElement infoNode = new XElement("Info");
+                infoNode.Add(new XElement("LTELNO", pinfo.TelNo));
                 // Vender is saved under COMDIV. Both readers take the carrier back from that same
                 // tag.
-                PANIC_NODE_SET.Add(new XElement("COMDIV", pinfo.Vender));
-                PANIC_NODE_SET.Add(new XElement("ID", pinfo.ID));
-                PANIC_NODE_SET.Add(new XElement("PWD", pinfo.PW));
-                PANIC_NODE_SET.Add(new XElement("SERVER_IP", pinfo.ServerIP));
-                InfoElement.Add(PANIC_NODE_SET);
+                infoNode.Add(new XElement("COMDIV", pinfo.Vender));
+                infoNode.Add(new XElement("ID", pinfo.ID));
+                infoNode.Add(new XElement("PWD", pinfo.PW));
+                infoNode.Add(new XElement("SERVER_IP", pinfo.ServerIP));
+                InfoElement.Add(infoNode);
             }
             root.Add(InfoElement);
 

@@ -203,24 +203,24 @@ namespace TelServer
                     {
                         string[] dataEx = bstrRingEvent.Split('|');
 
-                        string strAgentID, strCid, str2;
+                        string strAgentID, strCid, strTag;
                         strAgentID = "";
                         strCid = "";
-                        str2 = "";
+                        strTag = "";
 
                         if (mode.Equals("LG"))
                         {
                             for (int j = 0; j < dataEx.Length; j++)
                             {
-                                str2 = "CALLERID:";
-                                if (dataEx[j].Contains(str2))
+                                strTag = "CALLERID:";
+                                if (dataEx[j].Contains(strTag))
                                 {
-                                    strCid = dataEx[j].Remove(0, str2.Length);
+                                    strCid = dataEx[j].Remove(0, strTag.Length);
                                 }
-                                str2 = "AGENT:";
-                                if (dataEx[j].Contains(str2))
+                                strTag = "AGENT:";
+                                if (dataEx[j].Contains(strTag))
                                 {
-                                    strAgentID = dataEx[j].Remove(0, str2.Length);
+                                    strAgentID = dataEx[j].Remove(0, strTag.Length);
                                 }
                             }
                         }
@@ -228,10 +228,10 @@ namespace TelServer
                         {
                             for (int j = 0; j < dataEx.Length; j++)
                             {
-                                str2 = "RECHANNEL:";
-                                if (dataEx[j].Contains(str2))
+                                strTag = "RECHANNEL:";
+                                if (dataEx[j].Contains(strTag))
                                 {
-                                    dataEx[j].Remove(0, str2.Length);
+                                    dataEx[j].Remove(0, strTag.Length);
                                 }
                             }
                         }

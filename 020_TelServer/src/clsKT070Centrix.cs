@@ -309,11 +309,11 @@ namespace TelServer
             // Only the last four characters of the second field are reported, in both message
             // slots; e.g. "0101234" gives "1234", and anything shorter than four gives an empty
             // string.
-            string headE = string.Empty;
+            string lastFour = string.Empty;
             if(arrData[2].Length >= 4)
-                headE= arrData[2].Substring(arrData[2].Length - 4);
+                lastFour= arrData[2].Substring(arrData[2].Length - 4);
             
-            eResult((int)TYPE.CALL, (int)subType, headE, headE, arrData[3]);
+            eResult((int)TYPE.CALL, (int)subType, lastFour, lastFour, arrData[3]);
 
             return string.Empty;
         }
