@@ -90,7 +90,7 @@ namespace TelServer
 
         bool _UseTAPI;                                  // +1 결번처리, +2 결번처리
         bool _UseTelManager;                            // 톰텔 매니저 사용 여부
-        bool _UseMakeCall;                              // 고객사 전화기에서 걸기(2013-01-17, ticket 120, Update)
+        bool _UseMakeCall;                              // 고객사 전화기에서 걸기
         bool _UseReject;                                // Call Screening Feature 기능 사용 여부
         bool _DRALEVOEnabled;
 
