@@ -14,8 +14,7 @@ namespace TelServer
             // '|', Substring gets -1 and throws. Bytes are decoded with the system ANSI code page.
             string DataBufferToString = System.Text.Encoding.Default.GetString(DataBuffer, BufferPos, bytesRead);
             int delimiterPos = DataBufferToString.IndexOf("|", 0);
-            string cmd = DataBufferToString.Substring(0, delimiterPos);
-            return cmd;
+            return DataBufferToString.Substring(0, delimiterPos);
         }
 
         /// <summary>
