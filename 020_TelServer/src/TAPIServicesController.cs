@@ -23,7 +23,7 @@ namespace TelServer
             ServiceController[] services = ServiceController.GetServices();
 
             for (int index = 0; index < services.Length; ++index)
-                Console.WriteLine(string.Format("services[{0}] : {1}", index, (object)services[index].ServiceName));
+                Console.WriteLine(string.Format("services[{0}] : {1}", index, services[index].ServiceName));
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace TelServer
         {
 	        // Equals is an ordinal, case-sensitive match, so a name that differs only in case is
 	        // reported as missing.
-	        return ServiceController.GetServices().Any<ServiceController>((Func<ServiceController, bool>) (serviceController => serviceController.ServiceName.Equals(ServiceName)));  
+	        return ServiceController.GetServices().Any<ServiceController>(serviceController => serviceController.ServiceName.Equals(ServiceName));  
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace TelServer
             }
             else
 	        {
-		        this.mUtil.showMessageBox(string.Format("[TAPI Services] 해당 서비스[{0}]가 존재하지 않습니다.", (object) ServiceName), "TAPI 서비스 오류");
+		        this.mUtil.showMessageBox(string.Format("[TAPI Services] 해당 서비스[{0}]가 존재하지 않습니다.", ServiceName), "TAPI 서비스 오류");
 	        }
         }
 
@@ -81,7 +81,7 @@ namespace TelServer
 	        }
 	        catch (Exception ex)
 	        {
-                this.mUtil.showMessageBox(string.Format("[TAPI Services] 해당 서비스[{0}]가 존재하지 않습니다.\n\n{1}", (object)ServiceName, (object)ex.Message), "TAPI 서비스 오류");
+                this.mUtil.showMessageBox(string.Format("[TAPI Services] 해당 서비스[{0}]가 존재하지 않습니다.\n\n{1}", ServiceName, ex.Message), "TAPI 서비스 오류");
 		        return false;
 	        }
         }
@@ -94,12 +94,12 @@ namespace TelServer
 	        ServiceController serviceController = new ServiceController();
 	        serviceController.ServiceName = ServiceName;
 
-            this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 상태가 현재 [{1}](으)로 설정되었습니다.", (object)ServiceName, (object)((object)serviceController.Status).ToString()), "TAPI 서비스 오류");
+            this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 상태가 현재 [{1}](으)로 설정되었습니다.", ServiceName, serviceController.Status.ToString()), "TAPI 서비스 오류");
 	        // Only a fully Stopped service is started; pending or paused states fall through to
 	        // the already-running message.
 	        if (serviceController.Status == ServiceControllerStatus.Stopped)
 	        {
-                this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 시작 중 ...", (object)ServiceName), "TAPI 서비스 오류");
+                this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 시작 중 ...", ServiceName), "TAPI 서비스 오류");
 		        try
 		        {
 			        serviceController.Start();
@@ -107,16 +107,16 @@ namespace TelServer
 			        // reports Running.
 			        serviceController.WaitForStatus(ServiceControllerStatus.Running);
 
-                    this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 상태가 이제 [{1}](으)로 설정되었습니다.", (object)ServiceName, (object)((object)serviceController.Status).ToString()), "TAPI 서비스 오류");
+                    this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 상태가 이제 [{1}](으)로 설정되었습니다.", ServiceName, serviceController.Status.ToString()), "TAPI 서비스 오류");
 		        }
 		        catch (InvalidOperationException ex)
 		        {
-			        this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스를 시작할 수 없습니다.\\n\n {1}", (object)ServiceName, (object)ex.Message), "TAPI 서비스 오류");
+			        this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스를 시작할 수 없습니다.\\n\n {1}", ServiceName, ex.Message), "TAPI 서비스 오류");
 		        }
 	        }
 	        else
 	        {
-                this.mUtil.showMessageBox(string.Format("[TAPI Services] 서비스 [{0}]이(가) 이미 실행 중입니다.", (object)ServiceName), "TAPI 서비스 오류");
+                this.mUtil.showMessageBox(string.Format("[TAPI Services] 서비스 [{0}]이(가) 이미 실행 중입니다.", ServiceName), "TAPI 서비스 오류");
 	        }
         }
 
@@ -128,28 +128,28 @@ namespace TelServer
 	        ServiceController serviceController = new ServiceController();
 	        serviceController.ServiceName = ServiceName;
 
-            this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 상태가 현재 [{1}](으)로 설정되었습니다.", (object)ServiceName, (object)((object)serviceController.Status).ToString()), "TAPI 서비스 오류");
+            this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 상태가 현재 [{1}](으)로 설정되었습니다.", ServiceName, serviceController.Status.ToString()), "TAPI 서비스 오류");
 	        // Any state other than Running, including pending ones, falls through to the
 	        // already-disabled message.
 	        if (serviceController.Status == ServiceControllerStatus.Running)
 	        {
-                this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 중지 중 ...", (object)ServiceName), "TAPI 서비스 오류");
+                this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 중지 중 ...", ServiceName), "TAPI 서비스 오류");
 		        try
 		        {
 			        serviceController.Stop();
 			        // This blocks with no timeout until the service reports Stopped.
 			        serviceController.WaitForStatus(ServiceControllerStatus.Stopped);
 
-                    this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 상태가 이제 [{1}](으)로 설정되었습니다.", (object)ServiceName, (object)((object)serviceController.Status).ToString()), "TAPI 서비스 오류");
+                    this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스 상태가 이제 [{1}](으)로 설정되었습니다.", ServiceName, serviceController.Status.ToString()), "TAPI 서비스 오류");
 		        }
 		        catch (InvalidOperationException ex)
 		        {
-                    this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스를 중지 할 수없습니다.\\n\n {1}", (object)ServiceName, (object)ex.Message), "TAPI 서비스 오류");
+                    this.mUtil.showMessageBox(string.Format("[TAPI Services] [{0}] 서비스를 중지 할 수없습니다.\\n\n {1}", ServiceName, ex.Message), "TAPI 서비스 오류");
 		        }
 	        }
 	        else
 	        {
-                this.mUtil.showMessageBox(string.Format("[TAPI Services] 서비스 [{0}]이(가) 이미 비활성화되어 있기 때문에 중지 할 수 없습니다.", (object)ServiceName), "TAPI 서비스 오류");
+                this.mUtil.showMessageBox(string.Format("[TAPI Services] 서비스 [{0}]이(가) 이미 비활성화되어 있기 때문에 중지 할 수 없습니다.", ServiceName), "TAPI 서비스 오류");
 	        }
         }
     }
