@@ -286,7 +286,7 @@ namespace TelServer
             // A DIALING for the same number within 2 seconds of the last accepted one is dropped,
             // and dropped events do not move the window. E.g. DIALING at 0s, 1.5s and 3s: the
             // first and third are raised.
-            if ((int)subType == (int)SUB_TYPE.DIALING)
+            if (subType == SUB_TYPE.DIALING)
             {
                 string recvTelNo = arrData[3].Trim();
                 if (mRecvTelNo.CompareTo(recvTelNo) == 0)
