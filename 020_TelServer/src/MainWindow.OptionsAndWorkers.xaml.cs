@@ -475,7 +475,7 @@ namespace TelServer
 
             // Message 1001 with reserved "00": code and reserved field, each followed by char 24,
             // giving "1001", 24, "00", 24.
-            sendData += string.Format("{0}", 1001);
+            sendData += string.Format("{0}", (uint)ClientCommand.LIB_TEL_REFRESH);
             sendData += (char)24;
             sendData += string.Format("{0}", "00");              // -- Reserved One          DATA.LOGIN_GBN
             sendData += (char)24;
@@ -491,7 +491,7 @@ namespace TelServer
 
             // Message 1000 starts with the same code and reserved header as 1001, then one record
             // per connected NEW client.
-            sendData += string.Format("{0}", 1000);
+            sendData += string.Format("{0}", (uint)ClientCommand.LIB_CALL_STATE);
             sendData += (char)24;
             sendData += string.Format("{0}", "00");              // -- Reserved One          DATA.LOGIN_GBN
             sendData += (char)24;
