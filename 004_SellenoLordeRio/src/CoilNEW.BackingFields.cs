@@ -6,7 +6,7 @@ namespace Selleno.LordeRio
     {
         partial class CoilProperties
         {
-            // Backing fields of the properties in CoilNEW.32.cs, under the names they read.
+            // Backing fields of the properties in CoilNEW.CoilPropertiesAccessors.cs, under the names they read.
             private double pc;
             private double pd;
             private double pe;
@@ -91,7 +91,7 @@ namespace Selleno.LordeRio
         {
             public partial class TubeGrooved
             {
-                // Backing fields of the properties in CoilNEW.27.cs, under the names they read.
+                // Backing fields of the properties in CoilNEW.DatabaseTypesAndRefpropLoading.cs, under the names they read.
                 private int bl;
                 private double bm;
                 private int bn;
