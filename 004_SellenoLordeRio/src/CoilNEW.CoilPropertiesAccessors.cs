@@ -25,64 +25,64 @@ namespace Selleno.LordeRio
             /// These accessors only pass values through. Nothing is checked, so zero, negative or
             /// NaN values are stored exactly as given.
             /// </summary>
-            public double Q { get { return pc; } set { pc = value; } }
-            public double Qfrost { get { return pd; } set { pd = value; } }
-            public double Ql { get { return pe; } set { pe = value; } }
-            public double Qmax { get { return pf; } set { pf = value; } }
-            public double Qs { get { return pg; } set { pg = value; } }
+            public double Q { get { return _Q; } set { _Q = value; } }
+            public double Qfrost { get { return _Qfrost; } set { _Qfrost = value; } }
+            public double Ql { get { return _Ql; } set { _Ql = value; } }
+            public double Qmax { get { return _Qmax; } set { _Qmax = value; } }
+            public double Qs { get { return _Qs; } set { _Qs = value; } }
             /// <summary>
             /// This is held as a double, not an int, so a fractional row count is accepted here
             /// unchanged.
             /// </summary>
-            public double rowCount { get { return ph; } set { ph = value; } }
-            public double surfaceAreaTotal { get { return pj; } set { pj = value; } }
-            public double surfaceAreaWithoutReserve { get { return pk; } set { pk = value; } }
-            public double surfaceExchange { get { return pl; } set { pl = value; } }
-            public double surfaceRatio { get { return pm; } set { pm = value; } }
-            public double surfaceReserve { get { return pn; } set { pn = value; } }
-            public double TH { get { return po; } set { po = value; } }
-            public double TR { get { return pp; } set { pp = value; } }
-            public double tubeBendCoefficient { get { return pq; } set { pq = value; } }
+            public double rowCount { get { return _rowCount; } set { _rowCount = value; } }
+            public double surfaceAreaTotal { get { return _surfaceAreaTotal; } set { _surfaceAreaTotal = value; } }
+            public double surfaceAreaWithoutReserve { get { return _surfaceAreaWithoutReserve; } set { _surfaceAreaWithoutReserve = value; } }
+            public double surfaceExchange { get { return _surfaceExchange; } set { _surfaceExchange = value; } }
+            public double surfaceRatio { get { return _surfaceRatio; } set { _surfaceRatio = value; } }
+            public double surfaceReserve { get { return _surfaceReserve; } set { _surfaceReserve = value; } }
+            public double TH { get { return _TH; } set { _TH = value; } }
+            public double TR { get { return _TR; } set { _TR = value; } }
+            public double tubeBendCoefficient { get { return _tubeBendCoefficient; } set { _tubeBendCoefficient = value; } }
             /// <summary>
             /// Like rowCount, this is a double, and fractional values are not rejected.
             /// </summary>
-            public double tubeCount { get { return pr; } set { pr = value; } }
-            public double tubeDiameterHydraulicAirSide { get { return ps; } set { ps = value; } }
-            public double tubeDiameterHydraulicFluidSide { get { return pt; } set { pt = value; } }
-            public double tubeDiameterInternal { get { return pu; } set { pu = value; } }
-            public double tubeFluidVelocityLiquid { get { return pv; } set { pv = value; } }
-            public double tubeFluidVelocityVapor { get { return pw; } set { pw = value; } }
-            public double tubeK { get { return px; } set { px = value; } }
-            public double tubeLengthTotal { get { return py; } set { py = value; } }
+            public double tubeCount { get { return _tubeCount; } set { _tubeCount = value; } }
+            public double tubeDiameterHydraulicAirSide { get { return _tubeDiameterHydraulicAirSide; } set { _tubeDiameterHydraulicAirSide = value; } }
+            public double tubeDiameterHydraulicFluidSide { get { return _tubeDiameterHydraulicFluidSide; } set { _tubeDiameterHydraulicFluidSide = value; } }
+            public double tubeDiameterInternal { get { return _tubeDiameterInternal; } set { _tubeDiameterInternal = value; } }
+            public double tubeFluidVelocityLiquid { get { return _tubeFluidVelocityLiquid; } set { _tubeFluidVelocityLiquid = value; } }
+            public double tubeFluidVelocityVapor { get { return _tubeFluidVelocityVapor; } set { _tubeFluidVelocityVapor = value; } }
+            public double tubeK { get { return _tubeK; } set { _tubeK = value; } }
+            public double tubeLengthTotal { get { return _tubeLengthTotal; } set { _tubeLengthTotal = value; } }
             /// <summary>
             /// This is an ID rather than a physical value, so it is kept as an int, unlike the
             /// neighbouring numeric properties.
             /// </summary>
-            public int tubeMaterialID { get { return pz; } set { pz = value; } }
-            public double volumeFluid { get { return qa; } set { qa = value; } }
-            public double tubeCoatingK { get { return qb; } set { qb = value; } }
-            public double tubeCoatingThickness { get { return qc; } set { qc = value; } }
-            public bool tubeIsGrooved { get { return qd; } set { qd = value; } }
-            public double tubeMassFlux { get { return qe; } set { qe = value; } }
-            public double tubePressureDrop { get { return qf; } set { qf = value; } }
-            public double tubePressureDrop_K { get { return qg; } set { qg = value; } }
-            public double tubeResistance { get { return qh; } set { qh = value; } }
-            public double tubeSurfaceExternal { get { return qi; } set { qi = value; } }
-            public double tubeThickness { get { return qj; } set { qj = value; } }
-            public CoilType type { get { return qk; } set { qk = value; } }
-            public double weight { get { return ql; } set { ql = value; } }
+            public int tubeMaterialID { get { return _tubeMaterialID; } set { _tubeMaterialID = value; } }
+            public double volumeFluid { get { return _volumeFluid; } set { _volumeFluid = value; } }
+            public double tubeCoatingK { get { return _tubeCoatingK; } set { _tubeCoatingK = value; } }
+            public double tubeCoatingThickness { get { return _tubeCoatingThickness; } set { _tubeCoatingThickness = value; } }
+            public bool tubeIsGrooved { get { return _tubeIsGrooved; } set { _tubeIsGrooved = value; } }
+            public double tubeMassFlux { get { return _tubeMassFlux; } set { _tubeMassFlux = value; } }
+            public double tubePressureDrop { get { return _tubePressureDrop; } set { _tubePressureDrop = value; } }
+            public double tubePressureDrop_K { get { return _tubePressureDrop_K; } set { _tubePressureDrop_K = value; } }
+            public double tubeResistance { get { return _tubeResistance; } set { _tubeResistance = value; } }
+            public double tubeSurfaceExternal { get { return _tubeSurfaceExternal; } set { _tubeSurfaceExternal = value; } }
+            public double tubeThickness { get { return _tubeThickness; } set { _tubeThickness = value; } }
+            public CoilType type { get { return _type; } set { _type = value; } }
+            public double weight { get { return _weight; } set { _weight = value; } }
             /// <summary>
             /// Plate corrugation heat transfer benefit factor
             /// </summary>
-            public double corrugationBenefitFactor { get { return qm; } set { qm = value; } }
+            public double corrugationBenefitFactor { get { return _corrugationBenefitFactor; } set { _corrugationBenefitFactor = value; } }
             /// <summary>
             /// Height of corrugation waves [m]
             /// </summary>
-            public double finWaveHeight { get { return qn; } set { qn = value; } }
+            public double finWaveHeight { get { return _finWaveHeight; } set { _finWaveHeight = value; } }
             /// <summary>
             /// The length of wave projection          Ltu
             /// </summary>
-            public double finWaveProjectedLength { get { return qo; } set { qo = value; } }
+            public double finWaveProjectedLength { get { return _finWaveProjectedLength; } set { _finWaveProjectedLength = value; } }
 
             /// <summary>
             /// Returns a shallow copy for another design run. Value fields and strings come out
@@ -103,61 +103,61 @@ namespace Selleno.LordeRio
                 return result;
             }
             
-            public double externalAreaTotal { get { return qp; } set { qp = value; } }
-            public double areaRatio { get { return qq; } set { qq = value; } }
-            public double tubeResistanceZeller { get { return qr; } set { qr = value; } }
-            public double finCoatingThickness { get { return qs; } set { qs = value; } }
-            public double finCoatingK { get { return qt; } set { qt = value; } }
-            public double mCondensate { get { return qu; } set { qu = value; } }
+            public double externalAreaTotal { get { return _externalAreaTotal; } set { _externalAreaTotal = value; } }
+            public double areaRatio { get { return _areaRatio; } set { _areaRatio = value; } }
+            public double tubeResistanceZeller { get { return _tubeResistanceZeller; } set { _tubeResistanceZeller = value; } }
+            public double finCoatingThickness { get { return _finCoatingThickness; } set { _finCoatingThickness = value; } }
+            public double finCoatingK { get { return _finCoatingK; } set { _finCoatingK = value; } }
+            public double mCondensate { get { return _mCondensate; } set { _mCondensate = value; } }
             /// <summary>
             /// number of discretization intervals in the condensing coil design
             /// </summary>
-            public int NrOfIntervals { get { return qv; } set { qv = value; } }
+            public int NrOfIntervals { get { return _NrOfIntervals; } set { _NrOfIntervals = value; } }
             /// <summary>
             /// the vapor surface temperature at the inlet (summer)
             /// </summary>
-            public double TSurfaceIn { get { return qw; } set { qw = value; } }
+            public double TSurfaceIn { get { return _TSurfaceIn; } set { _TSurfaceIn = value; } }
             /// <summary>
             /// the vapor surface temperature at the outlet (summer)
             /// </summary>
-            public double TSurfaceOut { get { return qx; } set { qx = value; } }
+            public double TSurfaceOut { get { return _TSurfaceOut; } set { _TSurfaceOut = value; } }
             /// <summary>
             /// Heattransfer in W/m2 (summer)
             /// </summary>
-            public double Qflux { get { return qy; } set { qy = value; } }
+            public double Qflux { get { return _Qflux; } set { _Qflux = value; } }
             /// <summary>
             /// indicates how the problem of choosing a design with insufficient surface reserve was resolved, defaults to NOERROR
             /// </summary>
-            public int SurfaceReserveErrorType { get { return qz; } set { qz = value; } }
+            public int SurfaceReserveErrorType { get { return _SurfaceReserveErrorType; } set { _SurfaceReserveErrorType = value; } }
             
             /// <summary>
             /// Outer or inner diameter property (defaults to OUTERDIAMETER)
             /// </summary>
-            public Database.TubeDiameterType TubeDiameterType { get { return ra; } set { ra = value; } }
+            public Database.TubeDiameterType TubeDiameterType { get { return _TubeDiameterType; } set { _TubeDiameterType = value; } }
             /// <summary>
             ///     FinMaterialType property (for cross-flow Fins)
             /// </summary>
-            public Database.MaterialType finMaterialType { get { return rb; } set { rb = value; } }
+            public Database.MaterialType finMaterialType { get { return _finMaterialType; } set { _finMaterialType = value; } }
             
 
             #region Sporlan Dx, Customer
 
 
-            public double manifoldInletDiameter { get { return rc; } set { rc = value; } }
-            public double manifoldInletInnerDiameter { get { return rd; } set { rd = value; } }
-            public double manifoldInletThickness { get { return re; } set { re = value; } }
-            public double manifoldOutletDiameter { get { return rf; } set { rf = value; } }
-            public double manifoldOutletInnerDiameter { get { return rg; } set { rg = value; } }
-            public double manifoldOutletThickness { get { return rh; } set { rh = value; } }
-            public double connectionOutletDiameter { get { return ri; } set { ri = value; } }
-            public double connectionInletDiameter { get { return rj; } set { rj = value; } }
+            public double manifoldInletDiameter { get { return _manifoldInletDiameter; } set { _manifoldInletDiameter = value; } }
+            public double manifoldInletInnerDiameter { get { return _manifoldInletInnerDiameter; } set { _manifoldInletInnerDiameter = value; } }
+            public double manifoldInletThickness { get { return _manifoldInletThickness; } set { _manifoldInletThickness = value; } }
+            public double manifoldOutletDiameter { get { return _manifoldOutletDiameter; } set { _manifoldOutletDiameter = value; } }
+            public double manifoldOutletInnerDiameter { get { return _manifoldOutletInnerDiameter; } set { _manifoldOutletInnerDiameter = value; } }
+            public double manifoldOutletThickness { get { return _manifoldOutletThickness; } set { _manifoldOutletThickness = value; } }
+            public double connectionOutletDiameter { get { return _connectionOutletDiameter; } set { _connectionOutletDiameter = value; } }
+            public double connectionInletDiameter { get { return _connectionInletDiameter; } set { _connectionInletDiameter = value; } }
             /// <summary>
             /// This is a public field and starts as null when no distributor has been selected.
             /// Check for null before reading the result, and note that copies share the same
             /// object.
             /// </summary>
             public Sporlan.Result distributor = null;
-            public double Manifold_k { get { return rk; } set { rk = value; } }
+            public double Manifold_k { get { return _Manifold_k; } set { _Manifold_k = value; } }
             #endregion
 
 
@@ -167,10 +167,10 @@ namespace Selleno.LordeRio
             /// TubeFactors is a class, so a copied CoilProperties refers to the same factors object
             /// as the original.
             /// </summary>
-            public TubeFactors tubeFactors { get { return rl; } set { rl = value; } }
-            public double fk { get { return rm; } set { rm = value; } }
-            public double fi { get { return rn; } set { rn = value; } }
-            public double l { get { return ro; } set { ro = value; } }
+            public TubeFactors tubeFactors { get { return _tubeFactors; } set { _tubeFactors = value; } }
+            public double fk { get { return _fk; } set { _fk = value; } }
+            public double fi { get { return _fi; } set { _fi = value; } }
+            public double l { get { return _l; } set { _l = value; } }
             #endregion
 
             #region Wavefins fhd
@@ -181,59 +181,59 @@ namespace Selleno.LordeRio
             /// correction with TEWA-T being the air temperature at the tube wall towards which the heat flux is directed
             /// AreaCorrection property
             /// </summary>
-            public double areaCorrection { get { return rp; } set { rp = value; } }
+            public double areaCorrection { get { return _areaCorrection; } set { _areaCorrection = value; } }
 
             #endregion
             
-            public double factorHeatTransfer { get { return rq; } set { rq = value; } }
-            public double factorPressureDrop { get { return rr; } set { rr = value; } }
+            public double factorHeatTransfer { get { return _factorHeatTransfer; } set { _factorHeatTransfer = value; } }
+            public double factorPressureDrop { get { return _factorPressureDrop; } set { _factorPressureDrop = value; } }
 
             /// <summary>
             /// Shows if the processed data are from SPS
             /// </summary>
-            public bool Uspmode { get { return rs; } set { rs = value; } }
+            public bool Uspmode { get { return _Uspmode; } set { _Uspmode = value; } }
 
             /// <summary>
             /// Expansion Valve Tr type
             /// </summary>
-            public int DxTr { get { return rt; } set { rt = value; } }
+            public int DxTr { get { return _DxTr; } set { _DxTr = value; } }
             /// <summary>
             /// Expansion Valve tr [K] max., type Tr = Tsubcool - Tvalve.
             /// </summary>
-            public double DxTrOne { get { return ru; } set { ru = value; } }
+            public double DxTrOne { get { return _DxTrOne; } set { _DxTrOne = value; } }
             /// <summary>
             /// Expansion Valve tr [K] min., type Tr = Tsubcool - Tvalve. 
             /// </summary>
-            public double DxTrTwo { get { return rv; } set { rv = value; } }
+            public double DxTrTwo { get { return _DxTrTwo; } set { _DxTrTwo = value; } }
             /// <summary>
             /// Expansion Valve tr [K] max., type tr = Tin - Tout.
             /// </summary>
-            public double DxTrThree { get { return rw; } set { rw = value; } }
+            public double DxTrThree { get { return _DxTrThree; } set { _DxTrThree = value; } }
 
             /// <summary>
             /// Maximum possible Rows Count. Used by DX selection.
             /// </summary>
-            public int MaxNRForSelection { get { return rx; } set { rx = value; } }
+            public int MaxNRForSelection { get { return _MaxNRForSelection; } set { _MaxNRForSelection = value; } }
             /// <summary>
             /// Maximum possible Temperature Difference. Used by DX selection.
             /// </summary>
-            public double TRMaxForSelection { get { return ry; } set { ry = value; } }
+            public double TRMaxForSelection { get { return _TRMaxForSelection; } set { _TRMaxForSelection = value; } }
             /// <summary>
             /// Minimum possible Temperature Difference. Used by DX selection. Lower values are not typical for TPP and are not stored in the Valve-data table.
             /// </summary>
-            public double TRMinForSelection { get { return rz; } set { rz = value; } }
+            public double TRMinForSelection { get { return _TRMinForSelection; } set { _TRMinForSelection = value; } }
             /// <summary>
             /// Set TR value. Used by customer selection strategy of DX's
             /// </summary>
-            public int CustomerTR { get { return sa; } set { sa = value; } }
+            public int CustomerTR { get { return _CustomerTR; } set { _CustomerTR = value; } }
             /// <summary>
             /// The contructor code of the coil in the form XXYZZZZZZ
             /// </summary>
-            public string CoilCode { get { return sb; } set { sb = value; } }
+            public string CoilCode { get { return _CoilCode; } set { _CoilCode = value; } }
             /// <summary>
             /// Temporary type of a coil (heat pipe)
             /// </summary>
-            public int CoilHeatPipe { get { return sc; } set { sc = value; } }
+            public int CoilHeatPipe { get { return _CoilHeatPipe; } set { _CoilHeatPipe = value; } }
 
             
         }
