@@ -91,13 +91,13 @@ namespace Selleno.LordeRio
         {
             public partial class TubeGrooved
             {
-                // Backing fields of the properties in CoilNEW.DatabaseTypesAndRefpropLoading.cs, under the names they read.
-                private int bl;
-                private double bm;
-                private int bn;
-                private double bo;
-                private double bp;
-                private double bq;
+                // Backing fields of the properties in CoilNEW.DatabaseTypesAndRefpropLoading.cs, each named after its property.
+                private int _GrooveCount;
+                private double _GrooveHeight;
+                private int _TubeDiameter;
+                private double _Apex;
+                private double _Helix;
+                private double _WeightPerMeter;
             }
         }
     }

@@ -18,33 +18,33 @@ namespace Selleno.LordeRio
 			{
 				public int GrooveCount
 				{
-					get { return this.bl; }
-					private set { this.bl = value; }
+					get { return this._GrooveCount; }
+					private set { this._GrooveCount = value; }
 				}
 				public double GrooveHeight
 				{
-					get { return this.bm; }
-					private set { this.bm = value; }
+					get { return this._GrooveHeight; }
+					private set { this._GrooveHeight = value; }
 				}
 				public int TubeDiameter
 				{
-					get { return this.bn; }
-					private set { this.bn = value; }
+					get { return this._TubeDiameter; }
+					private set { this._TubeDiameter = value; }
 				}
 				public double Apex
 				{
-					get { return this.bo; }
-					private set { this.bo = value; }
+					get { return this._Apex; }
+					private set { this._Apex = value; }
 				}
 				public double Helix
 				{
-					get { return this.bp; }
-					private set { this.bp = value; }
+					get { return this._Helix; }
+					private set { this._Helix = value; }
 				}
 				public double WeightPerMeter
 				{
-					get { return this.bq; }
-					private set { this.bq = value; }
+					get { return this._WeightPerMeter; }
+					private set { this._WeightPerMeter = value; }
 				}
 				public TubeGrooved Copy()
 				{
