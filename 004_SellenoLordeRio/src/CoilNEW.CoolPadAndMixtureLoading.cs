@@ -72,7 +72,7 @@ namespace Selleno.LordeRio
 
         private static partial class FluidMixtures
         {
-            static bool aq = false;
+            static bool _IsOil = false;
             public static void LoadAllMixtures()
             {
                 // String literals are interned, so every lock on this same literal anywhere in the

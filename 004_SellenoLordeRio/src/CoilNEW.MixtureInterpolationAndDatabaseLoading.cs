@@ -501,7 +501,7 @@ namespace Selleno.LordeRio
                 // interpolate using factor
                 return factorSecond * (x - y) + y;
             }
-            public static bool IsOil { get { return aq; } set { aq = value; } }
+            public static bool IsOil { get { return _IsOil; } set { _IsOil = value; } }
         }
         #endregion
 
