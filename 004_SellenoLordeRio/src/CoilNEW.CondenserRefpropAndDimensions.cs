@@ -19,10 +19,10 @@ namespace Selleno.LordeRio
             // The cache is reused only when refrigerant, all four set temperatures and the liquid
             // temperature match the last computed state exactly. Floating-point equality is used,
             // so any change in an input forces a full property lookup.
-            bool isrefpropcachedummy = fluid.ID == RefPropCacheCondenser.ID && fluid.Tevaporation == RefPropCacheCondenser.Tevaporation && fluid.Tcondensation == RefPropCacheCondenser.Tcondensation &&
+            bool cached = fluid.ID == RefPropCacheCondenser.ID && fluid.Tevaporation == RefPropCacheCondenser.Tevaporation && fluid.Tcondensation == RefPropCacheCondenser.Tcondensation &&
 fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating == RefPropCacheCondenser.Tsuperheating && fluid.b.T == tempTemperature;
 
-            if (!isrefpropcachedummy)
+            if (!cached)
             {
                 //Refprop Calculations for Saturated Gas
                 refpropObject.TemperaturePhase(fluid.ID, fluid.d, 2);
@@ -204,10 +204,10 @@ fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating ==
             if (fluid.d == null)
                 fluid.d = new RefpropInterpolation.RefrigerantData();
 
-            bool isrefpropcachedummy = fluid.ID == RefPropCacheCondenser.ID && fluid.Tevaporation == RefPropCacheCondenser.Tevaporation && fluid.Tcondensation == RefPropCacheCondenser.Tcondensation &&
+            bool cached = fluid.ID == RefPropCacheCondenser.ID && fluid.Tevaporation == RefPropCacheCondenser.Tevaporation && fluid.Tcondensation == RefPropCacheCondenser.Tcondensation &&
 fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating == RefPropCacheCondenser.Tsuperheating && fluid.b.T == tempTemperature;
 
-            if (!isrefpropcachedummy)
+            if (!cached)
             {
                 //Refprop Calculations for Saturated Gas
                 RefpropInterpolation.RefrigerantData L_dummy = new RefpropInterpolation.RefrigerantData();
