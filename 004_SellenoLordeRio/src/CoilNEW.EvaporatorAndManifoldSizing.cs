@@ -88,15 +88,15 @@ namespace Selleno.LordeRio
             fluid.mf = mvf_guess;
             // A ModeLoad of 1 fixes the air outlet at the part-load temperature, so the loop makes
             // one pass and returns without converging on surface reserve.
-            bool airsidecondensation = (air.ModeLoad == 1);
+            bool partLoadCalculation = (air.ModeLoad == 1);
             double requiredUtility, available, utilityRatio;
-            if (airsidecondensation == false)
+            if (partLoadCalculation == false)
             {
 
                 pointSH[n].air.T = Tg_guess;
                 point2P[n].air.T = Tcoil_guess;
             }
-            else if (airsidecondensation)
+            else if (partLoadCalculation)
             {
                 // The air temperature at the superheat/two-phase boundary is split by enthalpy
                 // share. For example, 5 kJ/kg of superheat against 195 kJ/kg of two-phase gives a
@@ -172,7 +172,7 @@ namespace Selleno.LordeRio
 
                 for (int i = 0; i < 10; i++) // 10 iteration
                 {
-                    SuperHeatingIteration(same_limit, estimation, step, coil, pointSH, intervalSH, air, fluid, info, airsidecondensation);
+                    SuperHeatingIteration(same_limit, estimation, step, coil, pointSH, intervalSH, air, fluid, info, partLoadCalculation);
 
                     double vaporTemp = fluid.o.H;
                     double totalSurface = 0;
@@ -238,7 +238,7 @@ namespace Selleno.LordeRio
                         point2P[n].fluid.H = fluid.i.H;
                     }
 
-                    TwoPhaseIteration(lp, same_limit, estimation, step, coil, point2P, interval2P, air, fluid, info, airsidecondensation);
+                    TwoPhaseIteration(lp, same_limit, estimation, step, coil, point2P, interval2P, air, fluid, info, partLoadCalculation);
 
                     info.q = info.SH.q + info.TP.q;
                     double requiredUtility_ = fluid.d.Cp * (pointSH[0].fluid.T - pointSH[n].fluid.T);
@@ -347,7 +347,7 @@ namespace Selleno.LordeRio
 
                 // In condensation mode there is no second pass, so an impossible temperature ends
                 // the run with error 4.
-                if (airsidecondensation == true && oilReturnTemperatureLimit == true)
+                if (partLoadCalculation == true && oilReturnTemperatureLimit == true)
                 {
                     coil.SurfaceReserveErrorType = 4;
                     return;
@@ -358,7 +358,7 @@ namespace Selleno.LordeRio
 
                 // Convergence means |reserve| is below 0.5 %. The pass count reaching LoopLimit
                 // also ends the loop, using the best backup.
-                if (airsidecondensation || Math.Abs(coil.surfaceReserve) < 0.005 || getresult || lp >= (LoopLimit - 1))
+                if (partLoadCalculation || Math.Abs(coil.surfaceReserve) < 0.005 || getresult || lp >= (LoopLimit - 1))
                 {
                     if (lp >= (LoopLimit - 1))
                     {
@@ -407,7 +407,7 @@ namespace Selleno.LordeRio
                     // still more than 5 % off at exit.
                     coil.surfaceReserve = coil.surfaceReserve * 100;
 
-                    if (Math.Abs(coil.surfaceReserve) > 5 && airsidecondensation == false)
+                    if (Math.Abs(coil.surfaceReserve) > 5 && partLoadCalculation == false)
                     {
                         coil.SurfaceReserveErrorType = 3;
                         return;
