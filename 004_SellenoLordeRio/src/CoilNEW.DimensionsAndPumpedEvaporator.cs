@@ -50,13 +50,13 @@ namespace Selleno.LordeRio
                         // example, mf 2.0 kg/s over 10 circuits at rate 4 gives 0.05 kg/s per
                         // circuit.
                         double totalVaporMassflow = refrigerant.mf / (double)coil.circuitCount / refrigerant.CirculationRate;
-                        // Despite its name, this holds the vapor volume flow in m³/s. For example,
+                        // This holds the vapor volume flow in m³/s. For example,
                         // 0.05 kg/s at rho 10 kg/m³ gives 0.005 m³/s.
-                        double totalVaporDensity = totalVaporMassflow / refrigerant.d.rho;
+                        double totalVaporVolumeFlow = totalVaporMassflow / refrigerant.d.rho;
                         // Dividing the volume flow by the tube bore cross-section gives velocity.
                         // For example, 0.005 m³/s through a 12 mm bore (1.131e-4 m²) gives about
                         // 44 m/s.
-                        double vaporVelocityTube = totalVaporDensity / (pi * Math.Pow(((coil.tubeDiameterInternal / 2.0)), 2.0));
+                        double vaporVelocityTube = totalVaporVolumeFlow / (pi * Math.Pow(((coil.tubeDiameterInternal / 2.0)), 2.0));
                         maximumAllowedVelocity = vaporVelocityTube;
                         coil.manifoldOutletMaxVelocity = maximumAllowedVelocity;
                     }
@@ -115,8 +115,8 @@ namespace Selleno.LordeRio
                     else
                     {
                         double totalVaporMassflow = refrigerant.mf / (double)coil.circuitCount / refrigerant.CirculationRate;
-                        double totalVaporDensity = totalVaporMassflow / refrigerant.d.rho;
-                        double vaporVelocityTube = totalVaporDensity / (pi * Math.Pow(((coil.tubeDiameterInternal / 2.0)), 2.0));
+                        double totalVaporVolumeFlow = totalVaporMassflow / refrigerant.d.rho;
+                        double vaporVelocityTube = totalVaporVolumeFlow / (pi * Math.Pow(((coil.tubeDiameterInternal / 2.0)), 2.0));
                         maximumAllowedVelocity = vaporVelocityTube;
                     }
                 }

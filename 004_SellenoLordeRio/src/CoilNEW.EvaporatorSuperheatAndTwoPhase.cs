@@ -20,12 +20,12 @@ namespace Selleno.LordeRio
         private double EvapdPManifold(int NrOfIntervals, PointData[] point, IntervalData[] interval, Refrigerant fluid, CoilProperties coil, TotalData totals)
         {
             double dPManifold = 0;                      //return value
-            double fluidDensity = fluid.mf;
-            // Despite its name, fluidDensity holds fluid.mf. So 4·mf / (sets·ρ·π·d²) is the mean
+            double fluidMassFlow = fluid.mf;
+            // fluidMassFlow holds fluid.mf. So 4·mf / (sets·ρ·π·d²) is the mean
             // outlet manifold velocity in m/s. The diameter is divided by 1000, so InnerDiameter
             // is in mm. Example: mf 0.1 kg/s, 1 set, ρ 10 kg/m³, d 20 mm gives 0.4 / 0.01257 ≈
             // 31.8 m/s.
-            double mManifold = 4 * fluidDensity / coil.manifoldSetCount / (point[0].fluid.rho * (coil.outletManifold.InnerDiameter / 1000) * (coil.outletManifold.InnerDiameter / 1000) * pi);
+            double mManifold = 4 * fluidMassFlow / coil.manifoldSetCount / (point[0].fluid.rho * (coil.outletManifold.InnerDiameter / 1000) * (coil.outletManifold.InnerDiameter / 1000) * pi);
             // Reynolds number v·d·ρ/μ, using the point 0 refrigerant state. A zero μ or zero
             // velocity makes the friction formulas below divide by zero or take log10 of zero.
             double ReManifold = mManifold * coil.outletManifold.InnerDiameter / 1000 * point[0].fluid.rho / point[0].fluid.mu;
@@ -625,9 +625,9 @@ namespace Selleno.LordeRio
             int numIterations = partLoadCalculation ? 10 : 2;
             for (int i = 0; i < numIterations; i++)
             {
-                // Despite the name, this equals NrOfIntervals, which is the index of the last
+                // This equals NrOfIntervals, which is the index of the last
                 // point.
-                int NrOfIntervalsPlus1 = NrOfIntervals;
+                int lastPointIndex = NrOfIntervals;
                 point[0].air.T = air.i.T;
                 double Pws = AirCalculations.Pws(point[0].air.T_K);
                 point[0].air.phi = air.i.phi;
@@ -652,12 +652,12 @@ namespace Selleno.LordeRio
                 point[0].fluid.H = d.H;
 
                 // The outlet point gets the stored fluid.d properties directly.
-                point[NrOfIntervalsPlus1].fluid.rho = fluid.d.rho;
-                point[NrOfIntervalsPlus1].fluid.mu = fluid.d.mu;
-                point[NrOfIntervalsPlus1].fluid.K = fluid.d.k;
-                point[NrOfIntervalsPlus1].fluid.H = fluid.d.H;
-                point[NrOfIntervalsPlus1].fluid.Cp = fluid.d.Cp;
-                point[NrOfIntervalsPlus1].fluid.Pr = fluid.d.Pr;
+                point[lastPointIndex].fluid.rho = fluid.d.rho;
+                point[lastPointIndex].fluid.mu = fluid.d.mu;
+                point[lastPointIndex].fluid.K = fluid.d.k;
+                point[lastPointIndex].fluid.H = fluid.d.H;
+                point[lastPointIndex].fluid.Cp = fluid.d.Cp;
+                point[lastPointIndex].fluid.Pr = fluid.d.Pr;
                 // Records kgeTotal from the previous pass so the end-of-pass comparison measures
                 // how much it changed.
                 previousEstimationData.kge = total.SH.kgeTotal;

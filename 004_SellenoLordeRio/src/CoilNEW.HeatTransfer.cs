@@ -267,9 +267,9 @@ namespace Selleno.LordeRio {
                 // gas constant of 8314.41 J/(kmol·K), scaled by humidity ratio.
                 double airRhogas = 28.96 * air.Patmosphere / 8314.41 / T_Avg_K * (moisture_content_avg + 1) / (1 + moisture_content_avg * 28.96 / 18.02);
                 double airK = airData.k;
-                // This is a volumetric flow in m³/s despite its name. Dividing by faceAreaTotal
+                // This is a volumetric flow in m³/s. Dividing by faceAreaTotal
                 // turns it into face velocity G.
-                double FlowAreaTotal = air.mf * (1 + moisture_content_avg) / airRhogas;
+                double airVolumeFlow = air.mf * (1 + moisture_content_avg) / airRhogas;
                 double factorMoist;
                 #region Effectiveness correction when condensation and fluid is cooler, evaporator or pumpedEvaporator
                 if (interval[n - 1].condensation && (coil.type == CoilType.Cooler || coil.type == CoilType.Evaporator || coil.type == CoilType.PumpedEvaporator)) {
@@ -286,7 +286,7 @@ namespace Selleno.LordeRio {
                     airK = airK * (1 - factorMoist) + K_Twinner * factorMoist;
                 }
                 #endregion
-                double G = FlowAreaTotal * (1.0 / coil.faceAreaTotal);
+                double G = airVolumeFlow * (1.0 / coil.faceAreaTotal);
                 double REVDI = G * coil.l * airRhogas / (coil.fi * airMu);
                 double Pr = airMu * airCp / airK;
                 double NuP = 0.664 * Power(REVDI, 0.5) * Power(Pr, 1.0 / 3.0);

@@ -494,10 +494,10 @@ namespace Selleno.LordeRio
 			double fluid_b_viscosity = refpropObject.PressurePhase(fluid.ID, fluid.d.P, 1, RefpropInterpolation.Variable.mu);
 			double fluidb_rho = refpropObject.PressurePhase(fluid.ID, fluid.d.P, 1, RefpropInterpolation.Variable.rho);
 
-			// Despite its name, this holds a flow area in m². InnerDiameter is in mm, so /2000
+			// This holds a flow area in m². InnerDiameter is in mm, so /2000
 			// gives the radius in m. Example: 42 mm gives π·0.021² ≈ 1.385e-3 m².
-			double innerDiam_Groove = Math.PI * Math.Pow(coil.outletManifold.InnerDiameter / 2000, 2);	//Assuming outlet manifold is the limiting one
-			double Vaag_tverr = innerDiam_Groove;
+			double manifoldFlowArea = Math.PI * Math.Pow(coil.outletManifold.InnerDiameter / 2000, 2);	//Assuming outlet manifold is the limiting one
+			double Vaag_tverr = manifoldFlowArea;
 			double mass_flow = fluid.mf / fluid.d.rho;
 			double mass_flx_for_vapor = mass_flow / Vaag_tverr;
 			double Re_tp = mass_flx_for_vapor * coil.outletManifold.InnerDiameter / 1000 * fluid.d.rho / fluid.d.mu;
