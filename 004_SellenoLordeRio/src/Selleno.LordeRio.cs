@@ -5,8 +5,8 @@ namespace Selleno.LordeRio
 		/// <summary>
 		/// Solves one condenser coil by iterating the outlet air temperature until the computed
 		/// required surface matches the coil's external area. Refrigerant passes three zones in
-		/// order (superheated, two-phase, subcooled), each split into num intervals with num + 1
-		/// points. Results are written back through the ref parameters, and
+		/// order (superheated, two-phase, subcooled), each split into intervalCount intervals with
+		/// intervalCount + 1 points. Results are written back through the ref parameters, and
 		/// coil.SurfaceReserveErrorType reports the outcome: 0 converged, 1 and 2 stuck at a
 		/// theoretical temperature limit, 3 reserve above 5 %, 4 temperature cross at the subcooled
 		/// end.
@@ -17,15 +17,15 @@ namespace Selleno.LordeRio
 			coil.tubeK = Selleno.LordeRio.CoilNEW.Database.Materials[(int)coil.tubeMaterial.Type].ThermalConductivity;
 			coil.finK = Selleno.LordeRio.CoilNEW.Database.Materials[(int)coil.finMaterial.Type].ThermalConductivity;
 			// A stepCount of zero falls back to 15 intervals per zone. The point and interval
-			// arrays on this instance are indexed up to num, so they must hold at least num + 1
-			// entries.
-			int num = (coil.stepCount == 0) ? 15 : coil.stepCount;
-			int num2 = num;
-			double num3;
-			double num4;
-			this.GetTotalExternalArea(coil, out num3, out num4);
-			coil.externalAreaTotal = num3;
-			coil.areaRatio = num4;
+			// arrays on this instance are indexed up to intervalCount, so they must hold at least
+			// intervalCount + 1 entries.
+			int intervalCount = (coil.stepCount == 0) ? 15 : coil.stepCount;
+			int num2 = intervalCount;
+			double externalAreaTotal;
+			double areaRatio;
+			this.GetTotalExternalArea(coil, out externalAreaTotal, out areaRatio);
+			coil.externalAreaTotal = externalAreaTotal;
+			coil.areaRatio = areaRatio;
 			if (coil.finMaterial.Type == Selleno.LordeRio.CoilNEW.Database.MaterialType.Epoxy_Coated_Al)
 			{
 				coil.finCoatingThickness = 2E-06;
@@ -44,18 +44,18 @@ namespace Selleno.LordeRio
 					coil.finCoatingK = 0.01;
 				}
 			}
-			double num5 = coil.tubeThickness + coil.finCoatingThickness;
+			double wallThickness = coil.tubeThickness + coil.finCoatingThickness;
 			// Series conduction through tube wall and fin coating. This is the combined
 			// conductivity over the total thickness, so the resistance below equals the sum of
 			// each layer's thickness divided by its own k, scaled by areaRatio. For uncoated fins
 			// the coating term is 0 / 0.01, which adds nothing.
-			double num6 = num5 / (coil.tubeThickness / coil.tubeK + coil.finCoatingThickness / coil.finCoatingK);
-			coil.tubeResistanceZeller = coil.areaRatio * (num5 / num6);
-			double num7 = 0.0;
-			double num8 = 0.0;
-			double num9 = 0.0;
-			double num10 = 0.0;
-			this.CondenserFluidTempSensitiveCalculation(fluid, out num7, out num9, out num8, out num10);
+			double wallConductivity = wallThickness / (coil.tubeThickness / coil.tubeK + coil.finCoatingThickness / coil.finCoatingK);
+			coil.tubeResistanceZeller = coil.areaRatio * (wallThickness / wallConductivity);
+			double bubbleTemperature = 0.0;
+			double dPperKelvin = 0.0;
+			double temperatureGlide = 0.0;
+			double previousLiquidTemperature = 0.0;
+			this.CondenserFluidTempSensitiveCalculation(fluid, out bubbleTemperature, out temperatureGlide, out dPperKelvin, out previousLiquidTemperature);
 			Selleno.LordeRio.CoilNEW.RefpropInterpolation.RefrigerantData refrigerantData = new Selleno.LordeRio.CoilNEW.RefpropInterpolation.RefrigerantData();
 			refrigerantData.P = air.Patmosphere;
 			refrigerantData.T = air.i.T;
@@ -73,59 +73,59 @@ namespace Selleno.LordeRio
 			// Air transport properties come from the refrigerant property object called with fluid
 			// index 1. This must run before the capacity estimate because it sets the d, b and o
 			// states of the refrigerant.
-			this.CondenserRefpropCalculations(fluid, num10);
+			this.CondenserRefpropCalculations(fluid, previousLiquidTemperature);
 			// ModeLoad 1 fixes the outlet air temperature from partloadOutletTemperature. Only one
 			// pass of the outer loop is then accepted, with no surface matching.
-			bool flag = air.ModeLoad == 1;
-			double num11;
-			if (flag)
+			bool partLoad = air.ModeLoad == 1;
+			double capacity;
+			if (partLoad)
 			{
 				air.o.T = (double)air.partloadOutletTemperature;
 				air.o.H = Selleno.LordeRio.CoilNEW.AirCalculations.H(air.o.T_K, air.i.w);
-				num11 = air.mf * (air.o.H - air.i.H);
-				fluid.mf = num11 / (fluid.i.H - fluid.o.H);
-				coil.Q = num11;
+				capacity = air.mf * (air.o.H - air.i.H);
+				fluid.mf = capacity / (fluid.i.H - fluid.o.H);
+				coil.Q = capacity;
 			}
 			else
 			{
 				// The first guess takes half of the maximum sensible capacity. For example, with
 				// air.mf 2 kg/s, Cp 1006, refrigerant inlet 80 °C and air 30 °C, this gives
 				// 0.5·2·1006·50 ≈ 50.3 kW, and the outlet air rises to 55 °C.
-				num11 = 0.5 * air.mf * air.i.Cp * (fluid.i.T - air.i.T);
-				fluid.mf = num11 / (fluid.i.H - fluid.o.H);
-				air.o.T = air.i.T + num11 / (air.mf * air.i.Cp);
+				capacity = 0.5 * air.mf * air.i.Cp * (fluid.i.T - air.i.T);
+				fluid.mf = capacity / (fluid.i.H - fluid.o.H);
+				air.o.T = air.i.T + capacity / (air.mf * air.i.Cp);
 				air.o.H = Selleno.LordeRio.CoilNEW.AirCalculations.H(air.o.T_K, air.i.w);
-				coil.Q = num11;
+				coil.Q = capacity;
 			}
-			double num12 = fluid.i.H - fluid.d.H;
-			double num13 = fluid.d.H - fluid.b.H;
-			double num14 = fluid.b.H - fluid.o.H;
-			double num15 = fluid.i.H - fluid.o.H;
+			double dHSuperheat = fluid.i.H - fluid.d.H;
+			double dHTwoPhase = fluid.d.H - fluid.b.H;
+			double dHSubcool = fluid.b.H - fluid.o.H;
+			double dHTotal = fluid.i.H - fluid.o.H;
 			// Fractions of total enthalpy drop in each zone: superheat (inlet to dew, d),
 			// two-phase (dew to bubble, b) and subcooling (bubble to outlet). They sum to 1 and
 			// weight the zone LMTDs below.
-			double num16 = num12 / num15;
-			double num17 = num13 / num15;
-			double num18 = num14 / num15;
+			double fractionSuperheat = dHSuperheat / dHTotal;
+			double fractionTwoPhase = dHTwoPhase / dHTotal;
+			double fractionSubcool = dHSubcool / dHTotal;
 			refrigerantData.T = air.o.T;
 			refrigerantData.P = air.Patmosphere;
 			Selleno.LordeRio.CoilNEW.refpropObject.TemperaturePressure(1, refrigerantData);
 			air.o.Cp = refrigerantData.Cp;
 			int i = 0;
-			while (i < num + 1)
+			while (i < intervalCount + 1)
 			{
 				this.pointSH[i] = new Selleno.LordeRio.CoilNEW.PointData();
 				this.point2P[i] = new Selleno.LordeRio.CoilNEW.PointData();
 				this.pointSC[i] = new Selleno.LordeRio.CoilNEW.PointData();
-				if (i < num)
+				if (i < intervalCount)
 				{
 					this.intervalSH[i] = new Selleno.LordeRio.CoilNEW.IntervalData();
 				}
-				if (i < num)
+				if (i < intervalCount)
 				{
 					this.interval2P[i] = new Selleno.LordeRio.CoilNEW.IntervalData();
 				}
-				if (i < num)
+				if (i < intervalCount)
 				{
 					this.intervalSC[i] = new Selleno.LordeRio.CoilNEW.IntervalData();
 				}
@@ -135,12 +135,12 @@ namespace Selleno.LordeRio
 			// leaves at air.o.T and subcooled air enters at air.i.T. Each boundary is clamped 1 K
 			// below the refrigerant temperature there, so the local temperature difference stays
 			// positive.
-			this.pointSH[num].air.T = air.o.T - coil.Q * num16 / (air.mf * air.o.Cp);
-			if (this.pointSH[num].air.T >= fluid.d.T)
+			this.pointSH[intervalCount].air.T = air.o.T - coil.Q * fractionSuperheat / (air.mf * air.o.Cp);
+			if (this.pointSH[intervalCount].air.T >= fluid.d.T)
 			{
-				this.pointSH[num].air.T = fluid.d.T - 1.0;
+				this.pointSH[intervalCount].air.T = fluid.d.T - 1.0;
 			}
-			this.pointSC[0].air.T = air.i.T + coil.Q * num18 / (air.mf * air.i.Cp);
+			this.pointSC[0].air.T = air.i.T + coil.Q * fractionSubcool / (air.mf * air.i.Cp);
 			if (this.pointSC[0].air.T >= fluid.b.T)
 			{
 				this.pointSC[0].air.T = fluid.b.T - 1.0;
@@ -163,12 +163,12 @@ namespace Selleno.LordeRio
 			bool flag2 = false;
 			Selleno.LordeRio.CoilNEW.PreviousDataCondenser previousDataCondenser = new Selleno.LordeRio.CoilNEW.PreviousDataCondenser();
 			previousDataCondenser.totalInfo = new Selleno.LordeRio.CoilNEW.TotalDataCondenser();
-			previousDataCondenser.pointSH = new Selleno.LordeRio.CoilNEW.PointData[num + 1];
-			previousDataCondenser.point2P = new Selleno.LordeRio.CoilNEW.PointData[num + 1];
-			previousDataCondenser.pointSC = new Selleno.LordeRio.CoilNEW.PointData[num + 1];
-			previousDataCondenser.intervalSH = new Selleno.LordeRio.CoilNEW.IntervalData[num + 1];
-			previousDataCondenser.interval2P = new Selleno.LordeRio.CoilNEW.IntervalData[num + 1];
-			previousDataCondenser.intervalSC = new Selleno.LordeRio.CoilNEW.IntervalData[num + 1];
+			previousDataCondenser.pointSH = new Selleno.LordeRio.CoilNEW.PointData[intervalCount + 1];
+			previousDataCondenser.point2P = new Selleno.LordeRio.CoilNEW.PointData[intervalCount + 1];
+			previousDataCondenser.pointSC = new Selleno.LordeRio.CoilNEW.PointData[intervalCount + 1];
+			previousDataCondenser.intervalSH = new Selleno.LordeRio.CoilNEW.IntervalData[intervalCount + 1];
+			previousDataCondenser.interval2P = new Selleno.LordeRio.CoilNEW.IntervalData[intervalCount + 1];
+			previousDataCondenser.intervalSC = new Selleno.LordeRio.CoilNEW.IntervalData[intervalCount + 1];
 			previousDataCondenser.minSurfaceReserve = 100.0;
 			// Outer loop over outlet air temperature, at most 500 tries. On the last try the best
 			// state seen is restored.
@@ -179,25 +179,25 @@ namespace Selleno.LordeRio
 				{
 					// Later passes rebuild the refrigerant states, capacity and zone boundaries
 					// for the new outlet air temperature chosen at the end of the previous pass.
-					this.CondenserFluidTempSensitiveCalculation(fluid, out num7, out num9, out num8, out num10);
-					this.CondenserRefpropCalculations(fluid, num10);
+					this.CondenserFluidTempSensitiveCalculation(fluid, out bubbleTemperature, out temperatureGlide, out dPperKelvin, out previousLiquidTemperature);
+					this.CondenserRefpropCalculations(fluid, previousLiquidTemperature);
 					air.o.H = Selleno.LordeRio.CoilNEW.AirCalculations.H(air.o.T_K, air.i.w);
 					coil.Q = air.mf * (air.o.H - air.i.H);
 					fluid.mf = coil.Q / (fluid.i.H - fluid.o.H);
 					air.o.Cp = Selleno.LordeRio.CoilNEW.refpropObject.TemperaturePressure(1, air.o.T_K, air.Patmosphere, Selleno.LordeRio.CoilNEW.RefpropInterpolation.Variable.Cp);
-					num12 = fluid.i.H - fluid.d.H;
-					num13 = fluid.d.H - fluid.b.H;
-					num14 = fluid.b.H - fluid.o.H;
-					num15 = fluid.i.H - fluid.o.H;
-					num16 = num12 / num15;
-					num17 = num13 / num15;
-					num18 = num14 / num15;
-					this.pointSH[num].air.T = air.o.T - coil.Q * num16 / (air.mf * air.o.Cp);
-					if (this.pointSH[num].air.T >= fluid.d.T)
+					dHSuperheat = fluid.i.H - fluid.d.H;
+					dHTwoPhase = fluid.d.H - fluid.b.H;
+					dHSubcool = fluid.b.H - fluid.o.H;
+					dHTotal = fluid.i.H - fluid.o.H;
+					fractionSuperheat = dHSuperheat / dHTotal;
+					fractionTwoPhase = dHTwoPhase / dHTotal;
+					fractionSubcool = dHSubcool / dHTotal;
+					this.pointSH[intervalCount].air.T = air.o.T - coil.Q * fractionSuperheat / (air.mf * air.o.Cp);
+					if (this.pointSH[intervalCount].air.T >= fluid.d.T)
 					{
-						this.pointSH[num].air.T = fluid.d.T - 1.0;
+						this.pointSH[intervalCount].air.T = fluid.d.T - 1.0;
 					}
-					this.pointSC[0].air.T = air.i.T + coil.Q * num18 / (air.mf * air.i.Cp);
+					this.pointSC[0].air.T = air.i.T + coil.Q * fractionSubcool / (air.mf * air.i.Cp);
 					if (this.pointSC[0].air.T >= fluid.b.T)
 					{
 						this.pointSC[0].air.T = fluid.b.T - 1.0;
@@ -211,21 +211,21 @@ namespace Selleno.LordeRio
 				{
 					if (k != 0)
 					{
-						this.CondenserRefpropCalculations(fluid, num10);
+						this.CondenserRefpropCalculations(fluid, previousLiquidTemperature);
 						fluid.mf = coil.Q / (fluid.i.H - fluid.o.H);
-						num12 = fluid.i.H - fluid.d.H;
-						num13 = fluid.d.H - fluid.b.H;
-						num14 = fluid.b.H - fluid.o.H;
-						num15 = fluid.i.H - fluid.o.H;
-						num16 = num12 / num15;
-						num17 = num13 / num15;
-						num18 = num14 / num15;
-						this.pointSH[num].air.T = air.o.T - coil.Q * num16 / (air.mf * air.o.Cp);
-						if (this.pointSH[num].air.T >= fluid.d.T)
+						dHSuperheat = fluid.i.H - fluid.d.H;
+						dHTwoPhase = fluid.d.H - fluid.b.H;
+						dHSubcool = fluid.b.H - fluid.o.H;
+						dHTotal = fluid.i.H - fluid.o.H;
+						fractionSuperheat = dHSuperheat / dHTotal;
+						fractionTwoPhase = dHTwoPhase / dHTotal;
+						fractionSubcool = dHSubcool / dHTotal;
+						this.pointSH[intervalCount].air.T = air.o.T - coil.Q * fractionSuperheat / (air.mf * air.o.Cp);
+						if (this.pointSH[intervalCount].air.T >= fluid.d.T)
 						{
-							this.pointSH[num].air.T = fluid.d.T - 1.0;
+							this.pointSH[intervalCount].air.T = fluid.d.T - 1.0;
 						}
-						this.pointSC[0].air.T = air.i.T + coil.Q * num18 / (air.mf * air.i.Cp);
+						this.pointSC[0].air.T = air.i.T + coil.Q * fractionSubcool / (air.mf * air.i.Cp);
 						if (this.pointSC[0].air.T >= fluid.b.T)
 						{
 							this.pointSC[0].air.T = fluid.b.T - 1.0;
@@ -234,13 +234,13 @@ namespace Selleno.LordeRio
 					// Zone end points are tied together. The two-phase start matches the superheat
 					// end and the two-phase end matches the subcooled start, and air moves from
 					// the SC end toward the SH start.
-					this.pointSC[num].air.T = air.i.T;
-					this.pointSC[num].fluid.T = fluid.o.T;
+					this.pointSC[intervalCount].air.T = air.i.T;
+					this.pointSC[intervalCount].fluid.T = fluid.o.T;
 					this.pointSC[0].fluid.T = fluid.b.T;
-					this.point2P[0].air.T = this.pointSH[num].air.T;
+					this.point2P[0].air.T = this.pointSH[intervalCount].air.T;
 					this.point2P[0].fluid.T = fluid.d.T;
-					this.point2P[num].air.T = this.pointSC[0].air.T;
-					this.point2P[num].fluid.T = fluid.b.T;
+					this.point2P[intervalCount].air.T = this.pointSC[0].air.T;
+					this.point2P[intervalCount].fluid.T = fluid.b.T;
 					this.pointSH[0].air.T = air.o.T;
 					this.pointSH[0].fluid.T = fluid.i.T;
 					this.pointSH[num2].fluid.T = fluid.d.T;
@@ -252,64 +252,64 @@ namespace Selleno.LordeRio
 					this.point2P[0].fluid.mu = fluid.d.mu;
 					this.point2P[0].fluid.rho = fluid.d.rho;
 					this.point2P[0].fluid.ST = fluid.d.ST;
-					this.point2P[num].fluid.Cp = fluid.b.Cp;
-					this.point2P[num].fluid.H = fluid.b.H;
-					this.point2P[num].fluid.K = fluid.b.k;
-					this.point2P[num].fluid.mu = fluid.b.mu;
-					this.point2P[num].fluid.rho = fluid.b.rho;
-					this.point2P[num].fluid.ST = fluid.b.ST;
-					this.StepByStepCondenserPointTemperature(air, this.pointSH, num);
+					this.point2P[intervalCount].fluid.Cp = fluid.b.Cp;
+					this.point2P[intervalCount].fluid.H = fluid.b.H;
+					this.point2P[intervalCount].fluid.K = fluid.b.k;
+					this.point2P[intervalCount].fluid.mu = fluid.b.mu;
+					this.point2P[intervalCount].fluid.rho = fluid.b.rho;
+					this.point2P[intervalCount].fluid.ST = fluid.b.ST;
+					this.StepByStepCondenserPointTemperature(air, this.pointSH, intervalCount);
 					// Every zone passes pointSH as the last argument. The two-phase and subcooled
 					// zones therefore read their reference data from the superheat points.
-					this.StepByStepCondenserAirAndFluidProperties(air, fluid, this.pointSH, num, coil, this.pointSH);
-					this.StepByStepCondenserIntervalCapacityAndLMTD(air, fluid, this.pointSH, this.intervalSH, num);
-					this.AirSideHeatTransfer(num, this.pointSH, this.intervalSH, air, coil);
-					this.StepByStepCondenserFluidSideHeatTransfer(num, this.pointSH, this.intervalSH, air, fluid, coil);
-					this.OverallHeatTransferCoefficient(num, this.pointSH, this.intervalSH, coil);
-					this.StepByStepCondenserTotalValues(num, this.pointSH, this.intervalSH, air, fluid, coil, totalDataCondenser.SH);
-					this.StepByStepCondenserPointTemperature(air, this.point2P, num);
-					this.StepByStepCondenserAirAndFluidProperties(air, fluid, this.point2P, num, coil, this.pointSH);
-					this.StepByStepCondenserIntervalCapacityAndLMTD(air, fluid, this.point2P, this.interval2P, num);
-					this.AirSideHeatTransfer(num, this.point2P, this.interval2P, air, coil);
+					this.StepByStepCondenserAirAndFluidProperties(air, fluid, this.pointSH, intervalCount, coil, this.pointSH);
+					this.StepByStepCondenserIntervalCapacityAndLMTD(air, fluid, this.pointSH, this.intervalSH, intervalCount);
+					this.AirSideHeatTransfer(intervalCount, this.pointSH, this.intervalSH, air, coil);
+					this.StepByStepCondenserFluidSideHeatTransfer(intervalCount, this.pointSH, this.intervalSH, air, fluid, coil);
+					this.OverallHeatTransferCoefficient(intervalCount, this.pointSH, this.intervalSH, coil);
+					this.StepByStepCondenserTotalValues(intervalCount, this.pointSH, this.intervalSH, air, fluid, coil, totalDataCondenser.SH);
+					this.StepByStepCondenserPointTemperature(air, this.point2P, intervalCount);
+					this.StepByStepCondenserAirAndFluidProperties(air, fluid, this.point2P, intervalCount, coil, this.pointSH);
+					this.StepByStepCondenserIntervalCapacityAndLMTD(air, fluid, this.point2P, this.interval2P, intervalCount);
+					this.AirSideHeatTransfer(intervalCount, this.point2P, this.interval2P, air, coil);
 					int num21 = 20;
 					// The two-phase refrigerant coefficient depends on the wall state it produces,
 					// so it is repeated up to 21 times until hFluid changes by less than 0.001.
 					for (int l = 0; l < num21 + 1; l++)
 					{
-						this.StepByStepCondenser2PFluidSideHeatTransfer(this.point2P, this.interval2P, fluid, coil, num, l);
-						this.OverallHeatTransferCoefficient(num, this.point2P, this.interval2P, coil);
-						this.StepByStepCondenser2PTotalValues(num, this.point2P, this.interval2P, air, fluid, coil, totalDataCondenser.TP);
+						this.StepByStepCondenser2PFluidSideHeatTransfer(this.point2P, this.interval2P, fluid, coil, intervalCount, l);
+						this.OverallHeatTransferCoefficient(intervalCount, this.point2P, this.interval2P, coil);
+						this.StepByStepCondenser2PTotalValues(intervalCount, this.point2P, this.interval2P, air, fluid, coil, totalDataCondenser.TP);
 						if (l != 0 && System.Math.Abs(totalDataCondenser.TP.hFluid - estimationInformation.hfluid) < 0.001)
 						{
 							break;
 						}
 						estimationInformation.hfluid = totalDataCondenser.TP.hFluid;
 					}
-					this.StepByStepCondenserPointTemperature(air, this.pointSC, num);
-					this.StepByStepCondenserAirAndFluidProperties(air, fluid, this.pointSC, num, coil, this.pointSH);
-					this.StepByStepCondenserIntervalCapacityAndLMTD(air, fluid, this.pointSC, this.intervalSC, num);
-					this.AirSideHeatTransfer(num, this.pointSC, this.intervalSC, air, coil);
-					this.StepByStepCondenserFluidSideHeatTransfer(num, this.pointSC, this.intervalSC, air, fluid, coil);
-					this.OverallHeatTransferCoefficient(num, this.pointSC, this.intervalSC, coil);
-					this.StepByStepCondenserTotalValues(num, this.pointSC, this.intervalSC, air, fluid, coil, totalDataCondenser.SC);
-					air.LMTD = totalDataCondenser.SH.dtm * num16 + totalDataCondenser.TP.dtm * num17 + totalDataCondenser.SC.dtm * num18;
+					this.StepByStepCondenserPointTemperature(air, this.pointSC, intervalCount);
+					this.StepByStepCondenserAirAndFluidProperties(air, fluid, this.pointSC, intervalCount, coil, this.pointSH);
+					this.StepByStepCondenserIntervalCapacityAndLMTD(air, fluid, this.pointSC, this.intervalSC, intervalCount);
+					this.AirSideHeatTransfer(intervalCount, this.pointSC, this.intervalSC, air, coil);
+					this.StepByStepCondenserFluidSideHeatTransfer(intervalCount, this.pointSC, this.intervalSC, air, fluid, coil);
+					this.OverallHeatTransferCoefficient(intervalCount, this.pointSC, this.intervalSC, coil);
+					this.StepByStepCondenserTotalValues(intervalCount, this.pointSC, this.intervalSC, air, fluid, coil, totalDataCondenser.SC);
+					air.LMTD = totalDataCondenser.SH.dtm * fractionSuperheat + totalDataCondenser.TP.dtm * fractionTwoPhase + totalDataCondenser.SC.dtm * fractionSubcool;
 					totalDataCondenser.requiredSurface = totalDataCondenser.SH.requiredSurface + totalDataCondenser.TP.requiredSurface + totalDataCondenser.SC.requiredSurface;
-					totalDataCondenser.SH.dPFluid = this.CondenserFluidSidedPTube(num, this.pointSH, this.intervalSH, air, fluid, coil, totalDataCondenser);
-					totalDataCondenser.SC.dPFluid = this.CondenserFluidSidedPTube(num, this.pointSC, this.intervalSC, air, fluid, coil, totalDataCondenser);
-					totalDataCondenser.TP.dPFluid = this.dPTubeCondenserTwoPhase(num, fluid, air, this.point2P, this.interval2P, coil, totalDataCondenser);
-					// Converts each zone's pressure drop to a temperature loss using num8 from the
-					// sensitivity calculation. The same factor converts the total at the end.
-					double regularg = totalDataCondenser.SH.dPFluid / num8;
-					double regularg2 = totalDataCondenser.TP.dPFluid / num8;
-					double regularg3 = totalDataCondenser.SC.dPFluid / num8;
+					totalDataCondenser.SH.dPFluid = this.CondenserFluidSidedPTube(intervalCount, this.pointSH, this.intervalSH, air, fluid, coil, totalDataCondenser);
+					totalDataCondenser.SC.dPFluid = this.CondenserFluidSidedPTube(intervalCount, this.pointSC, this.intervalSC, air, fluid, coil, totalDataCondenser);
+					totalDataCondenser.TP.dPFluid = this.dPTubeCondenserTwoPhase(intervalCount, fluid, air, this.point2P, this.interval2P, coil, totalDataCondenser);
+					// Converts each zone's pressure drop to a temperature loss using dPperKelvin from
+					// the sensitivity calculation. The same factor converts the total at the end.
+					double regularg = totalDataCondenser.SH.dPFluid / dPperKelvin;
+					double regularg2 = totalDataCondenser.TP.dPFluid / dPperKelvin;
+					double regularg3 = totalDataCondenser.SC.dPFluid / dPperKelvin;
 					if (k != 0 && (System.Math.Abs(estimationInformation.TemperatureLoss - regularg2) < 0.01 || k > num20 + 1))
 					{
 						break;
 					}
-					this.CondenserFluidTempSensitiveCalculationWithdK(num, this.pointSH, this.pointSC, this.point2P, fluid, regularg, regularg3, regularg2, out num7, out num9, out num10);
+					this.CondenserFluidTempSensitiveCalculationWithdK(intervalCount, this.pointSH, this.pointSC, this.point2P, fluid, regularg, regularg3, regularg2, out bubbleTemperature, out temperatureGlide, out previousLiquidTemperature);
 					// If subcooled refrigerant leaves no warmer than the entering air, the heat
 					// balance is impossible. The inner loop stops and the pass is flagged.
-					if (this.pointSC[num].fluid.T <= this.pointSC[num].air.T)
+					if (this.pointSC[intervalCount].fluid.T <= this.pointSC[intervalCount].air.T)
 					{
 						flag2 = true;
 						break;
@@ -331,12 +331,12 @@ namespace Selleno.LordeRio
 					previousDataCondenser.totalInfo.SH = totalDataCondenser.SH.Copy();
 					previousDataCondenser.totalInfo.SC = totalDataCondenser.SC.Copy();
 					previousDataCondenser.totalInfo.TP = totalDataCondenser.TP.Copy();
-					for (int m = 0; m <= num; m++)
+					for (int m = 0; m <= intervalCount; m++)
 					{
 						previousDataCondenser.pointSC[m] = this.pointSC[m].Copy();
 						previousDataCondenser.point2P[m] = this.point2P[m].Copy();
 						previousDataCondenser.pointSH[m] = this.pointSH[m].Copy();
-						if (m < num)
+						if (m < intervalCount)
 						{
 							previousDataCondenser.intervalSH[m] = this.intervalSH[m].Copy();
 							previousDataCondenser.intervalSC[m] = this.intervalSC[m].Copy();
@@ -350,7 +350,7 @@ namespace Selleno.LordeRio
 					coil.SurfaceReserveErrorType = 4;
 					return;
 				}
-				if (flag2 && flag)
+				if (flag2 && partLoad)
 				{
 					coil.SurfaceReserveErrorType = 4;
 					return;
@@ -379,7 +379,7 @@ namespace Selleno.LordeRio
 					}
 				}
 				// Stops on part load, on a reserve within 0.1 %, at a bound, or on the final try.
-				if (flag || System.Math.Abs(coil.surfaceReserve) < 0.001 || flag3 || j >= num19 - 1)
+				if (partLoad || System.Math.Abs(coil.surfaceReserve) < 0.001 || flag3 || j >= num19 - 1)
 				{
 					if (j >= num19 - 1)
 					{
@@ -389,12 +389,12 @@ namespace Selleno.LordeRio
 						totalDataCondenser.SC = previousDataCondenser.totalInfo.SC;
 						totalDataCondenser.SH = previousDataCondenser.totalInfo.SH;
 						totalDataCondenser.TP = previousDataCondenser.totalInfo.TP;
-						for (int m = 0; m <= num; m++)
+						for (int m = 0; m <= intervalCount; m++)
 						{
 							this.pointSH[m] = previousDataCondenser.pointSH[m].Copy();
 							this.pointSC[m] = previousDataCondenser.pointSC[m].Copy();
 							this.point2P[m] = previousDataCondenser.point2P[m].Copy();
-							if (m < num)
+							if (m < intervalCount)
 							{
 								this.intervalSH[m] = previousDataCondenser.intervalSH[m].Copy();
 								this.intervalSC[m] = previousDataCondenser.intervalSC[m].Copy();
@@ -403,8 +403,8 @@ namespace Selleno.LordeRio
 						}
 					}
 					totalDataCondenser.dPFluid = totalDataCondenser.SH.dPFluid + totalDataCondenser.SC.dPFluid + totalDataCondenser.TP.dPFluid;
-					fluid.dP_K = totalDataCondenser.dPFluid / num8;
-					if (this.pointSC[num].fluid.T <= this.pointSC[num].air.T)
+					fluid.dP_K = totalDataCondenser.dPFluid / dPperKelvin;
+					if (this.pointSC[intervalCount].fluid.T <= this.pointSC[intervalCount].air.T)
 					{
 						coil.SurfaceReserveErrorType = 4;
 						return;
@@ -422,7 +422,7 @@ namespace Selleno.LordeRio
 					// Converts the reserve to a percentage. A mismatch above 5 % without part load
 					// is reported as error 3 and the capacity totals below are not filled in.
 					coil.surfaceReserve *= 100.0;
-					if (System.Math.Abs(coil.surfaceReserve) > 5.0 && !flag)
+					if (System.Math.Abs(coil.surfaceReserve) > 5.0 && !partLoad)
 					{
 						coil.SurfaceReserveErrorType = 3;
 						return;
@@ -435,16 +435,16 @@ namespace Selleno.LordeRio
 					coil.Qs = coil.Q;
 					coil.Ql = 0.0;
 					coil.Qfrost = 0.0;
-					air.LMTD = totalDataCondenser.SH.dtm * num16 + totalDataCondenser.TP.dtm * num17 + totalDataCondenser.SC.dtm * num18;
+					air.LMTD = totalDataCondenser.SH.dtm * fractionSuperheat + totalDataCondenser.TP.dtm * fractionTwoPhase + totalDataCondenser.SC.dtm * fractionSubcool;
 					coil.globalExchangeCoefficient = coil.Q / air.LMTD / coil.surfaceExchange;
 					air.o.T = this.pointSH[0].air.T;
 					air.o.w = this.pointSH[0].air.w;
 					air.o.H = this.pointSH[0].air.H;
 					air.o.phi = Selleno.LordeRio.CoilNEW.AirCalculations.phi1(air.o.T_K, air.o.w, air.Patmosphere);
 					air.o.Twb_K = Selleno.LordeRio.CoilNEW.AirCalculations.Twb(air.o.T_K, air.o.phi, air.Patmosphere);
-					totalDataCondenser.SH.dPAirDry = this.StepByStepCondenserAirSidePressureDrop(num, this.pointSH, this.intervalSH, air, coil, totalDataCondenser);
-					totalDataCondenser.SC.dPAirDry = this.StepByStepCondenserAirSidePressureDrop(num, this.pointSC, this.intervalSC, air, coil, totalDataCondenser);
-					totalDataCondenser.TP.dPAirDry = this.StepByStepCondenserAirSidePressureDrop(num, this.point2P, this.interval2P, air, coil, totalDataCondenser);
+					totalDataCondenser.SH.dPAirDry = this.StepByStepCondenserAirSidePressureDrop(intervalCount, this.pointSH, this.intervalSH, air, coil, totalDataCondenser);
+					totalDataCondenser.SC.dPAirDry = this.StepByStepCondenserAirSidePressureDrop(intervalCount, this.pointSC, this.intervalSC, air, coil, totalDataCondenser);
+					totalDataCondenser.TP.dPAirDry = this.StepByStepCondenserAirSidePressureDrop(intervalCount, this.point2P, this.interval2P, air, coil, totalDataCondenser);
 					air.dP = totalDataCondenser.SH.dPAirDry + totalDataCondenser.SC.dPAirDry + totalDataCondenser.TP.dPAirDry;
 					if (coil.fin.type == Selleno.LordeRio.CoilNEW.Database.FinType.Louvred)
 					{
@@ -514,7 +514,7 @@ namespace Selleno.LordeRio
 						refrigerant.mf = fluid.mf * num28;
 						coilProperties.tubeCount = (int)array[m];
 						coilProperties.circuitCount = (int)array2[m];
-						full_dP = this.StepByStepCondenserFluidSidedPManifold(num, refrigerant, coilProperties);
+						full_dP = this.StepByStepCondenserFluidSidedPManifold(intervalCount, refrigerant, coilProperties);
 						full_dPTot += full_dP * num28;
 						coil.manifoldInletFluidSpeed += coilProperties.manifoldInletFluidSpeed * num28;
 						coil.manifoldOutletFluidSpeed += coilProperties.manifoldOutletFluidSpeed * num28;
@@ -529,7 +529,7 @@ namespace Selleno.LordeRio
 				temperatureControl.PositiveSR = false;
 				temperatureControl.AirOutTempNearTheoMin = false;
 				temperatureControl.NegativeSR = false;
-				this.StepByStepCondenserEstimateAirOutletTemperature(j, num, coil.surfaceReserve, this.pointSH, air, fluid, coil, estimationInformation, temperatureControl);
+				this.StepByStepCondenserEstimateAirOutletTemperature(j, intervalCount, coil.surfaceReserve, this.pointSH, air, fluid, coil, estimationInformation, temperatureControl);
 			}
 		}
 	}
