@@ -160,7 +160,7 @@ namespace Selleno.LordeRio
 			temperatureControl.AirOutTempNearTheoMin = false;
 			temperatureControl.NegativeSR = false;
 			temperatureControl.CheckForTheoMaxMin = true;
-			bool flag2 = false;
+			bool temperatureCross = false;
 			Selleno.LordeRio.CoilNEW.PreviousDataCondenser previousDataCondenser = new Selleno.LordeRio.CoilNEW.PreviousDataCondenser();
 			previousDataCondenser.totalInfo = new Selleno.LordeRio.CoilNEW.TotalDataCondenser();
 			previousDataCondenser.pointSH = new Selleno.LordeRio.CoilNEW.PointData[intervalCount + 1];
@@ -172,8 +172,8 @@ namespace Selleno.LordeRio
 			previousDataCondenser.minSurfaceReserve = 100.0;
 			// Outer loop over outlet air temperature, at most 500 tries. On the last try the best
 			// state seen is restored.
-			int num19 = 500;
-			for (int j = 0; j < num19; j++)
+			int outerPassLimit = 500;
+			for (int j = 0; j < outerPassLimit; j++)
 			{
 				if (j != 0)
 				{
@@ -203,11 +203,11 @@ namespace Selleno.LordeRio
 						this.pointSC[0].air.T = fluid.b.T - 1.0;
 					}
 				}
-				int num20 = 10;
+				int innerPassLimit = 10;
 				// Inner loop of at most 10 passes. It refreshes the refrigerant saturation
 				// temperatures for the pressure loss in each zone until the two-phase temperature
 				// loss changes by less than 0.01.
-				for (int k = 0; k < num20; k++)
+				for (int k = 0; k < innerPassLimit; k++)
 				{
 					if (k != 0)
 					{
@@ -271,10 +271,10 @@ namespace Selleno.LordeRio
 					this.StepByStepCondenserAirAndFluidProperties(air, fluid, this.point2P, intervalCount, coil, this.pointSH);
 					this.StepByStepCondenserIntervalCapacityAndLMTD(air, fluid, this.point2P, this.interval2P, intervalCount);
 					this.AirSideHeatTransfer(intervalCount, this.point2P, this.interval2P, air, coil);
-					int num21 = 20;
+					int twoPhasePassLimit = 20;
 					// The two-phase refrigerant coefficient depends on the wall state it produces,
 					// so it is repeated up to 21 times until hFluid changes by less than 0.001.
-					for (int l = 0; l < num21 + 1; l++)
+					for (int l = 0; l < twoPhasePassLimit + 1; l++)
 					{
 						this.StepByStepCondenser2PFluidSideHeatTransfer(this.point2P, this.interval2P, fluid, coil, intervalCount, l);
 						this.OverallHeatTransferCoefficient(intervalCount, this.point2P, this.interval2P, coil);
@@ -302,7 +302,7 @@ namespace Selleno.LordeRio
 					double regularg = totalDataCondenser.SH.dPFluid / dPperKelvin;
 					double regularg2 = totalDataCondenser.TP.dPFluid / dPperKelvin;
 					double regularg3 = totalDataCondenser.SC.dPFluid / dPperKelvin;
-					if (k != 0 && (System.Math.Abs(estimationInformation.TemperatureLoss - regularg2) < 0.01 || k > num20 + 1))
+					if (k != 0 && (System.Math.Abs(estimationInformation.TemperatureLoss - regularg2) < 0.01 || k > innerPassLimit + 1))
 					{
 						break;
 					}
@@ -311,7 +311,7 @@ namespace Selleno.LordeRio
 					// balance is impossible. The inner loop stops and the pass is flagged.
 					if (this.pointSC[intervalCount].fluid.T <= this.pointSC[intervalCount].air.T)
 					{
-						flag2 = true;
+						temperatureCross = true;
 						break;
 					}
 					estimationInformation.TemperatureLoss = regularg2;
@@ -345,18 +345,18 @@ namespace Selleno.LordeRio
 					}
 					previousDataCondenser.minSurfaceReserve = coil.surfaceReserve;
 				}
-				if (flag2 && coil.surfaceReserve > 0.0)
+				if (temperatureCross && coil.surfaceReserve > 0.0)
 				{
 					coil.SurfaceReserveErrorType = 4;
 					return;
 				}
-				if (flag2 && partLoad)
+				if (temperatureCross && partLoad)
 				{
 					coil.SurfaceReserveErrorType = 4;
 					return;
 				}
-				flag2 = false;
-				bool flag3 = false;
+				temperatureCross = false;
+				bool stuckAtLimit = false;
 				if (temperatureControl.CheckForTheoMaxMin)
 				{
 					// The estimator sets these flags when it pins the outlet temperature at the
@@ -365,7 +365,7 @@ namespace Selleno.LordeRio
 					// the sign reverses, bound checking is turned off for the rest of the run.
 					if ((temperatureControl.AirOutTempNearTheoMax && temperatureControl.PositiveSR && coil.surfaceReserve > 0.0) || (temperatureControl.AirOutTempNearTheoMin && temperatureControl.NegativeSR && coil.surfaceReserve < 0.0))
 					{
-						flag3 = true;
+						stuckAtLimit = true;
 					}
 					else
 					{
@@ -379,9 +379,9 @@ namespace Selleno.LordeRio
 					}
 				}
 				// Stops on part load, on a reserve within 0.1 %, at a bound, or on the final try.
-				if (partLoad || System.Math.Abs(coil.surfaceReserve) < 0.001 || flag3 || j >= num19 - 1)
+				if (partLoad || System.Math.Abs(coil.surfaceReserve) < 0.001 || stuckAtLimit || j >= outerPassLimit - 1)
 				{
-					if (j >= num19 - 1)
+					if (j >= outerPassLimit - 1)
 					{
 						air = previousDataCondenser.air.Copy();
 						coil = previousDataCondenser.coil.Copy();
@@ -454,15 +454,15 @@ namespace Selleno.LordeRio
 					}
 					// Mass flux per circuit, based on the round bore. Grooved tubes use the area
 					// Ai instead, scaled by 10^6, which appears to convert mm² to m².
-					double num22 = fluid.mf / ((double)coil.circuitCount * Selleno.LordeRio.CoilNEW.pi * Power(coil.tubeDiameterInternal, 2) / 4.0);
+					double massFlux = fluid.mf / ((double)coil.circuitCount * Selleno.LordeRio.CoilNEW.pi * Power(coil.tubeDiameterInternal, 2) / 4.0);
 					if (coil.tubeGrooved.GrooveHeight != 0.0)
 					{
 						double ai = coil.tubeFactors.Ai;
-						double num23 = ai * (double)coil.circuitCount / Power(10.0, 6.0);
-						num22 = fluid.mf / num23;
+						double flowArea = ai * (double)coil.circuitCount / Power(10.0, 6.0);
+						massFlux = fluid.mf / flowArea;
 					}
-					coil.tubeFluidVelocityLiquid = num22 / fluid.o.rho;
-					coil.tubeFluidVelocityVapor = num22 / fluid.i.rho;
+					coil.tubeFluidVelocityLiquid = massFlux / fluid.o.rho;
+					coil.tubeFluidVelocityVapor = massFlux / fluid.i.rho;
 					fluid.vf = fluid.mf / this.pointSH[0].fluid.rho;
 					fluid.dP = totalDataCondenser.dPFluid;
 					this.GetManifoldProperties((Selleno.LordeRio.CoilNEW.Mixture)null, fluid, coil, coil);
@@ -471,19 +471,19 @@ namespace Selleno.LordeRio
 					// Spreads tubes and circuits over manifold sets as evenly as possible, with
 					// the remainder going to the last sets. For example, 10 tubes in 3 sets give
 					// 3, 3, 4.
-					double num24 = (double)((float)coil.tubeCount % (float)coil.manifoldSetCount);
-					double num25 = (double)((float)coil.circuitCount % (float)coil.manifoldSetCount);
+					double tubeRemainder = (double)((float)coil.tubeCount % (float)coil.manifoldSetCount);
+					double circuitRemainder = (double)((float)coil.circuitCount % (float)coil.manifoldSetCount);
 					for (int m = 0; m < coil.manifoldSetCount; m++)
 					{
-						double num26 = System.Math.Floor((double)((float)coil.tubeCount) / (float)coil.manifoldSetCount);
-						array[m] = num26;
-						if ((float)(m + 1) > (float)((double)coil.manifoldSetCount - num24))
+						double evenTubesPerSet = System.Math.Floor((double)((float)coil.tubeCount) / (float)coil.manifoldSetCount);
+						array[m] = evenTubesPerSet;
+						if ((float)(m + 1) > (float)((double)coil.manifoldSetCount - tubeRemainder))
 						{
 							array[m] += 1.0;
 						}
-						double num27 = System.Math.Floor((double)((float)coil.circuitCount) / (float)coil.manifoldSetCount);
-						array2[m] = num27;
-						if ((float)(m + 1) > (float)((double)coil.manifoldSetCount - num25))
+						double evenCircuitsPerSet = System.Math.Floor((double)((float)coil.circuitCount) / (float)coil.manifoldSetCount);
+						array2[m] = evenCircuitsPerSet;
+						if ((float)(m + 1) > (float)((double)coil.manifoldSetCount - circuitRemainder))
 						{
 							array2[m] += 1.0;
 						}
@@ -503,21 +503,21 @@ namespace Selleno.LordeRio
 					coil.manifoldOutletInnerDiameter = coilProperties.manifoldOutletInnerDiameter;
 					double full_dP = 0.0;
 					double full_dPTot = 0.0;
-					double num28 = 0.0;
+					double tubeShare = 0.0;
 					coil.manifoldInletFluidSpeed = 0.0;
 					coil.manifoldOutletFluidSpeed = 0.0;
 					for (int m = 0; m < coil.manifoldSetCount; m++)
 					{
 						// Each set gets refrigerant flow in proportion to its tube share. Pressure
 						// drop and speeds are averaged with the same weights.
-						num28 = array[m] / (double)coil.tubeCount;
-						refrigerant.mf = fluid.mf * num28;
+						tubeShare = array[m] / (double)coil.tubeCount;
+						refrigerant.mf = fluid.mf * tubeShare;
 						coilProperties.tubeCount = (int)array[m];
 						coilProperties.circuitCount = (int)array2[m];
 						full_dP = this.StepByStepCondenserFluidSidedPManifold(intervalCount, refrigerant, coilProperties);
-						full_dPTot += full_dP * num28;
-						coil.manifoldInletFluidSpeed += coilProperties.manifoldInletFluidSpeed * num28;
-						coil.manifoldOutletFluidSpeed += coilProperties.manifoldOutletFluidSpeed * num28;
+						full_dPTot += full_dP * tubeShare;
+						coil.manifoldInletFluidSpeed += coilProperties.manifoldInletFluidSpeed * tubeShare;
+						coil.manifoldOutletFluidSpeed += coilProperties.manifoldOutletFluidSpeed * tubeShare;
 					}
 					coil.manifoldPressureDrop = full_dPTot;
 					fluid.dP = coil.manifoldPressureDrop + totalDataCondenser.dPFluid;
