@@ -491,7 +491,7 @@ fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating ==
                     }
                     else
                     {
-                        air.o.T = (double)input.AirTemperatureOutlet;
+                        air.o.T = input.AirTemperatureOutlet;
                         air.o.H = AirCalculations.H(air.o.T + 273.15, air.i.w);
 
                         q = air.mf * (air.o.H - air.i.H);
@@ -521,7 +521,7 @@ fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating ==
                 }
                 else
                 {
-                    air.o.T = (double)input.AirTemperatureOutlet;
+                    air.o.T = input.AirTemperatureOutlet;
                     air.o.H = AirCalculations.H(air.o.T + 273.15, air.i.w);
 
                     Q = air.mf * (air.o.H - air.i.H);
@@ -594,7 +594,7 @@ fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating ==
 
                 // An even number of passes puts both manifolds on the same side (RL_RL). An odd
                 // number puts them on opposite sides (LR_RL).
-                coil.manifoldPosition = Math.Floor((double)coil.passCount) % 2 == 0 ? ManifoldPosition.LL_RR : ManifoldPosition.LR_RL;
+                coil.manifoldPosition = Math.Floor(coil.passCount) % 2 == 0 ? ManifoldPosition.LL_RR : ManifoldPosition.LR_RL;
 
                 if (input.ModeLength != 0)
                 {

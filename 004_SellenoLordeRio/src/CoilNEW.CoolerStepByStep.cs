@@ -235,8 +235,8 @@ namespace Selleno.LordeRio
 				// proportion to each interval's share of capacity, so an interval carrying 30% of
 				// totals.q takes 30% of the drop. A zero totals.q yields NaN here.
 				point[i].TfluidCorrected = point[i - 1].TfluidCorrected -
-					(point[0].fluid.T - point[NrOfIntervals].fluid.T) * ((double)interval[i - 1].qtotal /
-					(double)totals.q);
+					(point[0].fluid.T - point[NrOfIntervals].fluid.T) * (interval[i - 1].qtotal /
+					totals.q);
 			}
 
             for (int i = 1; i < NrOfIntervals + 1; i++)
@@ -255,7 +255,7 @@ namespace Selleno.LordeRio
 				}
 				// Each interval's required surface follows from its capacity, U and mean
 				// difference. A zero U or dtmx gives infinity.
-				interval[i - 1].area = (double)interval[i - 1].qtotal / ((interval[i - 1].U) * (interval[i - 1].dtmx));
+				interval[i - 1].area = interval[i - 1].qtotal / ((interval[i - 1].U) * (interval[i - 1].dtmx));
 			}
 
             // totals ----------
@@ -574,13 +574,13 @@ namespace Selleno.LordeRio
 				{
 					double wDeltaInInterval = point[i - 1].air.w - point[i].air.w;
 
-					DeltaH = DeltaH * (1 - wDeltaInInterval) + (double)mixture.Cp * wDeltaInInterval;
-					AirKinematicViscosity = AirKinematicViscosity * (1 - wDeltaInInterval) + (double)mixture.mu * wDeltaInInterval;
+					DeltaH = DeltaH * (1 - wDeltaInInterval) + mixture.Cp * wDeltaInInterval;
+					AirKinematicViscosity = AirKinematicViscosity * (1 - wDeltaInInterval) + mixture.mu * wDeltaInInterval;
 
 					// Volume fraction of the condensed water, converted from its mass share using
 					// both densities.
-					double xWater = wDeltaInInterval / (double)mixture.rho / ((1 - wDeltaInInterval) / rho + wDeltaInInterval / (double)mixture.rho);
-					rho = (1 - xWater) * (point[i].air.rho) + xWater * (double)mixture.rho;
+					double xWater = wDeltaInInterval / mixture.rho / ((1 - wDeltaInInterval) / rho + wDeltaInInterval / mixture.rho);
+					rho = (1 - xWater) * (point[i].air.rho) + xWater * mixture.rho;
 
 					double x = 1;
 

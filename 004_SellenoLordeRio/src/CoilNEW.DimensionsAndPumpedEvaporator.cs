@@ -49,7 +49,7 @@ namespace Selleno.LordeRio
                         // Vapor mass flow per circuit is mf / circuitCount / CirculationRate. For
                         // example, mf 2.0 kg/s over 10 circuits at rate 4 gives 0.05 kg/s per
                         // circuit.
-                        double totalVaporMassflow = refrigerant.mf / (double)coil.circuitCount / refrigerant.CirculationRate;
+                        double totalVaporMassflow = refrigerant.mf / coil.circuitCount / refrigerant.CirculationRate;
                         // This holds the vapor volume flow in m³/s. For example,
                         // 0.05 kg/s at rho 10 kg/m³ gives 0.005 m³/s.
                         double totalVaporVolumeFlow = totalVaporMassflow / refrigerant.d.rho;
@@ -114,7 +114,7 @@ namespace Selleno.LordeRio
                         maximumAllowedVelocity = 1;
                     else
                     {
-                        double totalVaporMassflow = refrigerant.mf / (double)coil.circuitCount / refrigerant.CirculationRate;
+                        double totalVaporMassflow = refrigerant.mf / coil.circuitCount / refrigerant.CirculationRate;
                         double totalVaporVolumeFlow = totalVaporMassflow / refrigerant.d.rho;
                         double vaporVelocityTube = totalVaporVolumeFlow / (pi * Math.Pow(((coil.tubeDiameterInternal / 2.0)), 2.0));
                         maximumAllowedVelocity = vaporVelocityTube;

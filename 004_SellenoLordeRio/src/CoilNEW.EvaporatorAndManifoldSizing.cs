@@ -774,7 +774,7 @@ namespace Selleno.LordeRio
                                 // circuits / sets / rows tells whether more than one circuit per
                                 // row feeds each manifold. It selects the minimum outer diameter
                                 // (factor, in mm) that the chosen size must reach.
-                                volume = (double)coil.circuitCount / coil.manifoldSetCount / coil.rowCount;
+                                volume = coil.circuitCount / coil.manifoldSetCount / coil.rowCount;
                                 if (volume > 1)
                                 {
                                     if (coil.tubeDiameter.name == "5/16") factor = 22; //5/16 is 9.525mm
@@ -870,7 +870,7 @@ namespace Selleno.LordeRio
                                     maxVelocity = tubeVelocity;
                                 }
 
-                                volume = (double)coil.circuitCount / coil.manifoldSetCount / coil.rowCount;
+                                volume = coil.circuitCount / coil.manifoldSetCount / coil.rowCount;
                                 if (volume > 1)
                                 {
                                     factor = 26.9;

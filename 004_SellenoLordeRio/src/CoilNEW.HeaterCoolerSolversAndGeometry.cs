@@ -104,7 +104,7 @@ namespace Selleno.LordeRio
       {
         // At part load the air outlet temperature is the input. point[0] is the air outlet and
         // point[INT] is the air inlet.
-        point[0].air.T = (double)air.partloadOutletTemperature;
+        point[0].air.T = air.partloadOutletTemperature;
         point[0].air.H = AirCalculations.H(point[0].air.T + 273.15, air.i.w);
         point[INT].air.T = air.i.T;
         point[INT].air.H = AirCalculations.H(point[INT].air.T_K, air.i.w);

@@ -749,7 +749,7 @@ namespace Selleno.LordeRio
                 {
                     // Both branches assign the same value. The cast only matters if
                     // partloadOutletTemperature is nullable.
-                    point[0].air.T = (double)air.partloadOutletTemperature;
+                    point[0].air.T = air.partloadOutletTemperature;
                 }
                 else
                 {

@@ -56,7 +56,7 @@ namespace Selleno.LordeRio
 					mixtureDataReynoldTwintner.T = point[i].Twinner;
 					FluidMixtures.GetMixtureDataAllVariables(fluid.ID, fluid.mixtureRatio, mixtureDataReynoldTwintner);
 
-					double my = (double)(mu_e / mixtureDataReynoldTwintner.mu);
+					double my = mu_e / mixtureDataReynoldTwintner.mu;
 
 					double Y1 = coil.TurbulatorTwistedTape.Pitch / coil.tubeDiameterInternal;
 					double Re_eq = Re / Math.Pow(Y1, 0.5) * (Math.PI / (Math.PI - 4 * coil.TurbulatorTwistedTape.Thickness / coil.tubeDiameterInternal)) *
@@ -113,7 +113,7 @@ namespace Selleno.LordeRio
 					mixtureDataReynoldTwintner.T = point[i].Twinner;
 					FluidMixtures.GetMixtureDataAllVariables(fluid.ID, fluid.mixtureRatio, mixtureDataReynoldTwintner);
 
-					double my = (double)(mu_e / mixtureDataReynoldTwintner.mu);
+					double my = mu_e / mixtureDataReynoldTwintner.mu;
 
 					double fWireMatrix = 0.0;
 
@@ -262,21 +262,21 @@ namespace Selleno.LordeRio
 			if(coil.SurfaceReserveErrorType == 4)
 				throw new CalterexException(Language.Message.FluidPressureDropTooMuch, 74);
 
-			output.AirAltitude = (double)air.altitude;
-			output.AirAtmosphericPressure = (double)air.Patmosphere;
-			output.AirDensityInlet = (double)air.i.rhoMixture;
-			output.AirDensityOutlet = (double)air.o.rhoMixture;
-			output.AirEnthalpyInlet = (double)air.i.H;
-			output.AirEnthalpyOutlet = (double)air.o.H;
-			output.AirHumidityInlet = (double)air.i.phi;
-			output.AirHumidityOutlet = (double)air.o.phi;
-			output.LogMeanTemperatureDifference = (double)air.LMTD;
-			output.AirMassFlowInlet = (double)air.mf * 3600; // kg/h
-			output.AirMoistureContentInlet = (double)air.i.w;
-			output.AirMoistureContentOutlet = (double)air.o.w;
-			output.AirPrandtlNumberInlet = (double)air.i.Pr;
-			output.AirPressureDrop = (double)air.dP;
-			output.AirPressureDropDry = (double)air.dP_Dry;
+			output.AirAltitude = air.altitude;
+			output.AirAtmosphericPressure = air.Patmosphere;
+			output.AirDensityInlet = air.i.rhoMixture;
+			output.AirDensityOutlet = air.o.rhoMixture;
+			output.AirEnthalpyInlet = air.i.H;
+			output.AirEnthalpyOutlet = air.o.H;
+			output.AirHumidityInlet = air.i.phi;
+			output.AirHumidityOutlet = air.o.phi;
+			output.LogMeanTemperatureDifference = air.LMTD;
+			output.AirMassFlowInlet = air.mf * 3600; // kg/h
+			output.AirMoistureContentInlet = air.i.w;
+			output.AirMoistureContentOutlet = air.o.w;
+			output.AirPrandtlNumberInlet = air.i.Pr;
+			output.AirPressureDrop = air.dP;
+			output.AirPressureDropDry = air.dP_Dry;
 			output.AirReynoldNumberInlet = air.i.Re;
 			output.AirSpecificHeatInlet = air.i.Cp;
 			output.AirTemperatureOutlet = air.o.T;
@@ -296,8 +296,8 @@ namespace Selleno.LordeRio
 				output.AirEnthalpyInlet = CoolPadAir.i.H;
 				output.AirHumidityInlet = CoolPadAir.i.phi;
 				output.AirMoistureContentInlet = CoolPadAir.i.w;
-				output.AirPressureDrop = (double)air.dP + CoolPadAir.dP;
-				output.AirPressureDropDry = (double)air.dP_Dry + CoolPadAir.dP;
+				output.AirPressureDrop = air.dP + CoolPadAir.dP;
+				output.AirPressureDropDry = air.dP_Dry + CoolPadAir.dP;
 				output.AirReynoldNumberInlet = CoolPadAir.i.Re;
 				output.AirSpecificHeatInlet = CoolPadAir.i.Cp;
 				output.AirTemperatureWetbulbInlet = CoolPadAir.i.Twb;
@@ -307,9 +307,9 @@ namespace Selleno.LordeRio
 				output.AirVolumetricFlowInlet = CoolPadAir.i.vf * 3600;
 
 				output.CoolPadTemperatureOutlet = CoolPadAir.o.T;
-				output.CoolPadDensityOutlet = (double)CoolPadAir.o.rhoMixture;
-				output.CoolPadEnthalpyOutlet = (double)CoolPadAir.o.H;
-				output.CoolPadHumidityOutlet = (double)CoolPadAir.o.phi;
+				output.CoolPadDensityOutlet = CoolPadAir.o.rhoMixture;
+				output.CoolPadEnthalpyOutlet = CoolPadAir.o.H;
+				output.CoolPadHumidityOutlet = CoolPadAir.o.phi;
 				output.CoolPadMoistureContentOutlet = CoolPadAir.o.w;
 				output.CoolPadSpecificHeatOutlet = CoolPadAir.o.Cp;
 				output.CoolPadTemperatureWetbulbOutlet = CoolPadAir.o.Twb;
@@ -322,31 +322,31 @@ namespace Selleno.LordeRio
 			output.ModeAirReferenceMassFlow = air.ModeAirReferenceMassFlow;
 			if(air.ModeAirReferenceMassFlow == 0)
 			{
-				output.ReferenceAirTemperature = (double)air.i.T;
-				output.ReferenceAirHumidity = (double)air.i.phi;
-				output.ReferenceAirDensity = (double)air.i.rhoMixture;
-				output.ReferenceAirMoistureContent = (double)air.i.w;
-				output.ReferenceAirMassFlow = (double)air.mf * 3600;
-				output.ReferenceAirVolumetricFlow = (double)air.i.vf * 3600;
-				output.ReferenceAirVelocity = (double)air.i.v;
+				output.ReferenceAirTemperature = air.i.T;
+				output.ReferenceAirHumidity = air.i.phi;
+				output.ReferenceAirDensity = air.i.rhoMixture;
+				output.ReferenceAirMoistureContent = air.i.w;
+				output.ReferenceAirMassFlow = air.mf * 3600;
+				output.ReferenceAirVolumetricFlow = air.i.vf * 3600;
+				output.ReferenceAirVelocity = air.i.v;
 				
 				if(input.AddCoolPad != 0)
 				{
-					output.ReferenceAirTemperature = (double)CoolPadAir.i.T;
-					output.ReferenceAirHumidity = (double)CoolPadAir.i.phi;
-					output.ReferenceAirDensity = (double)CoolPadAir.i.rhoMixture;
-					output.ReferenceAirMoistureContent = (double)CoolPadAir.i.w;
-					output.ReferenceAirMassFlow = (double)CoolPadAir.mf * 3600;
-					output.ReferenceAirVolumetricFlow = (double)CoolPadAir.i.vf * 3600;
-					output.ReferenceAirVelocity = (double)CoolPadAir.i.v;
+					output.ReferenceAirTemperature = CoolPadAir.i.T;
+					output.ReferenceAirHumidity = CoolPadAir.i.phi;
+					output.ReferenceAirDensity = CoolPadAir.i.rhoMixture;
+					output.ReferenceAirMoistureContent = CoolPadAir.i.w;
+					output.ReferenceAirMassFlow = CoolPadAir.mf * 3600;
+					output.ReferenceAirVolumetricFlow = CoolPadAir.i.vf * 3600;
+					output.ReferenceAirVelocity = CoolPadAir.i.v;
 				}
 			}
 			else
 			{
-				output.ReferenceAirTemperature = (double)air.referenceTemperature;
-				output.ReferenceAirHumidity = (double)air.referenceHumidity;
-				output.ReferenceAirDensity = (double)air.referenceDensity;
-				output.ReferenceAirMoistureContent = (double)air.referenceMoistureContent;
+				output.ReferenceAirTemperature = air.referenceTemperature;
+				output.ReferenceAirHumidity = air.referenceHumidity;
+				output.ReferenceAirDensity = air.referenceDensity;
+				output.ReferenceAirMoistureContent = air.referenceMoistureContent;
 				output.ReferenceAirMassFlow = air.referenceMassFlow * 3600;
 				output.ReferenceAirVolumetricFlow = air.referenceVolFlow * 3600;
 				output.ReferenceAirVelocity = air.referenceVelocity;
@@ -354,14 +354,14 @@ namespace Selleno.LordeRio
 
 			if(mixture != null)
 			{
-				output.FldEnthalpyInlet = (double)mixture.i.H;
-				output.FldEnthalpyOutlet = (double)mixture.o.H;
-				output.FldFreezingTemperature = (double)mixture.Tfreezing;
-				output.FldMassFlow = (double)mixture.mf * 3600;
-				output.FldPressureDrop = (double)mixture.dP;
-				output.FldPressureDropManifold = (double)coil.manifoldPressureDrop;
-				output.FldTemperatureInlet = (double)mixture.i.T;
-				output.FldTemperatureOutlet = (double)mixture.o.T;
+				output.FldEnthalpyInlet = mixture.i.H;
+				output.FldEnthalpyOutlet = mixture.o.H;
+				output.FldFreezingTemperature = mixture.Tfreezing;
+				output.FldMassFlow = mixture.mf * 3600;
+				output.FldPressureDrop = mixture.dP;
+				output.FldPressureDropManifold = coil.manifoldPressureDrop;
+				output.FldTemperatureInlet = mixture.i.T;
+				output.FldTemperatureOutlet = mixture.o.T;
 				output.FldVelocityTubeLiquid = coil.tubeFluidVelocityLiquid;
 				output.FldVelocityTubeVapor = coil.tubeFluidVelocityVapor;
 				output.FldVelocityManifoldInlet = coil.manifoldInletFluidSpeed;
@@ -373,21 +373,21 @@ namespace Selleno.LordeRio
 			}
 			else
 			{
-				output.FldEnthalpyInlet = (double)refrigerant.i.H;
-				output.FldEnthalpyOutlet = (double)refrigerant.o.H;
-				output.FldMassFlow = (double)refrigerant.mf * 3600;
-				output.FldPressureDrop = (double)refrigerant.dP;
-				output.FldPressureDropKelvin = (double)refrigerant.dP_K;
-				output.FldPressureDropManifold = (double)coil.manifoldPressureDrop;
-				output.FldTemperatureInlet = (double)refrigerant.i.T;
-				output.FldTemperatureOutlet = (double)refrigerant.o.T;
+				output.FldEnthalpyInlet = refrigerant.i.H;
+				output.FldEnthalpyOutlet = refrigerant.o.H;
+				output.FldMassFlow = refrigerant.mf * 3600;
+				output.FldPressureDrop = refrigerant.dP;
+				output.FldPressureDropKelvin = refrigerant.dP_K;
+				output.FldPressureDropManifold = coil.manifoldPressureDrop;
+				output.FldTemperatureInlet = refrigerant.i.T;
+				output.FldTemperatureOutlet = refrigerant.o.T;
 				output.FldVelocityTubeLiquid = coil.tubeFluidVelocityLiquid;
 				output.FldVelocityTubeVapor = coil.tubeFluidVelocityVapor;
 				output.FldVelocityManifoldInlet = coil.manifoldInletFluidSpeed;
 				output.FldVelocityManifoldOutlet = coil.manifoldOutletFluidSpeed;
 				output.ManifoldMaxVelocityInlet = coil.manifoldInletMaxVelocity;
 				output.ManifoldMaxVelocityOutlet = coil.manifoldOutletMaxVelocity;
-				output.FldVolumetricFlowInlet = (double)refrigerant.vf * 3600;
+				output.FldVolumetricFlowInlet = refrigerant.vf * 3600;
 				output.FldReynoldNumberInlet = refrigerant.Re;
 			}
 
@@ -398,11 +398,11 @@ namespace Selleno.LordeRio
 				FluidProperties fluidProperties = new FluidProperties();
 				fluidProperties = mixture.i;
 
-				output.FldDensityInlet = (double)fluidProperties.rho;
-				output.FldSpecificHeatInlet = (double)fluidProperties.Cp;
-				output.FldThermalConductivityInlet = (double)fluidProperties.K;
-				output.FldViscosityInlet = (double)fluidProperties.mu;
-				output.FldPrandtlNumberInlet = (double)fluidProperties.Pr;
+				output.FldDensityInlet = fluidProperties.rho;
+				output.FldSpecificHeatInlet = fluidProperties.Cp;
+				output.FldThermalConductivityInlet = fluidProperties.K;
+				output.FldViscosityInlet = fluidProperties.mu;
+				output.FldPrandtlNumberInlet = fluidProperties.Pr;
 			}
 			else if(coil.type == CoilNEW.CoilType.Evaporator)
 			{
@@ -414,19 +414,19 @@ namespace Selleno.LordeRio
 				output.FldThermalConductivityInlet = refrigerantData.k;
 				output.FldViscosityInlet = refrigerantData.mu;
 				output.FldPrandtlNumberInlet = refrigerantData.Pr;
-				output.DistributorPressureDrop = (double)coil.distributor.dP;
-				output.DistributorInletDiameter = (double)coil.distributor.InletDiameter;
+				output.DistributorPressureDrop = coil.distributor.dP;
+				output.DistributorInletDiameter = coil.distributor.InletDiameter;
 				output.DistributorNozzleNumber = coil.distributor.NozzleOrificeMumber;
-				output.DistributorTubeDiameter = (double)coil.distributor.TubeDiameter;
+				output.DistributorTubeDiameter = coil.distributor.TubeDiameter;
 
 				output.DxTr = coil.DxTr;
-				output.DxTrOne = (double)coil.DxTrOne * 1000;
-				output.DxTrTwo = (double)coil.DxTrTwo * 1000;
-				output.DxTrThree = (double)coil.DxTrThree * 1000;
+				output.DxTrOne = coil.DxTrOne * 1000;
+				output.DxTrTwo = coil.DxTrTwo * 1000;
+				output.DxTrThree = coil.DxTrThree * 1000;
 
-				output.LDmaxDxTrOne = (double)coil.LDMaxDxTrOne * 1000;
-				output.LDmaxDxTrTwo = (double)coil.LDMaxDxTrTwo * 1000;
-				output.LDmaxDxTrThree = (double)coil.LDMaxDxTrThree * 1000;
+				output.LDmaxDxTrOne = coil.LDMaxDxTrOne * 1000;
+				output.LDmaxDxTrTwo = coil.LDMaxDxTrTwo * 1000;
+				output.LDmaxDxTrThree = coil.LDMaxDxTrThree * 1000;
 			}
 			else
 			{
@@ -442,21 +442,21 @@ namespace Selleno.LordeRio
 
 			if(coil.IsHide == 0)
 				output.CircuitCount = coil.circuitCount;
-			output.Capacity = (double)coil.Q;
-			output.CapacityLatent = (double)coil.Ql;
+			output.Capacity = coil.Q;
+			output.CapacityLatent = coil.Ql;
 			output.CapacityRatio = coil.Qs / coil.Q;
-			output.CapacitySensible = (double)coil.Qs;
-			output.CondensatedFlow = (double)coil.mCondensate;
-			output.FrostCapacity = (double)coil.Qfrost;
-			output.FrostMass = (double)coil.mFrost;
+			output.CapacitySensible = coil.Qs;
+			output.CondensatedFlow = coil.mCondensate;
+			output.FrostCapacity = coil.Qfrost;
+			output.FrostMass = coil.mFrost;
 			output.Depth = coil.depth * 1000;
 			output.E = coil.E * 1000;
 			output.EuroventCertified = coil.EuroventCertified ? 1 : 0;
-			output.ExchangeSurface = (double)coil.surfaceExchange;
-			output.ExchangeSurfaceRatio = (double)coil.surfaceRatio;
-			output.ExchangeSurfaceWithoutReserve = (double)coil.surfaceAreaWithoutReserve;
-			output.FinThermalConductivity = (double)coil.finK;
-			output.FinThickness = (double)coil.finThickness * 1000;
+			output.ExchangeSurface = coil.surfaceExchange;
+			output.ExchangeSurfaceRatio = coil.surfaceRatio;
+			output.ExchangeSurfaceWithoutReserve = coil.surfaceAreaWithoutReserve;
+			output.FinThermalConductivity = coil.finK;
+			output.FinThickness = coil.finThickness * 1000;
 			
 			if(coil.IsHide == 0)
 				output.GeometryCode = coil.geometryType.name;
@@ -470,7 +470,7 @@ namespace Selleno.LordeRio
 			else
 				output.GeometryName = "";
 
-			output.HeatTransferCoefficientOverall = (double)coil.globalExchangeCoefficient;
+			output.HeatTransferCoefficientOverall = coil.globalExchangeCoefficient;
 			output.Height = coil.height * 1000;
 			output.HR = coil.HR * 1000;
 			output.LDmax = coil.LDMax * 1000;
@@ -479,16 +479,16 @@ namespace Selleno.LordeRio
 			output.Length = coil.length * 1000;
 			output.TubeCount = coil.tubeCount;
 			output.ManifoldSetCount = (coil.outletManifold == null || coil.outletManifold.OuterDiameter == -1) ? -1 : coil.manifoldSetCount;
-			output.ManifoldDiameterInlet = (double)(coil.inletManifold == null ? -1 : coil.inletManifold.OuterDiameter);
-			output.ManifoldDiameterOutlet = (double)(coil.outletManifold == null ? -1 : coil.outletManifold.OuterDiameter);
-			output.ConnectionInletDiameter = (double)coil.connectionInletDiameter * 1000;
+			output.ManifoldDiameterInlet = coil.inletManifold == null ? -1 : coil.inletManifold.OuterDiameter;
+			output.ManifoldDiameterOutlet = coil.outletManifold == null ? -1 : coil.outletManifold.OuterDiameter;
+			output.ConnectionInletDiameter = coil.connectionInletDiameter * 1000;
 			output.ManifoldMaterialID = coil.manifoldMaterialID;
 
 			if(coil.IsHide == 0)
 				output.PassCount = coil.passCount;
 			output.SurfaceTemperatureInlet = coil.TSurfaceIn;
 			output.SurfaceTemperatureOutlet = coil.TSurfaceOut;
-			output.SurfaceReserve = (double)coil.surfaceReserve;
+			output.SurfaceReserve = coil.surfaceReserve;
 			output.TH = coil.TH * 1000;
 
 			if(coil.CustomerTR == 0)
@@ -505,18 +505,18 @@ namespace Selleno.LordeRio
 			
 			output.TubeThickness = coil.tubeThickness * 1000;
 			output.TubeInnerDiameter = (coil.tubeDiameter.OuterDiameter - 2 * coil.tubeThickness) * 1000;
-			output.TubeInnerVolume = (double)coil.volumeFluid;
+			output.TubeInnerVolume = coil.volumeFluid;
 			output.TubeOuterDiameter = coil.tubeDiameter.OuterDiameter * 1000;
 			output.TubeNominalDiameter = coil.tubeDiameter.NominalDiameter * 1000;
-			output.TubeThermalConductivity = (double)coil.tubeK;
-			output.Weight = (double)coil.weight;
+			output.TubeThermalConductivity = coil.tubeK;
+			output.Weight = coil.weight;
 
 			if(coil.IsHide == 0)
 				output.XL = Math.Round(coil.geometryType.XL * 1000, 6);
 			if(coil.IsHide == 0)
 				output.XT = Math.Round(coil.geometryType.XT * 1000, 6);
 
-			output.PartloadSurfaceSpare = (double)coil.surfaceReserve;
+			output.PartloadSurfaceSpare = coil.surfaceReserve;
 
 			coil.CoilCode = coil.geometry.Name + " " + coil.tubeCount + "T " + coil.rowCount + "R " +
 				coil.length * 1000 + "A " + Math.Round(coil.finPitch * 1000, 1).ToString().Replace(",", ".") + "P " +

@@ -80,7 +80,7 @@ namespace Selleno.LordeRio
 			double capacity;
 			if (partLoad)
 			{
-				air.o.T = (double)air.partloadOutletTemperature;
+				air.o.T = air.partloadOutletTemperature;
 				air.o.H = Selleno.LordeRio.CoilNEW.AirCalculations.H(air.o.T_K, air.i.w);
 				capacity = air.mf * (air.o.H - air.i.H);
 				fluid.mf = capacity / (fluid.i.H - fluid.o.H);
@@ -454,11 +454,11 @@ namespace Selleno.LordeRio
 					}
 					// Mass flux per circuit, based on the round bore. Grooved tubes use the area
 					// Ai instead, scaled by 10^6, which appears to convert mm² to m².
-					double massFlux = fluid.mf / ((double)coil.circuitCount * Selleno.LordeRio.CoilNEW.pi * Power(coil.tubeDiameterInternal, 2) / 4.0);
+					double massFlux = fluid.mf / (coil.circuitCount * Selleno.LordeRio.CoilNEW.pi * Power(coil.tubeDiameterInternal, 2) / 4.0);
 					if (coil.tubeGrooved.GrooveHeight != 0.0)
 					{
 						double ai = coil.tubeFactors.Ai;
-						double flowArea = ai * (double)coil.circuitCount / Power(10.0, 6.0);
+						double flowArea = ai * coil.circuitCount / Power(10.0, 6.0);
 						massFlux = fluid.mf / flowArea;
 					}
 					coil.tubeFluidVelocityLiquid = massFlux / fluid.o.rho;
@@ -510,7 +510,7 @@ namespace Selleno.LordeRio
 					{
 						// Each set gets refrigerant flow in proportion to its tube share. Pressure
 						// drop and speeds are averaged with the same weights.
-						tubeShare = array[m] / (double)coil.tubeCount;
+						tubeShare = array[m] / coil.tubeCount;
 						refrigerant.mf = fluid.mf * tubeShare;
 						coilProperties.tubeCount = (int)array[m];
 						coilProperties.circuitCount = (int)array2[m];
