@@ -184,7 +184,7 @@ namespace Selleno.LordeRio
                     {
                         if (GeometryTypes[j] != null && GeometryTypes[j].name == tblGeometryID.Rows[i]["GeometryTypeName"].ToString())
                         {
-                            gt = (int)GeometryTypes[j].ID;
+                            gt = GeometryTypes[j].ID;
                             break;
                         }
                     }
@@ -201,7 +201,7 @@ namespace Selleno.LordeRio
                     {
                         if (TubeDiameters[j] != null && TubeDiameters[j].name == tblGeometryID.Rows[i]["TubeDiameterName"].ToString())
                         {
-                            tubeDiameter = (int)TubeDiameters[j].ID;
+                            tubeDiameter = TubeDiameters[j].ID;
                             break;
                         }
                     }
@@ -220,7 +220,7 @@ namespace Selleno.LordeRio
                             if (Fins[j] != null && Fins[j].ID ==
                                 Convert.ToInt32(tblGeometryID.Rows[i]["FinID"]))
                             {
-                                fin = (int)Fins[j].ID;
+                                fin = Fins[j].ID;
                                 Fin tmpFin = Fins[fin];
                                 if (tmpFin.tubeDiameter.ID != tubeDiameter ||
                                 tmpFin.geometryType.ID != gt)

@@ -109,13 +109,13 @@ namespace Selleno.LordeRio
 
       //Validation des informations concernant les manifolds
       if (input.CoilType == 3)//EVAP_K
-        ValidateParameter((int)input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 0, 1, 2, 3, 4, 5, 6 }, 55);
+        ValidateParameter(input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 0, 1, 2, 3, 4, 5, 6 }, 55);
       else
-        ValidateParameter((int)input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 0, 1, 2, 3, 4 }, 55);
+        ValidateParameter(input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 0, 1, 2, 3, 4 }, 55);
 
       // This list applies to every coil type, so a manifold material outside 0, 2, 5 and 6 fails
       // here before the refrigerant-side checks below.
-      ValidateParameter((int)input.ManifoldMaterialID, Language.Message.ValidationManifoldMaterial, LanguageID, "",
+      ValidateParameter(input.ManifoldMaterialID, Language.Message.ValidationManifoldMaterial, LanguageID, "",
                         new double[] { 0, 2, 5, 6 }, 37);
 
       if (input.CoilType == 3 || input.CoilType == 4 || input.CoilType == 6)
@@ -127,7 +127,7 @@ namespace Selleno.LordeRio
         }
         else
         {
-          ValidateParameter((int)input.ManifoldMaterialID, Language.Message.ValidationManifoldMaterial, LanguageID, "", new double[] { 0, 2, 5, 6 }, 37);
+          ValidateParameter(input.ManifoldMaterialID, Language.Message.ValidationManifoldMaterial, LanguageID, "", new double[] { 0, 2, 5, 6 }, 37);
         }
 
       }
@@ -135,9 +135,9 @@ namespace Selleno.LordeRio
       if (input.ModeManifold == 0)
       {
         if (input.CoilType == 3)
-          ValidateParameter((int)input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 1, 2, 3, 4, 5, 6 }, 55);
+          ValidateParameter(input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 1, 2, 3, 4, 5, 6 }, 55);
         else
-          ValidateParameter((int)input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 1, 2, 3, 4 }, 55);
+          ValidateParameter(input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 1, 2, 3, 4 }, 55);
       }
       else if (input.ModeManifold == 1)
       {
