@@ -412,7 +412,7 @@ namespace Selleno.LordeRio
                         coil.SurfaceReserveErrorType = 3;
                         return;
                     }
-                    coil.SurfaceReserveErrorType = 0;
+                    coil.SurfaceReserveErrorType = SurfaceReserveErrorType.Zero;
 
                     coil.Q = info.SH.q + info.TP.q;
                     coil.Qs = info.SH.qsensible + info.TP.qsensible;

@@ -396,7 +396,7 @@ namespace Selleno.LordeRio
             coil.SurfaceReserveErrorType = 3; //wrong
             return;
           }
-          coil.SurfaceReserveErrorType = 0;
+          coil.SurfaceReserveErrorType = SurfaceReserveErrorType.Zero;
           return;
         }
         else

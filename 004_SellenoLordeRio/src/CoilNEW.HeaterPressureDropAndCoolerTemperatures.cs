@@ -792,7 +792,7 @@ namespace Selleno.LordeRio
                         coil.SurfaceReserveErrorType = 3; // ' 3          'when surface reserve is to big (> 5%) and size of the coil could be smaller
                         return;
                     }
-                    coil.SurfaceReserveErrorType = 0; // '0          'when surface reserve is OK and needs no correction
+                    coil.SurfaceReserveErrorType = SurfaceReserveErrorType.Zero; // '0          'when surface reserve is OK and needs no correction
                     return;
                 }
                 else

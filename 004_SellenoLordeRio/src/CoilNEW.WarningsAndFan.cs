@@ -436,7 +436,7 @@ namespace Selleno.LordeRio
                 {
                     // SurfaceReserveErrorType values 2 and 4 abort at the minimum flow. Value 1 is
                     // handled at the maximum flow, and value 3 only on non-convergence.
-                    if (coil.SurfaceReserveErrorType != 0)
+                    if (coil.SurfaceReserveErrorType != SurfaceReserveErrorType.Zero)
                     {
                         if (coil.SurfaceReserveErrorType == 2)
                         {
@@ -464,11 +464,11 @@ namespace Selleno.LordeRio
                     }
                     // After a downward extension the loop re-tests the new, lower q. Otherwise it
                     // moves on to test Q.
-                    if (coil.SurfaceReserveErrorType == 0 && dPfan < dPair) volumetricFlow = q; else volumetricFlow = Q;
+                    if (coil.SurfaceReserveErrorType == SurfaceReserveErrorType.Zero && dPfan < dPair) volumetricFlow = q; else volumetricFlow = Q;
                 }
                 else if (volumetricFlow == Q)
                 {
-                    if (coil.SurfaceReserveErrorType != 0)
+                    if (coil.SurfaceReserveErrorType != SurfaceReserveErrorType.Zero)
                     {
                         if (coil.SurfaceReserveErrorType == 1)
                         {
@@ -492,7 +492,7 @@ namespace Selleno.LordeRio
                     }
                     // When the range is extended upward, the loop re-tests at the doubled maxQ.
                     // Otherwise bisection starts from the midpoint.
-                    if (coil.SurfaceReserveErrorType == 0 && dPfan > dPair) volumetricFlow = maxQ; else volumetricFlow = (minQ + maxQ) / 2;
+                    if (coil.SurfaceReserveErrorType == SurfaceReserveErrorType.Zero && dPfan > dPair) volumetricFlow = maxQ; else volumetricFlow = (minQ + maxQ) / 2;
                 }
                 else
                 {
@@ -501,7 +501,7 @@ namespace Selleno.LordeRio
                     {
                         break;
                     }
-                    if (coil.SurfaceReserveErrorType == 0)
+                    if (coil.SurfaceReserveErrorType == SurfaceReserveErrorType.Zero)
                     {
                         // Fan pressure below the drop means the flow is too high, so the upper
                         // bound moves down.

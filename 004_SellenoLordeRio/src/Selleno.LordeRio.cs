@@ -427,7 +427,7 @@ namespace Selleno.LordeRio
 						coil.SurfaceReserveErrorType = 3;
 						return;
 					}
-					coil.SurfaceReserveErrorType = 0;
+					coil.SurfaceReserveErrorType = Selleno.LordeRio.CoilNEW.SurfaceReserveErrorType.Zero;
 					// Final capacity is the sum of the interval capacities, not the first
 					// estimate. All of it is sensible, because a condenser coil wets and frosts
 					// nothing.
