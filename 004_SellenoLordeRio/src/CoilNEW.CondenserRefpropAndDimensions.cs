@@ -470,7 +470,7 @@ fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating ==
                     double fluidMassFlowRate = 0;
                     double load = 0;
 
-                    if (air.ModeLoad != 1)
+                    if (air.ModeLoad != AirLoadType.Partial)
                     {
                         if (!IsmfRecalculation)
                         {
@@ -515,7 +515,7 @@ fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating ==
                 else if (coil.type == CoilType.Condenser)
                     refrigerant.i.T = refrigerant.Tcondensation + refrigerant.Tsuperheating;
 
-                if (input.ModeLoad == 0)
+                if (input.ModeLoad == AirLoadType.Full)
                 {
                     Q = 0.5 * air.mf * air.i.Cp * (air.i.T - refrigerant.i.T);
                 }

@@ -919,7 +919,7 @@ namespace Selleno.LordeRio
             PumpedEvapPredictUnknownConditions(air, fluid, coil, out iteratorSurfaceAreaMin, out massFlowFluid);
             fluid.mf = massFlowFluid;
 
-            bool partLoadMode = (air.ModeLoad == 1);
+            bool partLoadMode = (air.ModeLoad == AirLoadType.Partial);
 
             // In part load, the measured outlet air temperature fixes the air-side duty, and
             // refrigerant mass flow is back-calculated from it.

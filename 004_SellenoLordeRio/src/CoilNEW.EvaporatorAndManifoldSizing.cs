@@ -88,7 +88,7 @@ namespace Selleno.LordeRio
             fluid.mf = mvf_guess;
             // A ModeLoad of 1 fixes the air outlet at the part-load temperature, so the loop makes
             // one pass and returns without converging on surface reserve.
-            bool partLoadCalculation = (air.ModeLoad == 1);
+            bool partLoadCalculation = (air.ModeLoad == AirLoadType.Partial);
             double requiredUtility, available, utilityRatio;
             if (partLoadCalculation == false)
             {

@@ -346,7 +346,7 @@ namespace Selleno.LordeRio
 
             // ModeLoad 1 means the air outlet temperature is prescribed and the liquid side
             // follows from it. Otherwise the liquid side is the given load.
-            bool loadSideAir = (air.ModeLoad == 1);
+            bool loadSideAir = (air.ModeLoad == AirLoadType.Partial);
 
             double E = 0;
             double Ey = 0.0;

@@ -745,7 +745,7 @@ namespace Selleno.LordeRio
             if (coilInput.CoilType == (int)CoilType.Evaporator ||
                 coilInput.CoilType == (int)CoilType.PumpedEvaporator)
             {
-                if (coilInput.ModeLoad == 1)
+                if (coilInput.ModeLoad == AirLoadType.Partial)
                 {
                     // Both branches assign the same value. The cast only matters if
                     // partloadOutletTemperature is nullable.

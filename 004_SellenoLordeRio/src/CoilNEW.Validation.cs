@@ -234,7 +234,7 @@ namespace Selleno.LordeRio
         ValidateParameter(input.FanCountPerRow, Language.Message.ValidationOfFanCountPerRow, LanguageID, "", true, 1, 50, 4000);
       }
       //Partload :  Condensation/evaporation
-      if (input.ModeLoad == 1)
+      if (input.ModeLoad == AirLoadType.Partial)
       {
         //Condensation et Evaporation
         if ((input.CoilType == 1 || //CHT_E

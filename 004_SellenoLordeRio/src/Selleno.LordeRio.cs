@@ -76,7 +76,7 @@ namespace Selleno.LordeRio
 			this.CondenserRefpropCalculations(fluid, previousLiquidTemperature);
 			// ModeLoad 1 fixes the outlet air temperature from partloadOutletTemperature. Only one
 			// pass of the outer loop is then accepted, with no surface matching.
-			bool partLoad = air.ModeLoad == 1;
+			bool partLoad = air.ModeLoad == Selleno.LordeRio.CoilNEW.AirLoadType.Partial;
 			double capacity;
 			if (partLoad)
 			{
