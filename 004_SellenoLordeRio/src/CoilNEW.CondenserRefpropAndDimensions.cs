@@ -461,7 +461,7 @@ fluid.Tsubcooling == RefPropCacheCondenser.Tsubcooling && fluid.Tsuperheating ==
         {
             if (coil.type == CoilType.Heater || coil.type == CoilType.OilCooler || coil.type == CoilType.Cooler)
             {
-                if (coil.modeManifold != 1)
+                if (coil.modeManifold != ModeManifold.UserEntersOutletDiameter)
                 {
                     // In pressed or volumetric-flow mode the fluid mass flow is not recalculated
                     // here.

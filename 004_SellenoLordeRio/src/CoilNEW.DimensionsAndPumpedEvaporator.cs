@@ -134,7 +134,7 @@ namespace Selleno.LordeRio
         void AutomaticManifoldCalculations(Mixture fluid, CoilProperties coil, CoilProperties coilOutput)
         {
             bool OutletManifold = false;
-            if (coil.modeManifold == 0)
+            if (coil.modeManifold == ModeManifold.MakeProgramSelectManifold)
             {
                 coil.inletManifold = GetManifoldSizeMm(fluid, null, coil, OutletManifold);
                 // Fallback diameters are in millimetres and depend on the manifold material ID and the
@@ -170,7 +170,7 @@ namespace Selleno.LordeRio
                 else
                     coil.manifoldOutletDiameter = coil.manifoldInletDiameter;
             }
-            else if (coil.modeManifold == 2)//Ready - Limited User - Manifold Set Count change
+            else if (coil.modeManifold == ModeManifold.MultipleSetManifold)//Ready - Limited User - Manifold Set Count change
             {
                 // Set counts 1 to 4 are tried in order, and the loop stops at the first that
                 // yields an inlet diameter other than -1. If all four fail, the fallback size is

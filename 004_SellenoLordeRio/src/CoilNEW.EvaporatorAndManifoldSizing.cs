@@ -502,7 +502,7 @@ namespace Selleno.LordeRio
 
             // Mode 0 or 2, or a diameter of -1 (not set), sizes the manifolds automatically.
             // Otherwise the sizes already on coil are used.
-            if (coil.modeManifold == 0 || coil.modeManifold == 2 || coil.manifoldInletDiameter == -1d || coil.manifoldOutletDiameter == -1)
+            if (coil.modeManifold == ModeManifold.Automatic || coil.modeManifold == ModeManifold.AutomaticOldBug || coil.manifoldInletDiameter == -1d || coil.manifoldOutletDiameter == -1)
             {
                 AutomaticManifoldCalculations(mixture, refrigerant, coil, coilOutput);
             }//end of if (modeManifold==AUTO or SET or manifoldDiameter ~ -1)
@@ -543,7 +543,7 @@ namespace Selleno.LordeRio
             bool OutletManifold = false;
             Database.ManifoldProperty[] database;
 
-            if (coil.modeManifold == 0)
+            if (coil.modeManifold == ModeManifold.MakeProgramSelectManifold)
             {
                 //if the user selects when designing coils, then manifold size will be determined by internal program.
                 coil.inletManifold = this.GetManifoldSizeMm(fluid, refrigerant, coil, OutletManifold);
@@ -571,7 +571,7 @@ namespace Selleno.LordeRio
                     coil.outletManifold = coil.inletManifold;
 
             }// end ofif (modeManifold==AUTO)
-            else if (coil.modeManifold == 2)
+            else if (coil.modeManifold == ModeManifold.MultipleSetManifold)
             {
                 // Mode 2 tries 1 to 4 manifold sets and keeps the first set count that allows a
                 // size within the limits. After 4 tries it falls back to the largest size.

@@ -369,7 +369,7 @@ namespace Selleno.LordeRio
                 }
                 catch (Exception) { throw new CalterexException(Language.Message.ManifoldMaterialNotSupported, 1000); }
 
-                if (input.ModeManifold == 1)
+                if (input.ModeManifold == ModeManifold.UserEntersOutletDiameter)
                 {
                     //İnlet-Outlet hat büyüklüklerini localden alma 
                     for (int ind = 0; ind < man.ManifoldArray.Length; ind++)
@@ -411,7 +411,7 @@ namespace Selleno.LordeRio
             coil.ManifoldConnectionPipeCount = input.ManifoldConnectionPipeCount == 0 ? 1 : input.ManifoldConnectionPipeCount;
 
             // Manifold d.Set Count
-            if (coil.modeManifold == 0 || coil.modeManifold == 1)
+            if (coil.modeManifold == ModeManifold.Automatic || coil.modeManifold == ModeManifold.UserEntersOutletDiameter)
             {
                 coil.manifoldSetCount = input.ManifoldSetCount;
             }

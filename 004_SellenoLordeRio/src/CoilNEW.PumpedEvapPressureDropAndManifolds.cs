@@ -688,7 +688,7 @@ namespace Selleno.LordeRio
 
 			// Automatic sizing runs in modes 0 and 2, or when either manifold diameter is the -1
 			// sentinel.
-			if (coil.modeManifold == 0 || coil.modeManifold == 2 || coil.manifoldInletDiameter == -1 || coil.manifoldOutletDiameter == -1)
+			if (coil.modeManifold == ModeManifold.Automatic || coil.modeManifold == ModeManifold.AutomaticOldBug || coil.manifoldInletDiameter == -1 || coil.manifoldOutletDiameter == -1)
 			{
 				this.AutomaticManifoldCalculations(null, fluid, coil, coilOutput);
 			}

@@ -132,14 +132,14 @@ namespace Selleno.LordeRio
 
       }
 
-      if (input.ModeManifold == 0)
+      if (input.ModeManifold == ModeManifold.Automatic)
       {
         if (input.CoilType == 3)
           ValidateParameter(input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 1, 2, 3, 4, 5, 6 }, 55);
         else
           ValidateParameter(input.ManifoldSetCount, Language.Message.ValidationManifoldSetCount, LanguageID, "", new double[] { 1, 2, 3, 4 }, 55);
       }
-      else if (input.ModeManifold == 1)
+      else if (input.ModeManifold == ModeManifold.UserEntersOutletDiameter)
       {
         // The rounded value overwrites the caller's field, so the later calculation also sees it,
         // and the diameter checks below compare the rounded figure. For example, 15.880000001
