@@ -292,8 +292,7 @@ namespace Selleno.LordeRio
             {
                 // Every member here is a double, so a memberwise clone already gives a fully
                 // independent copy.
-                GroovedTubes result = (GroovedTubes)this.MemberwiseClone();
-                return result;
+                return (GroovedTubes)this.MemberwiseClone();
             }
         }
 

@@ -502,11 +502,9 @@ namespace Selleno.LordeRio
 
             coil.geometry = Database.Geometries[input.GeometryID];
             coil.geometryType = Database.GeometryTypes[coil.geometry.GeometryTypeID];
-            double[] TRList = null;
             // The TR list is looked up by the geometry type's TRandE group and the outlet manifold
             // ID.
-            TRList = Database.TRandE[(int)coil.geometryType.TRandEGroup].TRandE[coil.outletManifold.ID].TRByRow;
-            return TRList;
+            return Database.TRandE[(int)coil.geometryType.TRandEGroup].TRandE[coil.outletManifold.ID].TRByRow;
         }
 
         #endregion
