@@ -511,7 +511,6 @@ namespace Selleno.LordeRio
 
         
         // Circuit calculations
-        // Circuit calculations 
         private void Circuit(ref Air air, ref Mixture mixture, ref Refrigerant refrigerant, ref CoilProperties coil, ref Fan fan, ref CoilNEW.CoolPad CoolPad, ref Air CoolPadAir, ref CoilInputNEW input)
         {
             // Because this flag is always true, candidates start at 2 and step by 2, so only even
