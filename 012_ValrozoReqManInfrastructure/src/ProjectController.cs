@@ -39,7 +39,6 @@ namespace Valrozo.ReqMan.Infrastructure
         private readonly IRegionManager regionManager;
         private readonly UI.IShell shell;
         private readonly IUserSession userSession;
-        private bool lastSaveSucceeded;
 
         #endregion Private fields
 
@@ -210,8 +209,7 @@ namespace Valrozo.ReqMan.Infrastructure
             if (clickedButton == MessageBoxResult.Yes)
             {
                 // A failed save shows its own error and keeps the project open.
-                SaveProject(userSession.CurrentProject);
-                if (!lastSaveSucceeded)
+                if (!SaveProject(userSession.CurrentProject))
                 {
                     return false;
                 }
@@ -726,11 +724,11 @@ namespace Valrozo.ReqMan.Infrastructure
         /// Runs every data store helper's BeforeCommit before the single commit of the
         /// "ProjectContext" data context, so helpers can prepare their data first.
         /// </summary>
-        private void SaveProject(IProject project)
+        private bool SaveProject(IProject project)
         {
             Contract.Requires(project != null, "project is null.");
 
-            lastSaveSucceeded = false;
+            bool saved = false;
             Mouse.OverrideCursor = Cursors.Wait;
             try
             {
@@ -743,7 +741,7 @@ namespace Valrozo.ReqMan.Infrastructure
                 }
                 var context = projectServiceLocator.GetInstance<IDataContext>("ProjectContext");
                 context.Commit();
-                lastSaveSucceeded = true;
+                saved = true;
                 // The caption and the recent files list change only after the commit succeeded.
                 SetCaption(project.ProjectDataConnectionString);
 
@@ -764,6 +762,7 @@ namespace Valrozo.ReqMan.Infrastructure
             }
 
             UpdateCommands();
+            return saved;
         }
 
         private void ShowMainview()
