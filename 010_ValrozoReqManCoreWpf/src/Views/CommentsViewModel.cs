@@ -228,6 +228,24 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
             CommentsDocument = new CommentsDocumentVisitor(HyperlinkClickCommand, GetImageData).CreateFlowDocument(document);
         }
 
+        /// <summary>
+        /// Shows the topics a worker loaded, unless a later load has started since or the
+        /// project has closed; a failed load empties the panel.
+        /// </summary>
+        private void ShowLoadedTopics(int request, RunWorkerCompletedEventArgs e)
+        {
+            if (request != topicsRequest)
+            {
+                return;
+            }
+            if (e.Error != null)
+            {
+                CommentsDocument = null;
+                return;
+            }
+            ShowTopics(e.Result as DocumentData);
+        }
+
         private void ShowTopicsByMapping(string sectionId)
         {
             // Disposing the worker at the end of the using block does not stop it; the load still
@@ -246,19 +264,7 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
                         };
                 // The completion handler runs on the thread that started the worker, so building
                 // the FlowDocument there stays on the UI thread.
-                worker.RunWorkerCompleted += (sender, e) =>
-                    {
-                        if (request != topicsRequest)
-                        {
-                            return;
-                        }
-                        if (e.Error != null)
-                        {
-                            CommentsDocument = null;
-                            return;
-                        }
-                        ShowTopics(e.Result as DocumentData);
-                    };
+                worker.RunWorkerCompleted += (sender, e) => ShowLoadedTopics(request, e);
                 worker.RunWorkerAsync(sectionId);
             }
         }
@@ -279,19 +285,7 @@ namespace Valrozo.ReqMan.Core.Wpf.Views
                         var combinedDocument = new DocumentData(sections);
                         e.Result = combinedDocument;
                     };
-                worker.RunWorkerCompleted += (sender, e) =>
-                    {
-                        if (request != topicsRequest)
-                        {
-                            return;
-                        }
-                        if (e.Error != null)
-                        {
-                            CommentsDocument = null;
-                            return;
-                        }
-                        ShowTopics(e.Result as DocumentData);
-                    };
+                worker.RunWorkerCompleted += (sender, e) => ShowLoadedTopics(request, e);
                 worker.RunWorkerAsync(hyperlinkTarget);
             }
         }
