@@ -602,10 +602,6 @@ namespace Selleno.LordeRio
 			fanning_val = Math.Max(fanning_val, fanning_halfB);
 			fanning_val = Math.Max(fanning_val, w2);
 
-			// This overwrites the coil's manifoldSetCount with 1. Later uses of it, including the
-			// circuits-per-segment division in PumpedEvapGetManifoldProperties, see this value.
-			coil.manifoldSetCount = 1;
-
 			// The manifold length is the coil height per manifold set plus 0.2 m. A fixed 3 is
 			// added to the friction L/D term.
 			double LengthMan = coil.height / coil.manifoldSetCount + 0.2;

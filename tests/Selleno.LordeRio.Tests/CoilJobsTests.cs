@@ -172,6 +172,8 @@ namespace Selleno.LordeRio.Tests
             Assert.InRange(output.AirTemperatureOutlet, -5, 10);
             input.circulationRate = 6;
             Assert.InRange(ComputeBalanced(input).Capacity, output.Capacity * 0.9, output.Capacity * 1.1);
+            input.ManifoldSetCount = 2;
+            Assert.Equal(2, ComputeBalanced(input).ManifoldSetCount);
         }
 
         [Fact]
