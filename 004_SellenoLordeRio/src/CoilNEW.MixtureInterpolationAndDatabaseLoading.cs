@@ -102,6 +102,8 @@ namespace Selleno.LordeRio
                     throw new Exception("The given fluid ID is not a valid water mixture");
                 if (fluidInfo[ID].UsesFormulaInCode)
                     return CalculateMixtureFromFormula(ID, Temperature, variable);
+                else if (variable == Variable.Pr)
+                    return GetMixtureDataSingleVariable(ID, MixtureRatio, Temperature + 273.15d, Variable.Cp) * (GetMixtureDataSingleVariable(ID, MixtureRatio, Temperature + 273.15d, Variable.Vs) / GetMixtureDataSingleVariable(ID, MixtureRatio, Temperature + 273.15d, Variable.K));
                 else
                 {
                     int itemInArray;
