@@ -27,12 +27,16 @@ namespace Valrozo.ReqMan.Core.Wpf
 
         public override void Continue(Tasks finishedtask, TaskReturnTypes returns, params object[] p)
         {
-            // Only confirmation of the question applies the change. Cancel, or any other task
-            // finishing, leaves the level unchanged.
+            // Only confirmation of the question applies the change. Declining it leaves the level
+            // unchanged and cancels this task.
             if (finishedtask == ChangeCheckLevelTasks.AskToProceedWithChangingCheckLevelOfSection
                 && returns == TaskReturnTypes.OK)
             {
                 ChangeCheckLevel(true);
+            }
+            else if (finishedtask == ChangeCheckLevelTasks.AskToProceedWithChangingCheckLevelOfSection)
+            {
+                Cancel();
             }
         }
 
@@ -87,6 +91,8 @@ namespace Valrozo.ReqMan.Core.Wpf
                 // handlers have run.
                 taskManager.Run(this, ChangeCheckLevelTasks.ShowFollowUpMessageAfterCheckLevelOfSectionHasChanged, fromLevel, toLevel);
             }
+
+            OK();
         }
     }
 }

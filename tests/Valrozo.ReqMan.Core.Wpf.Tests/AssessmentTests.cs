@@ -81,20 +81,37 @@ namespace Valrozo.ReqMan.Core.Wpf.Tests
         }
 
         [Theory]
-        [InlineData(CustomDialogResults.Yes, SectionCheckLevel.Level2, 2)]
-        [InlineData(CustomDialogResults.No, SectionCheckLevel.Level1, 1)]
-        public void LevelChangeThatDropsVerdictsIsAskedForAndFollowedUp(CustomDialogResults answer, SectionCheckLevel level, int messages)
+        [InlineData(CustomDialogResults.Yes, SectionCheckLevel.Level2, 2, TaskReturnTypes.OK)]
+        [InlineData(CustomDialogResults.No, SectionCheckLevel.Level1, 1, TaskReturnTypes.Cancel)]
+        public void LevelChangeThatDropsVerdictsIsAskedForAndFollowedUp(CustomDialogResults answer, SectionCheckLevel level, int messages, TaskReturnTypes result)
         {
             var section = requirements.GetRequirement("s1");
             section.Add(new Verdict { Value = VerdictValue.Yes });
             host.Messages.Answer = answer;
+            var caller = new CallingTask();
 
-            host.Container.Resolve<ITaskManager>().Run(ChangeCheckLevelTasks.ChangeCheckLevelOfSection, section, SectionCheckLevel.Level2);
+            host.Container.Resolve<ITaskManager>().Run(caller, ChangeCheckLevelTasks.ChangeCheckLevelOfSection, section, SectionCheckLevel.Level2);
 
+            Assert.Equal(result, caller.Returned);
             Assert.Equal(level, section.SectionCheckLevel);
             Assert.Equal(messages, host.Messages.Shown.Count);
             Assert.StartsWith("Changing a requirement from Level 1 to Level 2", host.Messages.Shown[0]);
             Assert.Equal(answer == CustomDialogResults.Yes, section.Verdicts.Count() == 0);
+        }
+
+        private sealed class CallingTask : ITask
+        {
+            public TaskReturnTypes? Returned;
+
+            public Tasks Name { get { return null; } }
+
+            public ITask Origin { get { return null; } }
+
+            public void Continue(Tasks finishedTask, TaskReturnTypes returns, params object[] p) { Returned = returns; }
+
+            public void Start(params object[] p) { }
+
+            public TaskReturnTypes ValidatePreconditions(params object[] p) { return TaskReturnTypes.None; }
         }
     }
 }
