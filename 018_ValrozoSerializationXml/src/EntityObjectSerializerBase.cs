@@ -209,10 +209,10 @@ namespace Valrozo.Serialization.Xml
             }
             else
             {
-                // The full element is built first and the item is registered afterwards; later
-                // occurrences of the same item in this operation are written as references.
-                var serialized = Properties.SerializeEntries(name, item, currentRootType);
+                // The item is registered before its full element is built, so every later
+                // occurrence in this operation, also one nested inside it, is written as a reference.
                 data.RegisterProcessedItem(item);
+                var serialized = Properties.SerializeEntries(name, item, currentRootType);
                 return serialized;
             }
         }

@@ -32,6 +32,7 @@ namespace Valrozo.Serialization.Xml.Tests
         private static void FillProject(DataContext context)
         {
             var ann = new Person { Id = "p1", Name = "Ann" };
+            ann.Mentor = ann;
             context.GetRootSet<Person>().Add(ann);
             context.GetRootSet<Person>().Add(new Person { Id = "p2", Name = "Bob" });
             context.GetRootSet<Team>().Add(new Team { Id = "t1", Leader = ann });
@@ -54,6 +55,7 @@ namespace Valrozo.Serialization.Xml.Tests
             var persons = context.GetRootSet<Person>();
             Assert.Equal(new[] { "Ann", "Bob" }, persons.Select(x => x.Name));
             Assert.Same(persons[0], context.GetRootSet<Team>().Single().Leader);
+            Assert.Same(persons[0], persons[0].Mentor);
             var board = context.GetRootSet<Board>().Single();
             Assert.Equal("Plan", board.Title);
             Assert.Equal("first", ((TextNote)board.Notes[0]).Text);

@@ -9,6 +9,7 @@ namespace Valrozo.Serialization.Xml.Tests
     {
         public string Id { get; set; }
         public string Name { get; set; }
+        public Person Mentor { get; set; }
     }
 
     public class Team
@@ -60,6 +61,7 @@ namespace Valrozo.Serialization.Xml.Tests
         {
             Properties.AddAttribute(x => x.Id);
             Properties.AddElement(x => x.Name);
+            Properties.AddElement(x => x.Mentor);
         }
     }
 
