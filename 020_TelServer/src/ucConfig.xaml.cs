@@ -22,6 +22,7 @@ namespace TelServer
         public ucConfig()
         {
             InitializeComponent();
+            _WSRequest = new WSTelRejectRequest();
            
             // The whole load is one try block. The first exception stops all remaining keys, so
             // later controls keep their XAML state and the user is told to check setup.xml.
@@ -31,8 +32,6 @@ namespace TelServer
                 // A Hashtable returns null for a missing key rather than throwing, which is why
                 // every read below checks for null first.
                 Hashtable _ht = sx.ReadXml();
-
-                _WSRequest = new WSTelRejectRequest();
 
                 if (_ht["CcCode"] != null && _ht["CcCode"].ToString().Length > 0)
                     tbCcCode.Text = _ht["CcCode"].ToString().Trim();
