@@ -13,7 +13,6 @@ namespace SellenoUpdater
         {
             string line = DateTime.Now.ToString("s") + " started in " + Environment.CurrentDirectory + " with [" + string.Join(" ", args) + "]";
             File.AppendAllText("SellenoUpdater.log", line + Environment.NewLine);
-            Console.WriteLine(line);
         }
     }
 }
