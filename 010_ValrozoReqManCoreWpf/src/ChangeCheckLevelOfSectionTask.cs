@@ -29,14 +29,16 @@ namespace Valrozo.ReqMan.Core.Wpf
         {
             // Only confirmation of the question applies the change. Declining it leaves the level
             // unchanged and cancels this task.
-            if (finishedtask == ChangeCheckLevelTasks.AskToProceedWithChangingCheckLevelOfSection
-                && returns == TaskReturnTypes.OK)
+            if (finishedtask == ChangeCheckLevelTasks.AskToProceedWithChangingCheckLevelOfSection)
             {
-                ChangeCheckLevel(true);
-            }
-            else if (finishedtask == ChangeCheckLevelTasks.AskToProceedWithChangingCheckLevelOfSection)
-            {
-                Cancel();
+                if (returns == TaskReturnTypes.OK)
+                {
+                    ChangeCheckLevel(true);
+                }
+                else
+                {
+                    Cancel();
+                }
             }
         }
 
