@@ -212,8 +212,7 @@ namespace Valrozo.Serialization.Xml
                 // The item is registered before its full element is built, so every later
                 // occurrence in this operation, also one nested inside it, is written as a reference.
                 data.RegisterProcessedItem(item);
-                var serialized = Properties.SerializeEntries(name, item, currentRootType);
-                return serialized;
+                return Properties.SerializeEntries(name, item, currentRootType);
             }
         }
 
